@@ -1,0 +1,43 @@
+using Controller.CommType;
+using Controller.Model;
+using ControllerDAL.MainDB;
+using ControllerLib.Business.Model;
+using ControllerModel.MainDB;
+using Modbus.CommandSet;
+using System.ComponentModel;
+
+namespace ControllerLib.Business.Component
+{
+    public class StateGroupJudge
+    {
+        SystemState systemState;
+        OutputState OutputState;
+        public StateGroupJudge(SystemState systemState, OutputState OutputState)
+        {
+            this.systemState = systemState;
+            this.OutputState = OutputState;
+        }
+        /// <summary>
+        /// 是否满足升速条件F020
+        /// </summary>
+        public bool ScaleUpConfirm
+        {
+            get
+            {
+                bool Return = InputState.RiseConfirm;//上升
+                return Return;
+            }
+        }
+        /// <summary>
+        /// 是否满足减速条件
+        /// </summary>
+        public bool ScaleDownConfirm
+        {
+            get
+            {
+                bool Return = InputState.DeclineConfirm;//下降
+                return Return;
+            }
+        }
+    }
+}

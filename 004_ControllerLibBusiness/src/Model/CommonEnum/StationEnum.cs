@@ -1,0 +1,15 @@
+namespace ControllerLib.Business.Model.CommonEnum
+{
+    public enum StationEnum
+    {
+        Empty,
+        NotMeasuringTank,
+        MeasuringTank
+    }
+
+    public enum TankChangeTypeEnum
+    {
+        Stock,
+        Material
+    }
+}

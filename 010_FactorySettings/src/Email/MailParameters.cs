@@ -1,0 +1,9 @@
+using ComponentParts;
+
+namespace FactorySettings.Email
+{
+    public class MailParameters
+    {
+        public string TankNo { get; set; }
+    }
+}

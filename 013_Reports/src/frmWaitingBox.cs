@@ -1,0 +1,47 @@
+using System;
+using System.Windows.Forms;
+
+namespace Reports
+{
+    public partial class frmWaitingBox : Form
+    {
+        private IAsyncResult _AsyncResult = null;
+        private EventHandler<EventArgs> _Method = null;
+
+        public int TimeSpan { get; set; }
+        public bool FormEffectEnable { get; set; }
+
+        public frmWaitingBox(EventHandler<EventArgs> method)
+        {
+            Initialize(method);
+            ShowDialog();
+        }
+
+        private void Initialize(EventHandler<EventArgs> method)
+        {
+            InitializeComponent();
+            this.Opacity = 1;
+            this.TimeSpan = 500;
+            _Method = method;
+            timer1.Interval = this.TimeSpan;
+            timer1.Start();
+        }
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            if (_AsyncResult != null)
+            {
+                if (_AsyncResult.IsCompleted)
+                {
+                    timer1.Stop();
+                    this.Close();
+                }
+            }
+        }
+
+        private void frmWaitingBox_Shown(object sender, EventArgs e)
+        {
+            _AsyncResult = _Method.BeginInvoke(null, null, null, null);
+        }
+    }
+}
