@@ -142,6 +142,7 @@ namespace CommonControl.UserClass
                             default:
                                 return null;
                             }
+                        return null;
 
                     }
                     else
