@@ -11,7 +11,7 @@ namespace Formulas
 {
     [Export(typeof(IFormManageCompose))]
     [ExportMetadata("name", "M004")]
-    public class frm_Formula : FrmTemp.FrmTemp
+    public class frm_Formula : FrmTemp
     {
         Formulas.Model.FormulaModel fm = new Formulas.Model.FormulaModel();
         Formulas.BLL.Forms.B_Formula Bfa;
@@ -191,15 +191,15 @@ namespace Formulas
                         fun.DeleteFormula(fm);
                         try
                         {
-                            List<FrmTemp.OperationLogModel> lo = new List<FrmTemp.OperationLogModel>();
-                            FrmTemp.OperationLogModel o = new FrmTemp.OperationLogModel();
+                            List<global::FrmTemp.OperationLogModel> lo = new List<global::FrmTemp.OperationLogModel>();
+                            global::FrmTemp.OperationLogModel o = new global::FrmTemp.OperationLogModel();
                             o.Operator = Common.Mtd.UserName;
                             o.OperatingForm = "W1193";
                             o.OperatingType = "W1190";
                             o.OperatingObject = fm.FormulaCode;
                             o.OperatingTime = DateTime.Now;
 
-                            FrmTemp.OperationLogModel lom = new FrmTemp.OperationLogModel();
+                            global::FrmTemp.OperationLogModel lom = new global::FrmTemp.OperationLogModel();
                             lom.Field = "W0030";
                             lom.NewValue = fm.FormulaCode;
 
@@ -345,19 +345,19 @@ namespace Formulas
                             try
                             {
                                 //增加操作日志记录
-                                List<FrmTemp.OperationLogModel> lo = new List<FrmTemp.OperationLogModel>();
-                                FrmTemp.OperationLogModel oTemp1 = new FrmTemp.OperationLogModel();
+                                List<global::FrmTemp.OperationLogModel> lo = new List<global::FrmTemp.OperationLogModel>();
+                                global::FrmTemp.OperationLogModel oTemp1 = new global::FrmTemp.OperationLogModel();
                                 oTemp1.Operator = Common.Mtd.UserName;
                                 oTemp1.OperatingForm = "W1193";
                                 oTemp1.OperatingType = "W1189";
                                 oTemp1.OperatingObject = dt.Rows[i]["FormulaNo"].ToString();
                                 oTemp1.OperatingTime = DateTime.Now;
 
-                                FrmTemp.OperationLogModel lom1 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom1 = new global::FrmTemp.OperationLogModel();
                                 lom1.Field = "W0030";
                                 lom1.NewValue = dt.Rows[i]["FormulaNo"].ToString();
 
-                                FrmTemp.OperationLogModel lom2 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom2 = new global::FrmTemp.OperationLogModel();
                                 lom2.Field = "W0031";
                                 lom2.NewValue = dt.Rows[i]["FormulaName"].ToString();
 
@@ -373,27 +373,27 @@ namespace Formulas
                             try
                             {
                                 //增加操作日志记录
-                                List<FrmTemp.OperationLogModel> lo = new List<FrmTemp.OperationLogModel>();
-                                FrmTemp.OperationLogModel oTemp1 = new FrmTemp.OperationLogModel();
+                                List<global::FrmTemp.OperationLogModel> lo = new List<global::FrmTemp.OperationLogModel>();
+                                global::FrmTemp.OperationLogModel oTemp1 = new global::FrmTemp.OperationLogModel();
                                 oTemp1.Operator = Common.Mtd.UserName;
                                 oTemp1.OperatingForm = "W1194";
                                 oTemp1.OperatingType = "W1189";
                                 oTemp1.OperatingObject = dt.Rows[i]["MaterialCode"].ToString();
                                 oTemp1.OperatingTime = DateTime.Now;
 
-                                FrmTemp.OperationLogModel lom1 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom1 = new global::FrmTemp.OperationLogModel();
                                 lom1.Field = "W0030";
                                 lom1.NewValue = dt.Rows[i]["FormulaNo"].ToString();
 
-                                FrmTemp.OperationLogModel lom2 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom2 = new global::FrmTemp.OperationLogModel();
                                 lom2.Field = "W0003";
                                 lom2.NewValue = dt.Rows[i]["MaterialCode"].ToString();
 
-                                FrmTemp.OperationLogModel lom3 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom3 = new global::FrmTemp.OperationLogModel();
                                 lom3.Field = "W0013";
                                 lom3.NewValue = new Formulas.BLL.Forms.B_Formula().GetBucketNo(dt.Rows[i]["MaterialCode"].ToString());
 
-                                FrmTemp.OperationLogModel lom4 = new FrmTemp.OperationLogModel();
+                                global::FrmTemp.OperationLogModel lom4 = new global::FrmTemp.OperationLogModel();
                                 lom4.Field = "W0037";
                                 lom4.NewValue = (Convert.ToDouble(dt.Rows[i]["MaterialWeight"]) * 1000).ToString("0.#");
 
@@ -499,7 +499,7 @@ namespace Formulas
                 try
                 {
                     //保存操作日志
-                    FrmTemp.AddOperationLog frm = new FrmTemp.AddOperationLog(Common.Mtd.UserName, this, Common.Mtd.listWordLangMapping);
+                    global::FrmTemp.AddOperationLog frm = new global::FrmTemp.AddOperationLog(Common.Mtd.UserName, this, Common.Mtd.listWordLangMapping);
                     frm.AddOpLogs += new Formulas.BLL.B_OperationLog().AddOperationLogs;
                     frm.AddtOperationLog(OldtFormula, dtFormula, dgvFormula, "W1193", "FormulaCode", null, null);
                 }
@@ -566,20 +566,20 @@ namespace Formulas
                     try
                     {
                         //增加操作日志记录
-                        FrmTemp.OperationLogModel o = new FrmTemp.OperationLogModel();;
-                        List<FrmTemp.OperationLogModel> lo = new List<FrmTemp.OperationLogModel>();
+                        global::FrmTemp.OperationLogModel o = new global::FrmTemp.OperationLogModel();;
+                        List<global::FrmTemp.OperationLogModel> lo = new List<global::FrmTemp.OperationLogModel>();
                         o.Operator = Common.Mtd.UserName;
                         o.OperatingForm = "W1194";
                         o.OperatingType = "W1190";
                         o.OperatingObject = dgvFormulaEntry.SelectedRows[0].Cells["MaterialNo"].Value.ToString();
                         o.OperatingTime = DateTime.Now;
 
-                        FrmTemp.OperationLogModel lom = new FrmTemp.OperationLogModel();
+                        global::FrmTemp.OperationLogModel lom = new global::FrmTemp.OperationLogModel();
                         lom.Field = "W0030";
                         lom.NewValue = txtFormulaCode.Text.Trim();
                         lo.Add(lom);
 
-                        lom = new FrmTemp.OperationLogModel();
+                        lom = new global::FrmTemp.OperationLogModel();
                         lom.Field = "W0003";
                         lom.NewValue= dgvFormulaEntry.SelectedRows[0].Cells["MaterialNo"].Value.ToString();
                         lo.Add(lom);
@@ -704,7 +704,7 @@ namespace Formulas
                 try
                 {
                     //保存操作日志
-                    FrmTemp.AddOperationLog frm = new FrmTemp.AddOperationLog(Common.Mtd.UserName, this, Common.Mtd.listWordLangMapping);
+                    global::FrmTemp.AddOperationLog frm = new global::FrmTemp.AddOperationLog(Common.Mtd.UserName, this, Common.Mtd.listWordLangMapping);
                     frm.AddOpLogs += new Formulas.BLL.B_OperationLog().AddOperationLogs;
                     frm.AddtOperationLog(OldtFormulaEntry, dtFormulaEntry, dgvFormulaEntry, "W1194", "MaterialNo", txtFormulaCode.Text.ToString(), "W0030");
                 }

@@ -31,7 +31,7 @@ namespace Formulas
     /// </summary>
     [Export(typeof(IFormManageCompose))]
     [ExportMetadata("name", "M043")]
-   public class frm_FormulaGroup:FrmTemp.FrmTemp
+   public class frm_FormulaGroup:FrmTemp
    {
        /// <summary>
        /// One business object serves binding, the delete check and the delete; history entries go

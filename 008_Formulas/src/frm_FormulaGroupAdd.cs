@@ -22,7 +22,7 @@ using System.ComponentModel.Composition;
 
 namespace Formulas
 {
-    public class frm_FormulaGroupAdd : FrmTemp.FrmTemp
+    public class frm_FormulaGroupAdd : FrmTemp
     {
         private System.Windows.Forms.CheckBox cbClose;
         private System.Windows.Forms.Button btnClose;

@@ -20,7 +20,7 @@ using FrmTemp;
 
 namespace Formulas
 {
-    public class frm_FormulaGroupChange : FrmTemp.FrmTemp
+    public class frm_FormulaGroupChange : FrmTemp
     {
         /// <summary>
         /// 当前配方

@@ -12,7 +12,6 @@ using Reports.BLL;
 using Reports.BLL.Forms;
 using Reports.Common;
 using FilesOperation;
-using Reports.Forms.Reports;
 
 namespace Reports
 {

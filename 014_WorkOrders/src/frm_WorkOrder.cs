@@ -22,7 +22,7 @@ namespace WorkOrders
 {
     [Export(typeof(ComponentParts.IFormManageCompose))]
     [ExportMetadata("name", "M010")]
-    public class frm_WorkOrder : FrmTemp.FrmTemp
+    public class frm_WorkOrder : FrmTemp
     {
         #region 属性
 

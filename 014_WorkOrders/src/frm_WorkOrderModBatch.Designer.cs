@@ -364,7 +364,7 @@ namespace WorkOrders
 
                     try
                     {
-                        FrmTemp.OperationLogModel logModel = new FrmTemp.OperationLogModel()
+                        global::FrmTemp.OperationLogModel logModel = new global::FrmTemp.OperationLogModel()
                         {
                             Operator = Common.Mtd.UserName,
                             OperatingForm = "W0098",
@@ -372,10 +372,10 @@ namespace WorkOrders
                             OperatingObject = this.txtWorkOrderNo.Text,
                             OperatingTime = DateTime.Now,
                         };
-                        List<FrmTemp.OperationLogModel> logModels = new List<FrmTemp.OperationLogModel>();
-                        logModels.Add(new FrmTemp.OperationLogModel() { Field = "W0084", NewValue = this.txtWorkOrderNo.Text });
-                        logModels.Add(new FrmTemp.OperationLogModel() { Field = "W0100", NewValue = this.txtProductNo.Text });
-                        logModels.Add(new FrmTemp.OperationLogModel() { Field = "W0122", NewValue = this.txtTargetBatchNum.Text, OldValve = this.txtOrderBatchNum.Text });
+                        List<global::FrmTemp.OperationLogModel> logModels = new List<global::FrmTemp.OperationLogModel>();
+                        logModels.Add(new global::FrmTemp.OperationLogModel() { Field = "W0084", NewValue = this.txtWorkOrderNo.Text });
+                        logModels.Add(new global::FrmTemp.OperationLogModel() { Field = "W0100", NewValue = this.txtProductNo.Text });
+                        logModels.Add(new global::FrmTemp.OperationLogModel() { Field = "W0122", NewValue = this.txtTargetBatchNum.Text, OldValve = this.txtOrderBatchNum.Text });
 
                         new BLL.B_OperationLog().AddOperationLogs(logModels, logModel);
                     }

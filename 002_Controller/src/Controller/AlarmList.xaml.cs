@@ -3,7 +3,6 @@
  * only when the system configuration turns that column on, and clicking a row's help image opens
  * the matching topic in a compiled help file.
  */
-using Controller.SystemController;
 using ControllerLib.Business.Model;
 using System;
 using System.Collections.Generic;

@@ -14,7 +14,6 @@ using System.Windows.Input;
 using CommonControl;
 using ComponentParts;
 using Common;
-using ControllerLib.Property.ModelCore;
 using ControllerLib.Business.Convert;
 using ControllerLib.Business.Component;
 using System.Configuration;
@@ -24,13 +23,10 @@ using RedisService.DeviceItem;
 using System.ComponentModel;
 using ControllerLib.MsgBox;
 using RedisService.Factory;
-using CommonControl.LanguageControl;
 using System.Windows.Media;
 using System.Net.Sockets;
-using Opc.Ua.Reference.Client.DataAccess;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
-using ControllerLib.Business.View;
 using Controller.SystemConfig;
 
 namespace Controller

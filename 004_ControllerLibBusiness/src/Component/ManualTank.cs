@@ -446,7 +446,7 @@ namespace ControllerLib.Business.Component
                             // The alarm output is always set on overweight. The weighing-error
                             // flag and Overproof run only while MachineAttribute.ConfirmOverproof
                             // is false.
-                            if (this.MachineAttribute.ConfirmOverproof == false)
+                            if (MachineAttribute.ConfirmOverproof == false)
                             {
                                 this.Parameter.IsWeighingError = true;
                                 Overproof();

@@ -1,7 +1,5 @@
 using Common;
-using ControllerDAL.MainDB;
 using ControllerLib.Business.Model;
-using ControllerModel.MainDB;
 using RedisService.Redis;
 using System;
 

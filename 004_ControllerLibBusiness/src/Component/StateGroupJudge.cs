@@ -1,9 +1,4 @@
-using Controller.CommType;
-using Controller.Model;
-using ControllerDAL.MainDB;
 using ControllerLib.Business.Model;
-using ControllerModel.MainDB;
-using Modbus.CommandSet;
 using System.ComponentModel;
 
 namespace ControllerLib.Business.Component

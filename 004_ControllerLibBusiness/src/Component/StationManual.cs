@@ -598,7 +598,7 @@ namespace ControllerLib.Business.Component
                             ManualScaleStationParameter.TareWeight = 0.0;
                             if (ManualWeightingParameter.OnLineManualScaleType == 3)
                             {
-                                if (StationParameters != null && StationParameters.Count != 0)
+                                if (StationParameters != null && StationParameters.Count() != 0)
                                 {
                                     ControllerLib.Business.Model.StationParameter stationParameter = StationParameters.Where((ControllerLib.Business.Model.StationParameter wb) => wb.WorkOrderNo == WorkOrder.WorkOrderNo && wb.Batch == WorkOrder.Batch).FirstOrDefault();
                                     if (stationParameter != null)
@@ -674,9 +674,9 @@ namespace ControllerLib.Business.Component
                                 formulaModel.IsAutoMeasuring = false;
                                 formulaModel.MaterialNo = item.MaterialNo;
                                 formulaModel.MaterialName = item.MaterialName;
-                                formulaModel.SetValue = item.SetValue;
-                                formulaModel.Tolerance = item.Tolerance;
-                                formulaModel.Drop = item.Drop;
+                                formulaModel.SetValue = (double)item.SetValue;
+                                formulaModel.Tolerance = (double)item.Tolerance;
+                                formulaModel.Drop = (double)item.Drop;
                                 CurrentWorkOrder.FormulaModels.Add(formulaModel);
                             }
                         }
@@ -696,12 +696,12 @@ namespace ControllerLib.Business.Component
                                 {
                                     formulaModel.MaterialNo = item2.MaterialNo;
                                     formulaModel.MaterialName = item2.MaterialName;
-                                    formulaModel.SetValue = item2.SetValue;
-                                    formulaModel.Tolerance = item2.Tolerance;
-                                    formulaModel.Drop = item2.Drop;
-                                    formulaModel.Speed2 = item2.Speed2;
-                                    formulaModel.Speed3 = item2.Speed3;
-                                    formulaModel.Inching = item2.Inching;
+                                    formulaModel.SetValue = (double)item2.SetValue;
+                                    formulaModel.Tolerance = (double)item2.Tolerance;
+                                    formulaModel.Drop = (double)item2.Drop;
+                                    formulaModel.Speed2 = (double)item2.Speed2;
+                                    formulaModel.Speed3 = (double)item2.Speed3;
+                                    formulaModel.Inching = (double)item2.Inching;
                                     break;
                                 }
                             }

@@ -20,6 +20,7 @@ namespace ControllerLib.Business.Component
     using System.Text.RegularExpressions;
     using System.Threading;
     using Device = RedisService.DeviceItem.Device;
+    using Group = RedisService.DeviceItem.Group;
     using LogType = Common.Log.LogType;
     using OpcDevice = Opc.Ua.Reference.Client.Device;
 

@@ -55,7 +55,7 @@ namespace ControllerLib.Business.Component
         bool isFormulaWrite = true;
         bool isWeighingRead = true;
         ArrayList arrLog;
-        public StationsPLC(int Number, int Each, RedisDatabaseEx redisDbEx, RedisDatabaseEx redisTIEx, DeviceService deviceService, Dictionary<string, string> systemConfig, Dictionary<string, string> loginUser, RedisDatabaseEx redis14, RedisDatabaseEx redis15, Dictionary<string, string> AlarmLanguage, Device.Server OpcServer) : base(Number, Each, redisDbEx, redisTIEx, deviceService, systemConfig, loginUser, redis14, redis15, AlarmLanguage, OpcServer)
+        public StationsPLC(int Number, int Each, RedisDatabaseEx redisDbEx, RedisDatabaseEx redisTIEx, DeviceService deviceService, Dictionary<string, string> systemConfig, Dictionary<string, string> loginUser, RedisDatabaseEx redis14, RedisDatabaseEx redis15, Dictionary<string, string> AlarmLanguage, Server OpcServer) : base(Number, Each, redisDbEx, redisTIEx, deviceService, systemConfig, loginUser, redis14, redis15, AlarmLanguage, OpcServer)
         {
             try
             {
@@ -1144,38 +1144,38 @@ namespace ControllerLib.Business.Component
                             break;
                         case 2001:
                             this.SystemState.Scram = (bool)item.Value;
-                            this.InputState.Scram = this.SystemState.Scram;
+                            InputState.Scram = this.SystemState.Scram;
                             break;
                         case 2002:
-                            this.InputState.ReleaseAlarm = (bool)item.Value;
+                            InputState.ReleaseAlarm = (bool)item.Value;
                             break;
                         case 2006:
-                            this.InputState.InPlaceSensor = (bool)item.Value;
+                            InputState.InPlaceSensor = (bool)item.Value;
                             break;
                         case 2007:
-                            this.InputState.RiseConfirm = (bool)item.Value;
+                            InputState.RiseConfirm = (bool)item.Value;
                             break;
                         case 2008:
-                            this.InputState.DeclineConfirm = (bool)item.Value;
+                            InputState.DeclineConfirm = (bool)item.Value;
                             break;
                         case 2009:
-                            this.InputState.DebugLockingSensor = (bool)item.Value;
+                            InputState.DebugLockingSensor = (bool)item.Value;
                             break;
                         case 2010:
-                            this.InputState.DebugPassConfirm = (bool)item.Value;
+                            InputState.DebugPassConfirm = (bool)item.Value;
                             break;
                         case 2016:
-                            this.InputState.OutputBarrelHeapSensor = (bool)item.Value;
+                            InputState.OutputBarrelHeapSensor = (bool)item.Value;
                             break;
                         case 2017:
-                            this.InputState.DebugHeapSensor = (bool)item.Value;
+                            InputState.DebugHeapSensor = (bool)item.Value;
                             break;
                         case 2019:
-                            this.InputState.SmallWeightConfirm = (bool)item.Value;
+                            InputState.SmallWeightConfirm = (bool)item.Value;
                             SmallWeightConfirm.Value = (bool)item.Value;
                             break;
                         case 2020:
-                            this.InputState.PrintBarcode = (bool)item.Value;
+                            InputState.PrintBarcode = (bool)item.Value;
                             ManualPrintBarcode.Value = (bool)item.Value;
                             break;
                         case 2021:
@@ -1184,17 +1184,17 @@ namespace ControllerLib.Business.Component
                             {
                                 RemoveAlarm();
                             }
-                            this.InputState.RemoveAlarm = _RemoveAlarm;
+                            InputState.RemoveAlarm = _RemoveAlarm;
                             break;
                         case 2022:
-                            this.InputState.Pause = (bool)item.Value;
+                            InputState.Pause = (bool)item.Value;
                             this.SystemState.Pause = (bool)item.Value;
                             break;
                         case 2031:
-                            this.InputState.CheckRiseConfirm = (bool)item.Value;
+                            InputState.CheckRiseConfirm = (bool)item.Value;
                             break;
                         case 2032:
-                            this.InputState.CheckDeclineConfirm = (bool)item.Value;
+                            InputState.CheckDeclineConfirm = (bool)item.Value;
                             break;
                         case 2033:
                             this.OutputState.CheckUpDown = (bool)item.Value;

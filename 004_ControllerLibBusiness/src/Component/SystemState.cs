@@ -16,11 +16,11 @@ namespace ControllerLib.Business.Component
         public delegate void ValueChangeEventArgs(string propertyName, Object Value);
         public event ValueChangeEventArgs ValueChange;
 
-        private Visibility _FactoryDog = Visibility.Collapsed;
+        private int _FactoryDog = (int)Visibility.Collapsed;
         public Visibility FactoryDog
         {
-            get => _FactoryDog;
-            set { if (_FactoryDog != value) { _FactoryDog = value; } OnPropertyChanged("FactoryDog"); }
+            get => (Visibility)_FactoryDog;
+            set { if (_FactoryDog != (int)value) { _FactoryDog = (int)value; } OnPropertyChanged("FactoryDog"); }
         }
 
         private ActionSteps _CurrentStep = ActionSteps.Default;

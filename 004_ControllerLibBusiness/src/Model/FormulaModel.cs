@@ -6,7 +6,7 @@
  * those are not pushed to the interface. Both notifying setters store the value and raise
  * PropertyChanged on every assignment, even an unchanged one.
  */
-using static ControllerLib.Business.Model.CommonEnum;
+using ControllerLib.Business.Model.CommonEnum;
 
 namespace ControllerLib.Business.Model
 {

@@ -34,13 +34,13 @@ namespace ControllerLib.Business.Model
                     // The fields are assigned one after another, so if a later column is missing
                     // or not numeric, the earlier ones are already set and the rest keep their
                     // defaults; the error is logged and not rethrown.
-                    ZeroUpperlimit = Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroUpperlimit)].ToString());
-                    ZeroLowerlimit = Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroLowerlimit)].ToString());
-                    ZeroStableTimes = Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroStableTimes)].ToString());
-                    WeightStableTimes = Convert.ToDouble(ManualsParameter.Rows[0][nameof(WeightStableTimes)].ToString());
+                    ZeroUpperlimit = System.Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroUpperlimit)].ToString());
+                    ZeroLowerlimit = System.Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroLowerlimit)].ToString());
+                    ZeroStableTimes = System.Convert.ToDouble(ManualsParameter.Rows[0][nameof(ZeroStableTimes)].ToString());
+                    WeightStableTimes = System.Convert.ToDouble(ManualsParameter.Rows[0][nameof(WeightStableTimes)].ToString());
                     // Only the exact text "Y" gives true; "y", "1" and "Yes" give false.
                     IsManualTare = ManualsParameter.Rows[0][nameof(IsManualTare)].ToString() == "Y" ? true : false;
-                    BucketAutoCloseTime = Convert.ToDouble(ManualsParameter.Rows[0][nameof(BucketAutoCloseTime)].ToString());
+                    BucketAutoCloseTime = System.Convert.ToDouble(ManualsParameter.Rows[0][nameof(BucketAutoCloseTime)].ToString());
                 }
             }
             catch (Exception ex)

@@ -10,7 +10,7 @@
  */
 using System.Collections.Generic;
 
-using static ControllerLib.Business.Model.CommonEnum;
+using ControllerLib.Business.Model.CommonEnum;
 
 using OpcModel = Opc.Ua.Reference.Client.Device;
 

@@ -8,7 +8,7 @@
  * read-only text that is rebuilt on each read from five run flags.
  */
 using System.Windows;
-using static ControllerLib.Business.Model.CommonEnum;
+using ControllerLib.Business.Model.CommonEnum;
 
 namespace ControllerLib.Business.Model
 {

@@ -13,7 +13,6 @@ using System.Xml;
 using System.Data;
 using System.Net.Sockets;
 using FilesOperation;
-using FilesOperation.Common;
 using AutoScale.Model;
 
 namespace BaseData.Common

@@ -35,6 +35,7 @@ namespace FactorySettings.Froms
             this.cbIOConfig1 = new System.Windows.Forms.CheckBox();
             this.cbBuckets = new System.Windows.Forms.CheckBox();
             this.btnClearDatabase = new System.Windows.Forms.Button();
+            this.btnEmailConfig = new System.Windows.Forms.Button();
             this.cbBucket = new System.Windows.Forms.CheckBox();
             this.cbBucketFlow = new System.Windows.Forms.CheckBox();
             this.lblDog = new System.Windows.Forms.Label();
@@ -135,6 +136,17 @@ namespace FactorySettings.Froms
             this.btnClearDatabase.UseVisualStyleBackColor = true;
             this.btnClearDatabase.Click += new System.EventHandler(this.btnClearDatabase_Click);
             // 
+            // btnEmailConfig
+            // 
+            this.btnEmailConfig.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.None));
+            this.btnEmailConfig.Location = new System.Drawing.Point(193, 281);
+            this.btnEmailConfig.Name = "btnEmailConfig";
+            this.btnEmailConfig.Size = new System.Drawing.Size(194, 23);
+            this.btnEmailConfig.TabIndex = 61;
+            this.btnEmailConfig.Text = "邮件设置";
+            this.btnEmailConfig.UseVisualStyleBackColor = true;
+            this.btnEmailConfig.Click += new System.EventHandler(this.btnEmailConfig_Click);
+            // 
             // cbBucket
             // 
             this.cbBucket.Anchor = ((System.Windows.Forms.AnchorStyles)(System.Windows.Forms.AnchorStyles.None));
@@ -187,6 +199,7 @@ namespace FactorySettings.Froms
             this.Controls.Add(this.cbIOConfig1);
             this.Controls.Add(this.cbBuckets);
             this.Controls.Add(this.btnClearDatabase);
+            this.Controls.Add(this.btnEmailConfig);
             this.MinimizeBox = false;
             this.Name = "frm_RestoreSettings";
             this.ShowIcon = false;
@@ -207,6 +220,7 @@ namespace FactorySettings.Froms
         private System.Windows.Forms.CheckBox cbIOConfig1;
         private System.Windows.Forms.CheckBox cbBuckets;
         private System.Windows.Forms.Button btnClearDatabase;
+        private System.Windows.Forms.Button btnEmailConfig;
         private System.Windows.Forms.CheckBox cbBucket;
         private System.Windows.Forms.CheckBox cbBucketFlow;
         private System.Windows.Forms.Label lblDog;

@@ -224,7 +224,7 @@ namespace AutoScaleFlowMonitor.Common
             {
                 UriBuilder uri = new UriBuilder(Assembly.GetExecutingAssembly().CodeBase);
                 string path = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));               
-                return path.Substring(0,path.LastIndexOf("\\"));
+                return path.Substring(0,path.LastIndexOf(Path.DirectorySeparatorChar));
             }
         }
 

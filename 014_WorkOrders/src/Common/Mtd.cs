@@ -601,7 +601,7 @@ namespace WorkOrders.Common
             {
                 UriBuilder uri = new UriBuilder(Assembly.GetExecutingAssembly().CodeBase);
                 string url = Path.GetDirectoryName(Uri.UnescapeDataString(uri.Path));
-                return url.Substring(0, url.LastIndexOf("\\"));
+                return url.Substring(0, url.LastIndexOf(Path.DirectorySeparatorChar));
             }
         }
 

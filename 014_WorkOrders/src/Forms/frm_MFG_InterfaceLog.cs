@@ -32,7 +32,7 @@ namespace WorkOrders.Forms
         B_InterfaceLog bm = new B_InterfaceLog();
       
         InterfaceLogModel interfaceLogModel = new Model.InterfaceLogModel();
-        BLLWorkOrder bw = new BLL.B_WorkOrder();
+        BLLWorkOrder bw = new BLLWorkOrder();
 
 
         public frm_MFG_InterfaceLog()

@@ -476,6 +476,7 @@ namespace WorkOrders.dbHelper
             {
                 SqlDataAdapter da = new SqlDataAdapter(sql, con);
                 SqlCommandBuilder sqlcb = new SqlCommandBuilder(da);
+                sqlcb.ConflictOption = ConflictOption.OverwriteChanges;
                 da.Update(dt);
 
                 dgv.Update();

@@ -10,13 +10,11 @@ namespace Controller.Forms
     using global::Common;
     using Controller.Forms.Common;
     using ControllerLib;
-    using CommonControl;
     using RedisService.Redis;
     using RedisService.DeviceItem;
-    using FrmTemp;
+    using global::FrmTemp;
     using System.Data;
     using Opc.Ua;
-    using Opc.Ua.Client;
     using System.Linq;
 
     /// <summary>

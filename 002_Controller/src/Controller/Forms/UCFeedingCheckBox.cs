@@ -259,7 +259,7 @@ namespace Controller.Forms
         /// <summary>
         /// 根据语言配置替换当前语言文字
         /// </summary>
-        public virtual void SetFormLanguage(Control control, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
+        public virtual void SetFormLanguage(Control control, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
         {
             try
             {
@@ -279,7 +279,7 @@ namespace Controller.Forms
         /// <summary>
         /// 更新语言
         /// </summary>
-        private void SetLanguage(Control ctrl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void SetLanguage(Control ctrl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {
@@ -294,7 +294,7 @@ namespace Controller.Forms
         /// <summary>
         /// 递归
         /// </summary>
-        private void ChgLang(Control ctl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang(Control ctl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             string _funControlName = string.Empty;
             string _wordName = string.Empty;
@@ -355,7 +355,7 @@ namespace Controller.Forms
         /// <summary>
         /// 改变窗体内下拉列表语言
         /// </summary>
-        private void ChgLang2(string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang2(string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             var fields = FrmControl.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             string _wordName;
@@ -395,9 +395,9 @@ namespace Controller.Forms
         /// <summary>
         /// 根据配置文件取文字
         /// </summary>
-        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
-            FrmTemp.WordLangMappingModel _wordModel;
+            global::FrmTemp.WordLangMappingModel _wordModel;
             try
             {
                 if (listWordLangMapping == null)

@@ -1,8 +1,10 @@
 using Common;
 using FilesOperation;
+using Log = FilesOperation.Log;
 using FrmTemp;
 using Opc.Ua.Reference.Client;
 using Opc.Ua.Reference.Client.Device;
+using Device = Opc.Ua.Reference.Client.Device;
 using Opc.Ua.Reference.Client.Event;
 using System;
 using System.Collections;

@@ -421,7 +421,7 @@ namespace Controller.Forms
         #region 多语言
 
         public virtual void SetFormLanguage(Control control, string language,
-         List<FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
+         List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
         {
             try
             {
@@ -443,7 +443,7 @@ namespace Controller.Forms
         }
 
         private void SetLanguage(System.Windows.Forms.Control ctrl, string language,
-            List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+            List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {
@@ -463,7 +463,7 @@ namespace Controller.Forms
         /// <param name="ctl">form</param>
         /// <param name="language">language</param>
         private void ChgLang(Control ctl, string language,
-            List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+            List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             string wordCode = string.Empty;
             string wordText = string.Empty;
@@ -531,7 +531,7 @@ namespace Controller.Forms
         /// </summary>
         /// <param name="language"></param>
         private void ChgLang2(string language,
-            List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+            List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             FieldInfo[] fields = this.FrmControl.GetType().GetFields(System.Reflection.BindingFlags.NonPublic |
                     System.Reflection.BindingFlags.Instance);
@@ -574,7 +574,7 @@ namespace Controller.Forms
         }
 
         protected string GetWordTextByFormControlName(string formName, string ControlName, string language,
-            List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+            List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {

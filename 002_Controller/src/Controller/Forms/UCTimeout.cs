@@ -1,7 +1,5 @@
 using Common;
 using ComponentParts;
-using Controller.ComFunc;
-using Controller.FCore.Models;
 using FilesOperation;
 using RedisService;
 using RedisService.DeviceItem;
@@ -314,7 +312,7 @@ namespace Controller.Forms
             MessageBox.Show(e.Exception.Message);
         }
 
-        public virtual void SetFormLanguage(System.Windows.Forms.Control control, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
+        public virtual void SetFormLanguage(System.Windows.Forms.Control control, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
         {
             try
             {
@@ -341,7 +339,7 @@ namespace Controller.Forms
             }
         }
 
-        private void SetLanguage(System.Windows.Forms.Control ctrl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void SetLanguage(System.Windows.Forms.Control ctrl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {
@@ -355,7 +353,7 @@ namespace Controller.Forms
             }
         }
 
-        private void ChgLang(System.Windows.Forms.Control ctl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang(System.Windows.Forms.Control ctl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             string name = string.Empty;
             var FormName = string.Empty;
@@ -420,7 +418,7 @@ namespace Controller.Forms
         /// <summary>
         /// 改变菜单多语言
         /// </summary>
-        private void ChgLang2(string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang2(string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             System.Reflection.FieldInfo[] fis = FrmControl.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
             foreach (var item in fis)
@@ -457,7 +455,7 @@ namespace Controller.Forms
             }
         }
 
-        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {

@@ -288,7 +288,7 @@ namespace Controller.Forms
         /// 根据不同语言显示不同文字
         /// </summary>
         /// <param name="language"></param>
-        public virtual void SetFormLanguage(Control control, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
+        public virtual void SetFormLanguage(Control control, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Dictionary<string, Hashtable> multilingual)
         {
             try
             {
@@ -306,7 +306,7 @@ namespace Controller.Forms
             }
         }
 
-        private void SetLanguage(Control ctrl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void SetLanguage(Control ctrl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {
@@ -320,7 +320,7 @@ namespace Controller.Forms
         }
 
         //  登是一个递归函数，用于遍历窗体上的所有控件，并根据映射关系设置文本
-        private void ChgLang(Control ctl, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang(Control ctl, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             string controlName = string.Empty;
             string languageStr = string.Empty;
@@ -383,7 +383,7 @@ namespace Controller.Forms
             }
         }
 
-        private void ChgLang2(string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        private void ChgLang2(string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             System.Reflection.FieldInfo[] fs = FrmControl.GetType().GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
             foreach (System.Reflection.FieldInfo f in fs)
@@ -423,12 +423,12 @@ namespace Controller.Forms
             }
         }
 
-        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
+        protected string GetWordTextByFormControlName(string formName, string ControlName, string language, List<global::FrmTemp.WordLangMappingModel> listWordLangMapping, Hashtable hTable)
         {
             try
             {
                 if (listWordLangMapping == null) return string.Empty;
-                FrmTemp.WordLangMappingModel wordObj = listWordLangMapping.Find(o => o.FormName == formName && o.ControlName == ControlName);
+                global::FrmTemp.WordLangMappingModel wordObj = listWordLangMapping.Find(o => o.FormName == formName && o.ControlName == ControlName);
                 if (wordObj != null)
                 {
                     return (hTable.ContainsKey(wordObj.WordCode) && hTable[wordObj.WordCode] != null) ? hTable[wordObj.WordCode].ToString() : string.Empty;

@@ -1,4 +1,3 @@
-using Common.Parameter;
 using ComponentParts;
 using Controller.Forms.Common;
 using Opc.Ua.Reference.Client;

@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
-using FilesOperation = Common.FilesOperation;
 
 namespace Controller.SystemConfig
 {
@@ -31,7 +30,7 @@ namespace Controller.SystemConfig
                 XmlDocument xmlDoc = new XmlDocument();
                 XmlReaderSettings settings = new XmlReaderSettings();
                 settings.IgnoreComments = true;//忽略文档里面的注释
-                XmlReader reader = XmlReader.Create($@"{FilesOperation.AssemblyDirectory}\OPCUADeviceService.xml", settings);
+                XmlReader reader = XmlReader.Create($@"{Common.FilesOperation.AssemblyDirectory}\OPCUADeviceService.xml", settings);
                 xmlDoc.Load(reader);
                 XmlElement xe = xmlDoc.DocumentElement;
                 XmlNodeList servers = xe.GetElementsByTagName("Server");

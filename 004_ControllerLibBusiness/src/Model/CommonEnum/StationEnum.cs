@@ -4,7 +4,9 @@ namespace ControllerLib.Business.Model.CommonEnum
     {
         Empty,
         NotMeasuringTank,
-        MeasuringTank
+        MeasuringTank,
+        NotMeasuringWeight = NotMeasuringTank,
+        Conveyor = Empty
     }
 
     public enum TankChangeTypeEnum

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using Formulas.DAL.Forms;
 using Formulas.Model;
-using Formulas.Model.DB;
 using System.Data.SqlClient;
 
 namespace Formulas.BLL.Forms

@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace Tests
+{
+    /// <summary>
+    /// Plays the user at the modal windows a screen's handler opens (its dialogs, MessageBoxes, the file dialog):
+    /// a WinForms timer on the test's UI thread hands each newly shown window, in order, to the next step.
+    /// MessageBoxes are read into Messages and answered Yes / OK unless a step says otherwise.
+    /// Mono's own forms: MessageBox.MessageBoxForm (msgbox_text, msgbox_buttons), CommonDialog's form (owner).
+    /// </summary>
+    public sealed class FormDriver : IDisposable
+    {
+        const BindingFlags Any = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        readonly Timer timer = new Timer { Interval = 30 };
+        readonly HashSet<Form> seen = new HashSet<Form>();
+        readonly Queue<Action<Form>> steps = new Queue<Action<Form>>();
+        public readonly List<string> Messages = new List<string>();
+        public DialogResult Answer = DialogResult.Yes;
+
+        public FormDriver()
+        {
+            foreach (Form f in Application.OpenForms) seen.Add(f);
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (!f.Visible || !seen.Add(f)) continue;
+                    if (f.GetType().Name == "MessageBoxForm")
+                    {
+                        Messages.Add((string)Get(f, "msgbox_text"));
+                        bool yesNo = (MessageBoxButtons)Get(f, "msgbox_buttons") == MessageBoxButtons.YesNo;
+                        f.BeginInvoke((Action)(() => f.DialogResult = yesNo ? Answer : DialogResult.OK));
+                    }
+                    else if (steps.Count > 0)
+                    {
+                        Action<Form> step = steps.Dequeue();
+                        f.BeginInvoke((Action)(() => step(f)));
+                    }
+                }
+            };
+            timer.Start();
+        }
+
+        /// <summary>The next window (not a MessageBox) that opens is handed to step.</summary>
+        public FormDriver Then(Action<Form> step) { steps.Enqueue(step); return this; }
+
+        /// <summary>Chooses path in the file dialog that opens next and presses its Open button.</summary>
+        public FormDriver OpenFile(string path)
+        {
+            return Then(f =>
+            {
+                object dialog = Get(f, "owner");
+                ((ComboBox)Get(dialog, "fileNameComboBox")).Text = path;
+                ((Button)Get(dialog, "openSaveButton")).PerformClick();
+            });
+        }
+
+        public static object Get(object o, string field)
+        {
+            for (Type t = o.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo fi = t.GetField(field, Any);
+                if (fi != null) return fi.GetValue(o);
+            }
+            throw new MissingFieldException(o.GetType().Name, field);
+        }
+
+        public static T Get<T>(object o, string field) { return (T)Get(o, field); }
+
+        /// <summary>Runs a form's own event handler, e.g. Invoke(frm, "tsmSave_Click").</summary>
+        public static void Invoke(object form, string handler)
+        {
+            for (Type t = form.GetType(); t != null; t = t.BaseType)
+            {
+                MethodInfo m = t.GetMethod(handler, Any | BindingFlags.DeclaredOnly);
+                if (m != null) { m.Invoke(form, new object[] { form, EventArgs.Empty }); return; }
+            }
+            throw new MissingMethodException(form.GetType().Name, handler);
+        }
+
+        public void Dispose()
+        {
+            timer.Dispose();
+        }
+    }
+}

@@ -1,0 +1,95 @@
+using System;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using StackExchange.Redis;
+using Xunit;
+
+namespace Tests.Controller
+{
+    /// <summary>
+    /// 004 weighing cycle: the stations as 002 ControllerDisplay builds them, started as its Start button starts them
+    /// once CheckDog has passed (SystemRun), the PLC / indicator / inverters answering as the machine would (Line).
+    /// </summary>
+    [Collection("Services")]
+    public class StationsTests
+    {
+        internal const string Conn = "Data Source=127.0.0.1;Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout=15";
+
+        internal static DataTable Sql(string sql, params object[] args)
+        {
+            using (var c = new SqlConnection(Conn))
+            using (var cmd = new SqlCommand(sql, c))
+            {
+                for (int i = 0; i < args.Length; i++) cmd.Parameters.AddWithValue("@p" + i, args[i]);
+                var dt = new DataTable();
+                new SqlDataAdapter(cmd).Fill(dt);
+                return dt;
+            }
+        }
+
+        /// <summary>A work order of `batches` batches for tanks NO.01 / NO.02 (kg), first in the queue; stock in both buckets</summary>
+        internal static string SeedWorkOrder(int batches, decimal set1, decimal set2, decimal tolerance)
+        {
+            string wo = "WO" + DateTime.Now.ToString("HHmmssfff"), guid = Guid.NewGuid().ToString("N");
+            Sql("update t_MFG_WorkOrder set OrderState=3 where OrderState in (1,2)");
+            Sql("insert into t_MFG_Formula(GUID,FormulaCode,FormulaName) values(@p0,@p1,@p1)", guid, "F-" + wo);
+            Sql("insert into t_MFG_WorkOrder(WorkOrderNo,FormulaGUID,ProductNo,TargetBatchNum,FinishBatchNum,OrderState,SortID,StartTime) values(@p0,@p1,'P1',@p2,0,1,1,getdate())", wo, guid, batches);
+            int i = 0;
+            foreach (var set in new[] { set1, set2 })
+            {
+                string ch = "NO.0" + ++i, part = "M" + i;
+                Sql("insert into t_MFG_WorkOrderFormula(WorkOrderNo,ChannelNo,MaterialNo,MaterialWeight,Tolerance,DropDiff) values(@p0,@p1,@p2,@p3,@p4,0.005)", wo, ch, part, set, tolerance);
+                Sql("if not exists(select 1 from t_BAS_Parts where PartNo=@p0) insert into t_BAS_Parts(PartNo,PartName,PartClass) values(@p0,@p1,'5')", part, "Material " + i);
+                Sql("update t_BAS_BucketStock set Validflag=0 where BucketNo=@p0", ch);
+                Sql("insert into t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,Validflag) values(@p0,@p1,100,100,@p2,1)", part, ch, "BC-" + wo + i);
+            }
+            return wo;
+        }
+
+        static T InLine<T>(int manualType, Func<Line, T> run)
+        {
+            var dom = AppDomain.CreateDomain("line", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var line = (Line)dom.CreateInstanceAndUnwrap(typeof(Line).Assembly.FullName, typeof(Line).FullName);
+                line.Build(manualType);
+                return run(line);
+            }
+            finally { AppDomain.Unload(dom); }
+        }
+
+        [Fact]
+        public void One_batch_runs_from_start_to_its_records_and_print_request()
+        {
+            string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
+            var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
+            db14.HashDelete("PrintBarCode", "content");
+            bool stopped = InLine(0, l => l.RunToStop(240));
+            Assert.True(stopped, "the line did not run and stop again");
+
+            var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
+            Assert.Equal(new[] { "NO.01", "NO.02" }, records.Rows.Cast<DataRow>().Select(r => (string)r["ChannelNo"]));
+            Assert.InRange((decimal)records.Rows[0]["WeighingValue"], 0.295m, 0.32m);
+            Assert.InRange((decimal)records.Rows[1]["WeighingValue"], 0.195m, 0.22m);
+            Assert.All(records.Rows.Cast<DataRow>(), r => Assert.Equal(0, Convert.ToInt32(r["IsError"])));
+            var done = Sql("select Batch,Barcode,IsWeighingError from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo);
+            Assert.Equal(1, done.Rows.Count);
+            Assert.Equal(wo + "0001", done.Rows[0]["Barcode"]);
+            var order = Sql("select FinishBatchNum,OrderState from t_MFG_WorkOrder where WorkOrderNo=@p0", wo).Rows[0];
+            Assert.Equal(1, order["FinishBatchNum"]);
+            Assert.Equal(3, order["OrderState"]);
+            // 实时记录 + 扣库存
+            var drawn = Sql("select b.ChannelNo,b.WeighingValue,s.SignedQty from t_MFG_WeighingRecordBarcode b join t_BAS_BucketStock s on s.Barcode=b.Barcode where b.WorkOrderNo=@p0 and b.IsValid=1 order by b.ChannelNo", wo);
+            Assert.Equal(2, drawn.Rows.Count);
+            Assert.Equal(100m - (decimal)drawn.Rows[0]["WeighingValue"], (decimal)drawn.Rows[0]["SignedQty"]);
+            // 流量记录 in this month's Flowrecord database
+            string flowDb = "Flowrecord_" + DateTime.Now.ToString("yyyyMM") + "01";
+            Assert.True(Convert.ToInt32(Sql($"select count(*) from {flowDb}.dbo.flowrecord where WorkOrderNo=@p0", wo).Rows[0][0]) > 0);
+            // 打印请求
+            var content = JArray.Parse(db14.HashGet("PrintBarCode", "content"));
+            Assert.Equal(wo + "0001", (string)content[0]["Barcode"]);
+        }
+    }
+}

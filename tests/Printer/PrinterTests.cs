@@ -1,0 +1,117 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using ComponentParts;
+using ControllerModel;
+using Newtonsoft.Json;
+using StackExchange.Redis;
+using Xunit;
+
+namespace Tests.Printer
+{
+    /// <summary>
+    /// 012 label printing service, composed and started as BaseMWindow.LoadPrinter does (ComposeParts\Printer,
+    /// "SystemConfig" + "Languages", Action()); requests are written to Redis db14 PrintBarCode the way
+    /// 004 Stations.WorkOrderCompletionPrinter writes them; the TSCLib stand-in writes the labels to Labels\TSC.prn.
+    /// </summary>
+    [Collection("Services")]
+    public class PrinterTests
+    {
+        static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Printer");
+        static readonly string LabelFile = Path.Combine(Dir, "Labels", "TSC.prn");
+        static readonly IDatabase Db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
+        static IActionCompose service;
+
+        static Dictionary<string, string> SystemConfig()
+        {
+            return new Dictionary<string, string> { { "RedisConns", "" }, { "RedisIP", "127.0.0.1" }, { "CreateBarcode", "N" }, { "FactoryCode", "AWS" }, { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }, { "MachineID", "1" }, { "Language", "zh-CN" }, { "CompletedBarcodeExDateAddDays", "3" } };
+        }
+
+        /// <summary>
+        /// The running service (one per test run, as the main window starts one)
+        /// </summary>
+        internal static void StartService()
+        {
+            if (service != null) return;
+            var container = new CompositionContainer(new DirectoryCatalog(Dir));
+            container.ComposeExportedValue("SystemConfig", SystemConfig());
+            container.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());
+            service = container.GetExports<IActionCompose, IDictionary<string, object>>().Single(o => o.Metadata["name"] as string == "Printer").Value;
+            service.Action();
+        }
+
+        /// <summary>
+        /// Sends one request and returns the label text printed after it (once `expect` shows, plus what follows within 0.5 s)
+        /// </summary>
+        internal static string Print(Action send, string expect)
+        {
+            StartService();
+            long start = File.Exists(LabelFile) ? new FileInfo(LabelFile).Length : 0;
+            send();
+            string text = "";
+            for (int i = 0; i < 100 && !text.Contains(expect); i++)
+            {
+                Thread.Sleep(100);
+                text = Read(start);
+            }
+            Thread.Sleep(500);
+            return Read(start);
+        }
+
+        static string Read(long from)
+        {
+            byte[] all = File.Exists(LabelFile) ? File.ReadAllBytes(LabelFile) : new byte[0];
+            return from >= all.Length ? "" : Encoding.UTF8.GetString(all, (int)from, all.Length - (int)from);
+        }
+
+        static void Send004(WorkOrderCompletionBarcodeModel model)
+        {
+            string num = Db14.HashGet("PrintBarCode", "num");
+            num = string.IsNullOrEmpty(num) ? "1" : (Convert.ToInt32(num) + 1) > 255 ? "1" : (Convert.ToInt32(num) + 1).ToString();
+            Db14.HashSet("PrintBarCode", "content", JsonConvert.SerializeObject(new List<WorkOrderCompletionBarcodeModel> { model }));
+            Db14.HashSet("PrintBarCode", "num", num);
+        }
+
+        static WorkOrderCompletionBarcodeModel Batch(string wo, bool error, params WeighingRecordModel[] records)
+        {
+            return new WorkOrderCompletionBarcodeModel { WorkOrderNo = wo, FormulaNo = "F-PRT", CurrentBatch = 3, Batch = 5, Barcode = wo + "0003", IsWeighingError = error, ListWeighingRecordModels = records.ToList() };
+        }
+
+        [Fact]
+        public void BatchRequest_PrintsLabelWithWorkOrderBatchWeightAndBarcode_OnlyOnce()
+        {
+            string wo = "WOP" + DateTime.Now.ToString("HHmmssfff");
+            string label = Print(() => Send004(Batch(wo, false,
+                new WeighingRecordModel { ChannelNo_Sort = 1, WeighingValue = 1.25m, SetValue = 1.25m },
+                new WeighingRecordModel { ChannelNo_Sort = 2, WeighingValue = 0.5m, SetValue = 0.5m })), wo);
+
+            Assert.Contains("\"工单:" + wo + "\"", label);
+            Assert.Contains("\"批次:3\"", label);
+            Assert.Contains("\"重量:1750 g\"", label);
+            Assert.Contains("BARCODE 20,250,\"128\",50,1,0,2,2,\"" + wo + "0003\"", label);
+            Assert.Contains("PRINT 1,1", label);
+            Assert.Equal(1, label.Split('\n').Count(l => l.StartsWith("PRINT")));
+        }
+
+        [Fact]
+        public void BatchWithWeighingError_AddsDefectLabel()
+        {
+            string wo = "WOE" + DateTime.Now.ToString("HHmmssfff");
+            string label = Print(() => Send004(Batch(wo, true,
+                new WeighingRecordModel { ChannelNo_Sort = 4, WeighingValue = 0.9m, SetValue = 1m, IsError = 1 },
+                new WeighingRecordModel { ChannelNo_Sort = 7, WeighingValue = 0m, SetValue = 0.2m, IsError = 2 },
+                new WeighingRecordModel { ChannelNo_Sort = 2, WeighingValue = 0m, SetValue = 0.3m, IsError = 2 })), "(4)900 g");
+
+            Assert.Equal(2, label.Split('\n').Count(l => l.StartsWith("PRINT")));
+            Assert.Contains("\"(4)900 g\"", label);
+            Assert.Contains("\"[2]300 g\"", label);
+            Assert.Contains("\"[7]200 g\"", label);
+        }
+    }
+}
