@@ -25,7 +25,7 @@ namespace Common
             F_Main, FatalError, FormParam, IMPORTANT, KeyEvent, Log, LOGIN, LogToDB, Main, Manage, MiddleLayer, MS, Normal,
             OpcUa, Operate, PLCHAND_EX, Printer, ReadWriteOutReg, ScaleMsg, Service, SQLExecError, Station, StationRun,
             Stoop, string5, SysMessage, System, TankControl, TraceMode, UI, WARN, WORK, WorkOrders, WriteLog,
-            配料控制器, 异常消息, 称量中控
+            配料控制器, 异常消息, 方法执行日志, 操作, 称量中控
         }
 
         private static readonly Log instance = new Log();

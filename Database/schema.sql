@@ -576,3 +576,10 @@ FROM t_BAS_Buckets b
 LEFT JOIN t_BAS_Parts p ON p.PartNo = b.PartNo
 LEFT JOIN t_BAS_MachineParameter mp ON mp.MachineID = b.MachineID AND mp.ChannelNo = b.BucketNo
 GO
+-- stubs/MenuAuthority (sign-in stand-in): the menu codes each user group is granted
+CREATE TABLE [dbo].[t_SYS_UserGroupMenu](
+	[id] [int] IDENTITY(1,1) NOT NULL PRIMARY KEY,
+	[UserGroupNo] [nvarchar](50) NULL,
+	[MenuCode] [nvarchar](20) NULL
+)
+GO

@@ -51,7 +51,7 @@ INSERT INTO t_BAS_Shifts([Guid], ShiftNo, IsDefault, IsEffect) VALUES ('0f6c1e2a
 GO
 INSERT INTO t_BAS_ShiftsEntry(ShiftGuid, ShiftName, StartTime, EndTime, StartTimeMinutes, EndTimeMinutes, IsMorrow, GroupNo) VALUES
  ('0f6c1e2a9b3d4c5e8a7b6c5d4e3f2a1b', N'白班', '08:00', '20:00', 480, 1200, 0, 'A'),
- ('0f6c1e2a9b3d4c5e8a7b6c5d4e3f2a1b', N'夜班', '20:00', '08:00', 1200, 480, 1, 'B')
+ ('0f6c1e2a9b3d4c5e8a7b6c5d4e3f2a1b', N'夜班', '20:00', '08:00', 1200, 1920, 1, 'B')
 GO
 INSERT INTO t_BAS_Groups(GroupNo) VALUES ('A'), ('B')
 GO
@@ -68,4 +68,8 @@ GO
 UPDATE t_BAS_Buckets SET PartNo = 'M002' WHERE BucketNo = 'NO.02'
 GO
 INSERT INTO t_SYS_FormulaGroup(GroupNo) VALUES ('G1')
+GO
+-- stubs/MenuAuthority: group Admin is granted every screen's menu code
+INSERT INTO t_SYS_UserGroupMenu(UserGroupNo, MenuCode) VALUES
+ ('Admin', 'M003'), ('Admin', 'M004'), ('Admin', 'M010'), ('Admin', 'M011'), ('Admin', 'M013'), ('Admin', 'M014'), ('Admin', 'M015'), ('Admin', 'M016'), ('Admin', 'M017'), ('Admin', 'M018'), ('Admin', 'M019'), ('Admin', 'M020'), ('Admin', 'M029'), ('Admin', 'M030'), ('Admin', 'M040'), ('Admin', 'M043'), ('Admin', 'M044'), ('Admin', 'M047'), ('Admin', 'M054'), ('Admin', 'M055'), ('Admin', 'M056'), ('Admin', 'M058'), ('Admin', 'M059'), ('Admin', 'M060'), ('Admin', 'M070'), ('Admin', 'M071'), ('Admin', 'M072'), ('Admin', 'M073'), ('Admin', 'M075')
 GO

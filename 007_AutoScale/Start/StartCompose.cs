@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using AutoScale.ComposeParts;
+using AutoScale.Forms.Classes;
 using ComponentParts;
 using FilesOperation;
 
@@ -21,6 +21,18 @@ namespace AutoScale.Start
         public Dictionary<string, Hashtable> LanguageDic;
         public IFormManageCompose LoginFrm;
         public IActionCompose PrinterSetting;
+
+        /// <summary>
+        /// 启动顺序: 系统配置 -> 多语言 -> 登录 -> 补打印; 登录失败时 false
+        /// </summary>
+        public bool Compose(Action<Form> shown = null)
+        {
+            LoadConfig();
+            LoadMultilingual();
+            if (!Login(shown)) return false;
+            LoadPrinter();
+            return true;
+        }
 
         /// <summary>
         /// 加载配置信息
@@ -76,12 +88,7 @@ namespace AutoScale.Start
         public Form GetForm(string menuCode)
         {
             if (LoginFrm == null || !LoginFrm.FrmAutoList.Contains(menuCode)) return null;
-            string[] dirs = Directory.GetDirectories(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts")).Select(d => "ComposeParts\\" + Path.GetFileName(d)).ToArray();
-            var export = new AddInFormParts(dirs, SystemConfig, LoginUser, LanguageDic, null).ext_FormPartLists.FirstOrDefault(o => o.Metadata["name"] as string == menuCode);
-            if (export == null) return null;
-            Form frm = (Form)export.CreateExport().Value;
-            ((IFormManageCompose)frm).FrmAutoList = LoginFrm.FrmAutoList;
-            return frm;
+            return FormParts.GetForm(menuCode, SystemConfig, LoginUser, LanguageDic, LoginFrm.FrmAutoList, null);
         }
     }
 
@@ -97,10 +104,7 @@ namespace AutoScale.Start
             {
                 Application.EnableVisualStyles();
                 StartCompose start = new StartCompose();
-                start.LoadConfig();
-                start.LoadMultilingual();
-                if (!start.Login()) return 1;
-                start.LoadPrinter();
+                if (!start.Compose()) return 1;
                 Form frm = start.GetForm(args.Length > 0 ? args[0] : "");
                 if (frm == null)
                 {

@@ -1,11 +1,14 @@
 /*
  * 主窗体 (AutoScale.Window2): the main window that App.xaml starts (StartupUri="Window2.xaml"), on BaseMWindow.
- * Start: settings, languages, licence dongle, menus (sign-in), printer service, controller display.
+ * Start: settings, languages (also as WPF resources), licence dongle, menus (sign-in), printer service, controller display.
  * A menu click runs the main window's own menu codes, then opens the Windows Forms screen exported under the code.
  */
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.IO;
+using System.Windows;
+using AutoScale.Forms.Classes;
 using FilesOperation;
 
 namespace AutoScale
@@ -25,6 +28,7 @@ namespace AutoScale
             this.AuthList = new List<string>();
             LoadConfig();
             LoadMultilingual();
+            LoadLanguageResource();
             InitLoadDog();
             LoadMenuAuth();
             if (this.MenuAuth != null)
@@ -55,7 +59,8 @@ namespace AutoScale
             try
             {
                 OnMenuClickEvent(pMenuNo.ToString());
-                // FORMS
+                var frm = FormParts.GetForm(pMenuNo.ToString(), this.SystemConfig, this.LoginUser, this.LanguageDic, this.AuthList, this.GetExpiryDateDog);
+                frm?.ShowDialog();
             }
             catch (Exception ex)
             {
@@ -66,7 +71,30 @@ namespace AutoScale
         protected override void ChangeLanguage(object pLan)
         {
             base.ChangeLanguage(pLan);
+            LoadLanguageResource();
             this.controllerCompose?.IChangeLanguage();
+        }
+
+        private ResourceDictionary languageResource;
+
+        /// <summary>
+        /// 界面语言 (FindResource): the language part's MultiLanguageXml\AWS\Resources.{Language}.xaml in the application resources
+        /// </summary>
+        private void LoadLanguageResource()
+        {
+            try
+            {
+                if (this.languageResource != null)
+                {
+                    Application.Current.Resources.MergedDictionaries.Remove(this.languageResource);
+                }
+                this.languageResource = new ResourceDictionary() { Source = new Uri(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts\\Multilingual\\MultiLanguageXml\\AWS\\Resources." + this.SystemConfig["Language"] + ".xaml")) };
+                Application.Current.Resources.MergedDictionaries.Add(this.languageResource);
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace Formulas
                 }
                 if (!new Mtd().isFloat(txtMaterialWeight.Text))
                 {
-                    MessageBox.Show(Mtd.GetWordByCode("W0046", "请输入正确格式的重量值"));
+                    MessageBox.Show(Mtd.GetWordByCode("W0819", "配方重量不是小数"));
                     txtMaterialWeight.Focus();
                     return;
                 }

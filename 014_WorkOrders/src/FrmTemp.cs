@@ -32,7 +32,7 @@ namespace WorkOrders
                     if (KeyTips(systemConfig, "RedisConns")) Mtd.RedisConns = systemConfig["RedisConns"];
                     if (KeyTips(systemConfig, "RedisIP")) Mtd.RedisIP = systemConfig["RedisIP"];
                     if (KeyTips(systemConfig, "Drop")) Mtd.Drop = systemConfig["Drop"].ToUpper() == "Y";
-                    if (KeyTips(systemConfig, "MESExist")) Mtd.MESExist = systemConfig["MESExist"].ToUpper() == "Y";
+                    if (systemConfig.ContainsKey("MESExist")) Mtd.MESExist = systemConfig["MESExist"].ToUpper() == "Y";
                     if (systemConfig.ContainsKey("ImportPath")) Mtd.ImportPath = systemConfig["ImportPath"];
                     if (systemConfig.ContainsKey("WorkOrderCompletionPath")) Mtd.WorkOrderCompletionPath = systemConfig["WorkOrderCompletionPath"];
                     if (systemConfig.ContainsKey("BU_Code")) Mtd.BU_Code = systemConfig["BU_Code"];

@@ -13,7 +13,7 @@ static class Server
     public const string MainDb = "AWS_V5";
     public static string Store;
     public static bool Verbose;
-    static readonly string[] Builtin = { "master", "tempdb", "model", "msdb", "LineInventory", "PMS", "AMMWS" };
+    static readonly string[] Builtin = { "master", "tempdb", "LineInventory", "PMS", "AMMWS" };
     static readonly object dbLock = new();
 
     public static int Main(string[] args)
@@ -67,7 +67,7 @@ static class Server
             c.CommandText = "CREATE TABLE IF NOT EXISTS sysdatabases (name nvarchar COLLATE NOCASE PRIMARY KEY, dbid int, filename nvarchar)";
             c.ExecuteNonQuery();
         }
-        foreach (var b in new[] { "master", "tempdb", "model", "msdb", MainDb, "LineInventory", "PMS", "AMMWS" }) Register(b);
+        foreach (var b in new[] { "master", "tempdb", MainDb, "LineInventory", "PMS", "AMMWS" }) Register(b);
         if (dbDir == null) { Console.Error.WriteLine("no Database/ folder found: store left empty"); return; }
         using var s = new Session(MainDb);
         var files = new List<string>();
@@ -80,6 +80,7 @@ static class Server
         }
     }
 
+    public static bool IsBuiltin(string db) => Builtin.Contains(db, StringComparer.OrdinalIgnoreCase);
     public static string PathOf(string db) => Path.Combine(Store, db + ".db");
 
     public static SqliteConnection Open(string db)

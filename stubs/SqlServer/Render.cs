@@ -120,6 +120,9 @@ class Renderer
             case UpdateSpecification up: return Update(up);
             case DeleteSpecification de: return Delete(de);
             case PivotedTableReference pv: return Pivot(pv);
+            case ExistsPredicate ep: return "EXISTS (" + R(ep.Subquery.QueryExpression) + ")";
+            case SchemaObjectFunctionTableReference tf:
+                return tf.SchemaObject.BaseIdentifier.Value + "(" + string.Join(",", tf.Parameters.Select(R)) + ")" + (tf.Alias != null ? " AS " + Q(tf.Alias.Value) : "");
             case UnqualifiedJoin uj when uj.UnqualifiedJoinType != UnqualifiedJoinType.CrossJoin:
                 throw new SqlError(40000, "CROSS/OUTER APPLY is not supported by the SQL Server stand-in.");
         }
@@ -254,14 +257,13 @@ class Renderer
     }
 
     // ---------------- statements ----------------
-    public TopRowFilter PendingTop;
     string Query(QuerySpecification qs)
     {
         var top = qs.TopRowFilter;
+        string limit = top != null && !top.Percent ? " LIMIT " + R(top.Expression) : "";
         if (top != null) for (int i = top.FirstTokenIndex; i <= top.LastTokenIndex; i++) Skip.Add(i);
         var body = Raw(qs);
-        if (top != null && !top.Percent) body += " LIMIT " + R(top.Expression);
-        return body;
+        return body + limit;
     }
 
     /// <summary>Marks the INTO clause of SELECT ... INTO so that it is left out.</summary>
@@ -305,7 +307,17 @@ class Renderer
         alias = null;
         if (from == null || target is not NamedTableReference t) return null;
         var name = t.SchemaObject.BaseIdentifier.Value;
-        var cands = tables.Where(x => x != t && x.FirstTokenIndex >= from.FirstTokenIndex && x.LastTokenIndex <= from.LastTokenIndex).ToList();
+        var cands = new List<NamedTableReference>();
+        void Walk(TableReference tr)
+        {
+            switch (tr)
+            {
+                case NamedTableReference n: cands.Add(n); break;
+                case JoinTableReference j: Walk(j.FirstTableReference); Walk(j.SecondTableReference); break;
+                case JoinParenthesisTableReference jp: Walk(jp.Join); break;
+            }
+        }
+        foreach (var tr in from.TableReferences) Walk(tr);
         var hit = cands.FirstOrDefault(x => string.Equals(x.Alias?.Value, name, StringComparison.OrdinalIgnoreCase))
                ?? cands.FirstOrDefault(x => string.Equals(x.SchemaObject.BaseIdentifier.Value, name, StringComparison.OrdinalIgnoreCase));
         if (hit != null) alias = hit.Alias?.Value ?? hit.SchemaObject.BaseIdentifier.Value;
@@ -359,7 +371,14 @@ class Renderer
     }
 
     // ---------------- type inference ----------------
+    int inferDepth;
     public SqlT ColType(string qualifier, string col)
+    {
+        if (inferDepth > 8) return null;
+        inferDepth++;
+        try { return ColType1(qualifier, col); } finally { inferDepth--; }
+    }
+    SqlT ColType1(string qualifier, string col)
     {
         foreach (var t in tables)
         {

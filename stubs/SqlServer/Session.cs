@@ -40,8 +40,21 @@ class Session : IDisposable
     {
         if (name.Equals(Server.MainDb, StringComparison.OrdinalIgnoreCase) || attached.ContainsKey(name)) return;
         if (TranCount > 0) throw new SqlError(40000, $"Database '{name}' cannot be opened inside a transaction by the stand-in.");
+        if (attached.Count >= 9)
+        {
+            // SQLite attaches at most 10 databases: let go of the oldest monthly one
+            var old = attached.Keys.Where(k => !Server.IsBuiltin(k) && !k.Equals(CurDb, StringComparison.OrdinalIgnoreCase)).OrderBy(k => k, StringComparer.OrdinalIgnoreCase).FirstOrDefault();
+            if (old != null) { Run($"DETACH DATABASE {Renderer.Q(old)}"); attached.Remove(old); }
+        }
         Run($"ATTACH DATABASE {Renderer.SqlLit(Server.PathOf(name))} AS {Renderer.Q(name)}");
         attached[name] = name;
+    }
+    /// <summary>Attaches the databases created since (by CREATE DATABASE on other connections), outside transactions.</summary>
+    void AttachNew()
+    {
+        if (TranCount > 0) return;
+        foreach (var n in Server.Databases().Take(9))
+            if (!attached.ContainsKey(n)) Attach(n);
     }
     /// <summary>Prefix that names database db (null = current) in SQLite SQL.</summary>
     public string Qualify(string db)
@@ -108,9 +121,10 @@ class Session : IDisposable
         x.V = Conv.To(v, x.T);
     }
 
+    string lastSql;
     SqliteCommand Cmd(string sql)
     {
-        var cmd = Db.CreateCommand(); cmd.CommandText = sql; cmd.CommandTimeout = 60;
+        var cmd = Db.CreateCommand(); cmd.CommandText = sql; cmd.CommandTimeout = 60; lastSql = sql;
         if (frames.Count > 0 && sql.Contains('@'))
             foreach (var (k, v) in Frame)
                 if (sql.Contains("@" + k)) cmd.Parameters.AddWithValue("@" + k, v.V ?? DBNull.Value);
@@ -130,8 +144,11 @@ class Session : IDisposable
 
     // ---------------- entry points ----------------
     static readonly Regex BrowseRx = new(@"\bSET\s+(FMTONLY|NO_BROWSETABLE)\s+(ON|OFF)\s*;?", RegexOptions.IgnoreCase);
+    string currentText;
+    static string Short(string t) { t = Regex.Replace(t ?? "", @"\s+", " ").Trim(); return t.Length > 300 ? t[..300] + "..." : t; }
     public void Batch(TokenWriter tw, string text)
     {
+        currentText = text;
         w = tw; rpc = false; depth = 0;
         if (Server.Verbose) Console.Error.WriteLine("batch: " + text);
         fmtOnly = browse = false;
@@ -142,7 +159,7 @@ class Session : IDisposable
             text = BrowseRx.Replace(text, " ");
         }
         frames.Clear(); frames.Add(new());
-        bool ok = Guard(() => RunText(text));
+        bool ok = Guard(() => { AttachNew(); RunText(text); });
         fmtOnly = browse = false;
         w.Done(0xFD, (ok ? 0 : TokenWriter.DONE_ERROR) | (TranCount > 0 ? TokenWriter.DONE_INXACT : 0), 0, 0);
     }
@@ -151,9 +168,11 @@ class Session : IDisposable
     {
         w = tw; rpc = true; depth = 0; frames.Clear(); frames.Add(new());
         if (Server.Verbose) Console.Error.WriteLine($"rpc {proc}: " + string.Join(", ", pars.Select(p => p.name + "=" + p.val)));
+        currentText = proc + " " + (pars.Count > 0 ? pars[0].val as string : "");
         bool ok = Guard(() =>
         {
-            if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
+            if (proc.Equals("sp_reset_connection", StringComparison.OrdinalIgnoreCase)) Reset(w);
+            else if (proc.Equals("sp_executesql", StringComparison.OrdinalIgnoreCase))
             {
                 var stmt = pars.Count > 0 ? pars[0].val as string : "";
                 var vars = new Dictionary<string, Var>();
@@ -170,7 +189,8 @@ class Session : IDisposable
             else
             {
                 var args = pars.Select(p => (p.name, Conv.ToStore(p.val))).ToList();
-                CallProc(proc, args, null);
+                var parts = proc.Split('.').Select(x => x.Trim('[', ']')).ToList();
+                CallProc(parts[^1], args, null, parts.Count >= 3 ? parts[^3] : null);
             }
         });
         w.ReturnStatus(0);
@@ -220,7 +240,7 @@ class Session : IDisposable
             var (num, msg) = ex is SqlError se ? (se.Number, se.Message) : MapError(ex);
             LastErrorNum = num; LastErrorMsg = msg;
             w.Message(true, num, 16, msg);
-            if (Server.Verbose) Console.Error.WriteLine($"error {num}: {msg}");
+            Console.Error.WriteLine($"error {num}: {msg}" + (Server.Verbose ? $"\n  sqlite: {lastSql}" : $"\n  in: {Short(currentText)}"));
             if ((xactAbort || num == 1205) && TranCount > 0) Rollback();
             return false;
         }
@@ -230,6 +250,8 @@ class Session : IDisposable
     static (int, string) MapError(Exception ex)
     {
         var m = ex.Message; Match x;
+        if ((x = Regex.Match(m, @"^SQLite Error \d+: '(.*)'\.?$", RegexOptions.Singleline)).Success) m = x.Groups[1].Value;
+        if (m.StartsWith("Conversion failed")) return (m.Contains("date") ? 241 : 245, m);
         if ((x = Regex.Match(m, @"no such table: (?:\w+\.)?([^\s']+)")).Success) return (208, $"Invalid object name '{x.Groups[1].Value}'.");
         if ((x = Regex.Match(m, @"no such column: ([^\s']+)")).Success) return (207, $"Invalid column name '{x.Groups[1].Value.Split('.').Last()}'.");
         if (m.Contains("UNIQUE constraint failed")) return (2627, "Violation of PRIMARY KEY constraint. Cannot insert duplicate key. " + m);
@@ -240,17 +262,24 @@ class Session : IDisposable
         return (50000, m);
     }
 
-    static readonly TSql160Parser parser = new(true);
+    static readonly ThreadLocal<TSql160Parser> parser = new(() => new TSql160Parser(true));
     static TSqlScript Parse(string text)
     {
-        var frag = parser.Parse(new StringReader(text), out var errs);
+        var frag = parser.Value.Parse(new StringReader(text), out var errs);
         if (errs.Count > 0) throw new SqlError(102, $"Incorrect syntax near line {errs[0].Line}: {errs[0].Message}");
         return (TSqlScript)frag;
     }
 
+    // The XML string-splitting idiom (CONVERT(xml, '<root><v>' + REPLACE(col, sep, '</v><v>') + '</v></root>')
+    // ... OUTER APPLY x.nodes('/root/v')) is turned into a JSON split, which SQLite has.
+    static readonly Regex XmlSplitRx = new(@"\(\s*SELECT\s+\w+\.(\w+)\s+FROM\s*\(\s*SELECT\s+\w+\s*=\s*CONVERT\s*\(\s*xml\s*,\s*'<root><v>'\s*\+\s*REPLACE\s*\(\s*(?<col>[^,]+?)\s*,\s*'(?<sep>[^']*)'\s*,\s*'</v><v>'\s*\)\s*\+\s*'</v></root>'\s*\)\s*(?<from>FROM\s.*?)\)\s*\w+\s+(?:OUTER|CROSS)\s+APPLY\s*\(.*?nodes\s*\([^)]*\)\s*\w+\s*\(\s*\w+\s*\)\s*\)\s*\w+\s*\)",
+        RegexOptions.IgnoreCase | RegexOptions.Singleline);
+    static string Rewrite(string text) => !text.Contains("</v><v>") ? text : XmlSplitRx.Replace(text, m =>
+        $"(SELECT j.[value] FROM (SELECT {m.Groups["col"].Value} AS s {m.Groups["from"].Value}) A CROSS JOIN json_each('[\"' + REPLACE(REPLACE(A.s, '\"', ''), '{m.Groups["sep"].Value}', '\",\"') + '\"]') j)");
+
     void RunText(string text, Dictionary<string, Var> vars = null)
     {
-        var script = Parse(text);
+        var script = Parse(Rewrite(text));
         if (vars != null) { frames.Add(vars); depth++; }
         try { foreach (var b in script.Batches) foreach (var st in b.Statements) Exec(st); }
         finally { if (vars != null) { frames.RemoveAt(frames.Count - 1); depth--; } }
@@ -445,6 +474,8 @@ class Session : IDisposable
             case RaiseErrorStatement re:
                 {
                     var msg = Conv.Text(Eval(re.FirstParameter), null, -1); var sev = (int)(Conv.Num(Eval(re.SecondParameter)) ?? 16);
+                    int ai = 0; var rargs = re.OptionalParameters.Select(Eval).ToList();
+                    msg = Regex.Replace(msg, @"%[-+ 0#]*\d*(?:\.\d+)?[sdiuxX]", m => ai < rargs.Count ? Conv.Text(rargs[ai++], null, -1) : m.Value);
                     if (sev > 10) throw new SqlError(50000, msg, (byte)sev);
                     w.Message(false, 50000, (byte)sev, msg); break;
                 }
@@ -495,6 +526,7 @@ class Session : IDisposable
     {
         if (TranCount == 0)
         {
+            AttachNew();
             Run("BEGIN IMMEDIATE"); tranId++; SavePoints.Clear();
             w.EnvChangeBin(8, BitConverter.GetBytes(tranId), Array.Empty<byte>());
         }
@@ -576,7 +608,7 @@ class Session : IDisposable
         return r.R(be.SecondExpression);
     }
 
-    static readonly HashSet<string> storageNames = new() { "INTEGER", "REAL", "TEXT", "BLOB", "NUMERIC", "NUM", "INT", "" };
+    static readonly HashSet<string> storageNames = new() { "REAL", "TEXT", "BLOB", "NUMERIC", "NUM", "INT", "" };
 
     (ResultSet, List<object[]>, List<object[]>) ReadResult(Renderer r, QueryExpression qe, string sql)
     {
@@ -606,12 +638,15 @@ class Session : IDisposable
         }
         var rs = new ResultSet();
         var decl = new string[n];
+        DataTable schema = null;
+        try { if (n > 0) schema = rd.GetSchemaTable(); } catch (Exception) { schema = null; }
         for (int i = 0; i < n; i++)
         {
-            try { decl[i] = rd.GetDataTypeName(i); } catch { decl[i] = null; }
+            decl[i] = schema != null && i < schema.Rows.Count ? schema.Rows[i]["DataTypeName"] as string : null;
+            if (decl[i] == "INTEGER" && !(schema.Rows[i]["IsKey"] is true)) decl[i] = null;
             rs.Cols.Add(new Col { Name = names[i] ?? rd.GetName(i) });
         }
-        DataTable schema = browse ? rd.GetSchemaTable() : null;
+        if (!browse) schema = null;
         var rows = new List<object[]>();
         while (rd.Read())
         {
@@ -623,7 +658,7 @@ class Session : IDisposable
         {
             var c = rs.Cols[i];
             SqlT t = decl[i] != null && !storageNames.Contains(decl[i]) ? SqlT.Parse(decl[i]) : null;
-            if (t != null && decl[i] == "integer") c.Identity = true;
+            
             if (isExpr[i] || t == null) t = hints[i] ?? t;
             if (t == null)
             {
@@ -796,8 +831,9 @@ class Session : IDisposable
             }
             if (cd.DefaultConstraint != null) sb.Append(" DEFAULT (" + DefaultExpr(r, cd.DefaultConstraint.Expression) + ")");
             cols.Add(sb.ToString());
-            if (t.IsDate) fix.Add((cn, t.N == "date" ? "tdate" : "tdt"));
-            if (t.N == "bit") fix.Add((cn, "tbit"));
+            if (t.IsDate) fix.Add((cn, t.N == "date" ? "tdate({0})" : "tdt({0})"));
+            if (t.N == "bit") fix.Add((cn, "tbit({0})"));
+            if (t.N == "decimal") fix.Add((cn, "tround({0}, " + t.S + ")"));
         }
         foreach (var tc in def.TableConstraints)
             if (tc is UniqueConstraintDefinition uc)
@@ -820,8 +856,8 @@ class Session : IDisposable
         string schema = name.StartsWith("temp.") ? "temp." : dot > 0 ? name[..(dot + 1)] + "." : "";
         string table = name[schema.Length..];
         string bare = table.Trim('"');
-        string sets = string.Join(", ", fix.Select(f => $"{Renderer.Q(f.col)} = {f.fn}({Renderer.Q(f.col)})"));
-        string cond = string.Join(" OR ", fix.Select(f => $"NEW.{Renderer.Q(f.col)} IS NOT {f.fn}(NEW.{Renderer.Q(f.col)})"));
+        string sets = string.Join(", ", fix.Select(f => $"{Renderer.Q(f.col)} = " + string.Format(f.fn, Renderer.Q(f.col))));
+        string cond = string.Join(" OR ", fix.Select(f => $"NEW.{Renderer.Q(f.col)} IS NOT " + string.Format(f.fn, "NEW." + Renderer.Q(f.col))));
         string tmp = schema == "temp." ? "TEMP " : "";
         string sch = schema == "temp." ? "" : schema;
         Run($"CREATE {tmp}TRIGGER {sch}{Renderer.Q("__fi_" + bare)} AFTER INSERT ON {table} WHEN {cond} BEGIN UPDATE {table} SET {sets} WHERE rowid = NEW.rowid; END");

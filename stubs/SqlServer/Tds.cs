@@ -228,14 +228,16 @@ class TdsReader
                 }
             case 0x6E: case 0x3C: case 0x7A:
                 {
-                    int len = t == 0x6E ? (B() is var _ ? B() : 0) : (t == 0x3C ? 8 : 4);
+                    int len = t == 0x3C ? 8 : 4;
+                    if (t == 0x6E) { B(); len = B(); }
                     type = new SqlT("decimal", 19, 4); if (len == 0) return null;
                     long v = len == 4 ? I32() : ((long)(uint)I32() << 32 | (uint)I32());
                     return v / 10000m;
                 }
             case 0x6F: case 0x3D: case 0x3A:
                 {
-                    int len = t == 0x6F ? (B() is var _ ? B() : 0) : (t == 0x3D ? 8 : 4);
+                    int len = t == 0x3D ? 8 : 4;
+                    if (t == 0x6F) { B(); len = B(); }
                     type = SqlT.Of("datetime"); if (len == 0) return null;
                     if (len == 4) { int days = U16(), mins = U16(); return new DateTime(1900, 1, 1).AddDays(days).AddMinutes(mins); }
                     int dd = I32(); uint tk = (uint)I32();

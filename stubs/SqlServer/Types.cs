@@ -286,7 +286,7 @@ static class Conv
             return (object)(long)(s.IndexOf(Text(find, null, -1), st, StringComparison.OrdinalIgnoreCase) + 1);
         }, true);
         c.CreateFunction("treplace", (object v, object a, object b) =>
-            v == null || a == null || b == null ? null : Text(v, null, -1).Replace(Text(a, null, -1), Text(b, null, -1), StringComparison.OrdinalIgnoreCase), true);
+            v == null || a == null || b == null ? null : Text(a, null, -1) == "" ? Text(v, null, -1) : Text(v, null, -1).Replace(Text(a, null, -1), Text(b, null, -1), StringComparison.OrdinalIgnoreCase), true);
         c.CreateFunction("treplicate", (object v, object n) => v == null || n == null ? null : string.Concat(Enumerable.Repeat(Text(v, null, -1), Math.Max(0, (int)Num(n).Value))), true);
         c.CreateFunction("tspace", (object n) => n == null ? null : new string(' ', Math.Max(0, (int)Num(n).Value)), true);
         c.CreateFunction("tstr", (object v, object len, object dec) =>

@@ -9,7 +9,8 @@ namespace Tests
     /// <summary>
     /// Plays the user at the modal windows a screen's handler opens (its dialogs, MessageBoxes, the file dialog):
     /// a WinForms timer on the test's UI thread hands each newly shown window, in order, to the next step.
-    /// MessageBoxes are read into Messages and answered Yes / OK unless a step says otherwise.
+    /// MessageBoxes are read into Messages and answered Yes / OK unless a step says otherwise. A step that throws
+    /// closes its window; the exception is thrown again when the driver is disposed.
     /// Mono's own forms: MessageBox.MessageBoxForm (msgbox_text, msgbox_buttons), CommonDialog's form (owner).
     /// </summary>
     public sealed class FormDriver : IDisposable
@@ -20,6 +21,7 @@ namespace Tests
         readonly Queue<Action<Form>> steps = new Queue<Action<Form>>();
         public readonly List<string> Messages = new List<string>();
         public DialogResult Answer = DialogResult.Yes;
+        Exception error;
 
         public FormDriver()
         {
@@ -38,7 +40,11 @@ namespace Tests
                     else if (steps.Count > 0)
                     {
                         Action<Form> step = steps.Dequeue();
-                        f.BeginInvoke((Action)(() => step(f)));
+                        f.BeginInvoke((Action)(() =>
+                        {
+                            try { step(f); }
+                            catch (Exception ex) { error = error ?? ex; f.Close(); }
+                        }));
                     }
                 }
             };
@@ -85,6 +91,7 @@ namespace Tests
         public void Dispose()
         {
             timer.Dispose();
+            if (error != null) throw new InvalidOperationException("a step failed", error);
         }
     }
 }

@@ -90,19 +90,26 @@ namespace Tests.Controller
             }).ToList();
         }
 
-        /// <summary>Start (behind the dongle gate) and wait until the line has stopped again (Running 1 → 0)</summary>
-        public bool RunToStop(int seconds)
+        /// <summary>Start (behind the dongle gate) and wait until the line runs</summary>
+        public bool Start(int seconds = 10) { Station.SystemRun(); return Until(() => Station.SystemState.Running, seconds); }
+
+        /// <summary>Wait until the line has stopped again (Running 1 → 0)</summary>
+        public bool Stopped(int seconds) => Until(() => !Station.SystemState.Running, seconds);
+
+        public static bool Until(Func<bool> done, int seconds)
         {
-            Station.SystemRun();
             var end = DateTime.Now.AddSeconds(seconds);
-            while (!Station.SystemState.Running && DateTime.Now < end) Thread.Sleep(100);
-            while (Station.SystemState.Running && DateTime.Now < end) Thread.Sleep(100);
-            return !Station.SystemState.Running && DateTime.Now < end;
+            while (!done()) { if (DateTime.Now > end) return false; Thread.Sleep(100); }
+            return true;
         }
 
-        public bool Tag(string tag) => B(tag);
+        public void Dump(double grams) => Surplus = grams;
+        public bool WaitTag(string tag, bool value, int seconds) => Until(() => B(tag) == value, seconds);
         public void SetTag(string tag, object value) => Plc.Set(P + tag, value);
-        public string Alarms() => string.Join(",", Station.AlarmMsg.AlarmLists.Select(x => x.AlarmType + ":" + x.Description));
+        /// <summary>Puts `kg` on the hand scale on ScaleCOM</summary>
+        public void Load(double kg) => PCManualScale.ScaleDevice.Get("COM7").Load = kg;
+        public bool Metering(int seconds) => Until(() => Station.ManualScaleStationParameter.MaterialMetering, seconds);
+        public string Alarms() => string.Join(",", Station.AlarmMsg.AlarmLists.Select(x => x.AlarmType + ":" + x.ClientHandle));
 
         void Machine()
         {
@@ -120,6 +127,8 @@ namespace Tests.Controller
                 string now = ((long)(DateTime.Now - new DateTime(1970, 1, 1)).TotalMilliseconds).ToString();
                 ti.StringSet("HT001", now);
                 var hz = ti.HashGet("HI_1_HZ", "NewValue");
+                var light = dev.HashGet("HA900", "WriteValue");   // 报警灯 driver: takes the PC's request
+                if (!light.IsNull) dev.HashSet("HA900", "Value", light);
                 ti.HashSet("HI_1_HZ", new[] { new HashEntry("Value", hz.IsNull ? "0" : (string)hz), new HashEntry("TimeBase", now), new HashEntry("WriteFlag", "0") });
                 double flow = 0;
                 for (int t = 1; t <= 2; t++)
@@ -138,12 +147,14 @@ namespace Tests.Controller
             }
         }
 
-        /// <summary>PLC side of a PC-requested handshake: Receive on the request, do the move, Complete, clear when the PC drops Start</summary>
+        readonly Dictionary<string, DateTime> moving = new Dictionary<string, DateTime>();
+
+        /// <summary>PLC side of a PC-requested handshake: Receive on the request, do the move (1 s), Complete, clear when the PC drops Start</summary>
         void Handshake(string h)
         {
             bool start = B(h + "Start"), req = B(h + "Request"), rec = B(h + "Receive"), comp = B(h + "Complete");
-            if (req && !rec) Plc.Set(P + h + "Receive", true);
-            else if (rec && !req && start && !comp)
+            if (req && !rec) { Plc.Set(P + h + "Receive", true); moving[h] = DateTime.Now.AddSeconds(1); }
+            else if (rec && !req && start && !comp && DateTime.Now > moving[h])
             {
                 if (h != "Restart") { if (bucketIn) Done.Add(contents.ToString("0.0")); bucketIn = h != "Conveyor"; contents = 0; }
                 Plc.Set(P + h + "Complete", true);

@@ -30,7 +30,7 @@ namespace Tests.Controller
         }
 
         /// <summary>A work order of `batches` batches for tanks NO.01 / NO.02 (kg), first in the queue; stock in both buckets</summary>
-        internal static string SeedWorkOrder(int batches, decimal set1, decimal set2, decimal tolerance)
+        internal static string SeedWorkOrder(int batches, decimal set1, decimal set2, decimal tolerance, decimal manual = 0)
         {
             string wo = "WO" + DateTime.Now.ToString("HHmmssfff"), guid = Guid.NewGuid().ToString("N");
             Sql("update t_MFG_WorkOrder set OrderState=3 where OrderState in (1,2)");
@@ -44,6 +44,11 @@ namespace Tests.Controller
                 Sql("if not exists(select 1 from t_BAS_Parts where PartNo=@p0) insert into t_BAS_Parts(PartNo,PartName,PartClass) values(@p0,@p1,'5')", part, "Material " + i);
                 Sql("update t_BAS_BucketStock set Validflag=0 where BucketNo=@p0", ch);
                 Sql("insert into t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,Validflag) values(@p0,@p1,100,100,@p2,1)", part, ch, "BC-" + wo + i);
+            }
+            if (manual > 0)
+            {
+                Sql("insert into t_MFG_WorkOrderFormula(WorkOrderNo,ChannelNo,MaterialNo,MaterialWeight,Tolerance,DropDiff) values(@p0,'HS','M9',@p1,0.05,0)", wo, manual);
+                Sql("if not exists(select 1 from t_BAS_Parts where PartNo='M9') insert into t_BAS_Parts(PartNo,PartName,PartClass) values('M9','Hand material','5')");
             }
             return wo;
         }
@@ -66,7 +71,7 @@ namespace Tests.Controller
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
             var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
             db14.HashDelete("PrintBarCode", "content");
-            bool stopped = InLine(0, l => l.RunToStop(240));
+            bool stopped = InLine(0, l => l.Start() && l.Stopped(240));
             Assert.True(stopped, "the line did not run and stop again");
 
             var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
@@ -90,6 +95,52 @@ namespace Tests.Controller
             // 打印请求
             var content = JArray.Parse(db14.HashGet("PrintBarCode", "content"));
             Assert.Equal(wo + "0001", (string)content[0]["Barcode"]);
+        }
+    
+        [Fact]
+        public void Overweight_tank_raises_the_overproof_alarm_and_records_the_batch_as_error()
+        {
+            string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
+            var light = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(2);
+            string raised = InLine(0, l =>
+            {
+                l.Dump(400);   // a lump falls in when tank 1 opens: 0.4 kg against 0.3 ± 0.02
+                if (!l.Start()) return "not started";
+                if (!l.WaitTag("Tank01.AlarmOverproof", true, 90)) return "no overproof alarm to the PLC";
+                if (!Line.Until(() => light.HashGet("HA900", "WriteValue") == "1", 5)) return "no alarm light";
+                l.SetTag("RemoveAlarm", true);   // the operator clears the alarm on the panel
+                return l.Stopped(120) ? "" : "line did not stop";
+            });
+            Assert.Equal("", raised);
+            var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
+            Assert.Equal(1, Convert.ToInt32(records.Rows[0]["IsError"]));
+            Assert.InRange((decimal)records.Rows[0]["WeighingValue"], 0.38m, 0.45m);
+            Assert.Equal(2, Convert.ToInt32(records.Rows[1]["IsError"]));   // later tanks locked, not dosed
+            Assert.True((bool)Sql("select IsWeighingError from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0][0]);
+        }
+
+        [Fact]
+        public void Manual_station_records_the_hand_weighing_after_the_tanks()
+        {
+            string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m, manual: 1.0m);
+            string result = InLine(2, l =>
+            {
+                l.Load(0);
+                if (!l.Start()) return "not started";
+                if (!l.Metering(180)) return "hand weighing did not start";
+                l.Load(1.02);
+                System.Threading.Thread.Sleep(500);
+                l.SetTag("SmallWeightConfirm", true);   // confirm button
+                return l.Stopped(30) ? "" : "line did not stop";
+            });
+            Assert.Equal("", result);
+            var hand = Sql("select WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 and MaterialNo='M9'", wo);
+            Assert.Equal(1, hand.Rows.Count);
+            Assert.Equal(1.02m, (decimal)hand.Rows[0]["WeighingValue"]);
+            Assert.Equal(2, Convert.ToInt32(Sql("select count(*) from t_MFG_WeighingRecord where WorkOrderNo=@p0 and MaterialNo<>'M9'", wo).Rows[0][0]));
+            var done = Sql("select BatchWeight,IsPrint from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0];
+            Assert.True((bool)done["IsPrint"]);
+            Assert.InRange(Convert.ToDouble(done["BatchWeight"]), 1.5, 1.56);
         }
     }
 }

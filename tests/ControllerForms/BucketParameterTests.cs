@@ -1,31 +1,17 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
 using System.Data;
-using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ComponentParts;
 using StackExchange.Redis;
 using Xunit;
 
 namespace Tests.ControllerForms
 {
+    /// <summary>002's parameter screens, opened by menu code as the Windows Forms start opens them.</summary>
     [Collection("Services")]
     public class BucketParameterTests
     {
-        static Form Open(string menuCode)
-        {
-            var sc = new Dictionary<string, string> { { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }, { "RedisConns", "abortConnect=false" }, { "RedisIP", "127.0.0.1" }, { "Language", "en-US" }, { "ScaleNum", "2" }, { "EmptyScaleNum", "0" }, { "EachScaleBucketNum", "12" } };
-            var c = new CompositionContainer(new DirectoryCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Controller")));
-            c.ComposeExportedValue("SystemConfig", sc);
-            c.ComposeExportedValue("LoginUser", new Dictionary<string, string> { { "UserNo", "admin" }, { "UserName", "admin" } });
-            c.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());
-            return (Form)c.GetExports<IFormManageCompose, IDictionary<string, object>>().Single(e => (string)e.Metadata["name"] == menuCode).Value;
-        }
-
         [Fact]
         public void M070_ShowsBucketParametersFromRedis_SavesAChange_AndRefusesADurationBelow4()
         {
@@ -35,7 +21,7 @@ namespace Tests.ControllerForms
             foreach (var n in new[] { "Speed3Continue", "FrequencyInchEnable" }) foreach (var b in new[] { "B01", "B02" }) redis.HashSet("H" + b + n, "Value", "1");
             redis.HashSet("HB01Duration", "Value", "55");
 
-            Form frm = Open("M070");
+            Form frm = Harness.GetForm("M070");
             var r = new Dictionary<string, string>();
             using (var driver = new FormDriver())
             {
@@ -68,6 +54,52 @@ namespace Tests.ControllerForms
             Assert.Equal("65", r["saved"]);
             Assert.Contains("[NO.01]", r["refused"]);
             Assert.Equal("65", r["afterRefused"]);
+        }
+
+        // M075: the manual buckets named by SystemConfig "Manual"; speeds in g (3 decimals), Speed2 may not be below Speed3.
+        [Fact]
+        public void M075_ShowsTheManualBucketsParameters_SavesThem_AndRefusesSpeed2BelowSpeed3()
+        {
+            var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(2);
+            var values = new Dictionary<string, string> { { "Speed2", "5000" }, { "Speed3", "2000" }, { "Inching", "500" }, { "DropDiff", "100" }, { "HighFrequency", "500" }, { "LowFrequency", "100" } };
+            foreach (var v in values) redis.HashSet("HB02" + v.Key, "Value", v.Value);
+            string manual = Harness.SystemConfig["Manual"];
+            Harness.SystemConfig["Manual"] = "2";
+            var r = new Dictionary<string, string>();
+            try
+            {
+                Form frm = Harness.GetForm("M075");
+                using (var driver = new FormDriver())
+                {
+                    frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+                    {
+                        try
+                        {
+                            var dt = FormDriver.Get<DataTable>(frm, "paramDt");
+                            Wait(() => dt.Rows.Count == 1 && dt.Rows[0]["Speed2"] as string == "5");
+                            r["row"] = string.Join("/", dt.Rows[0].ItemArray);
+                            dt.Rows[0]["Speed2"] = "6";
+                            FormDriver.Invoke(frm, "cmsSave_Click");
+                            Wait(() => (string)redis.HashGet("HB02Speed2", "Value") == "6000" && driver.Messages.Count > 0);
+                            r["saved"] = redis.HashGet("HB02Speed2", "Value");
+                            dt.Rows[0]["Speed2"] = "1";
+                            FormDriver.Invoke(frm, "cmsSave_Click");
+                            Wait(() => driver.Messages.Count > 1);
+                            r["refused"] = driver.Messages[1];
+                            r["afterRefused"] = redis.HashGet("HB02Speed2", "Value");
+                        }
+                        catch (Exception ex) { r["error"] = ex.ToString(); }
+                        frm.Close();
+                    }));
+                    Application.Run(frm);
+                }
+            }
+            finally { Harness.SystemConfig["Manual"] = manual; }
+            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+            Assert.Equal("2/NO.02/5/2/0.5/0.1/50/10", r["row"]);
+            Assert.Equal("6000", r["saved"]);
+            Assert.Contains("[NO.02]", r["refused"]);
+            Assert.Equal("6000", r["afterRefused"]);
         }
 
         static void Wait(Func<bool> done)

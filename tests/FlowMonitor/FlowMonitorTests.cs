@@ -74,7 +74,7 @@ namespace Tests.FlowMonitor
             }
             finally { AppDomain.Unload(domain); }
 
-            Assert.True(r.ContainsKey("menuVisible") && !r.ContainsKey("error"), string.Join("; ", r));
+            Assert.True(r.ContainsKey("menuVisible") && !r.ContainsKey("error") && r["messages"] == "", string.Join("; ", r));
             Assert.Equal("True", r["menuVisible"]);
             Assert.Equal("9", r["tanks"]);                     // a blank row and (ScaleNum 2 - EmptyScaleNum 0) * EachScaleBucketNum 4
             Assert.Equal(wo + "/1/3/5", r["rows"]);           // only the Speed = 5 row sums up the batch
@@ -110,50 +110,25 @@ namespace Tests.FlowMonitor
         {
             var r = new Dictionary<string, string>();
             var form1 = new Form1();
-            if (Environment.GetEnvironmentVariable("FM_DIRECT") == "1") { var sc = System.Configuration.ConfigurationManager.AppSettings.AllKeys.ToDictionary(k => k, k => System.Configuration.ConfigurationManager.AppSettings[k]); sc["connstring"] = Mtd.Decrypt("<DECRYPTION_KEY>", sc["connstring"]); var f = new AutoScaleFlowMonitor.Forms.frm_Rpt_MeasurementProcess(sc, new Dictionary<string, string>(), new Dictionary<string, System.Collections.Hashtable>()); f.Shown += (a, b) => f.BeginInvoke((Action)(() => { try { Query(f, wo, r); } catch (Exception ex) { r["error"] = ex.ToString(); } f.Close(); })); Application.Run(f); r["menuVisible"]="True"; return r; }
-            bool signedIn = false, opened = false;
-            var handled = new HashSet<Form>();
-            DateTime end = DateTime.Now.AddSeconds(90);
-            var timer = new Timer { Interval = 200 };
-            timer.Tick += (s, e) =>
+            using (var driver = new FormDriver())
             {
-                var forms = Application.OpenForms.Cast<Form>().ToList();
-                var top = forms.LastOrDefault();
-                if (top == null) return;
-                if (DateTime.Now > end) { r["timeout"] = top.Name; forms.ForEach(f => f.Close()); return; }
-                string name = top.GetType().Name;
-                if (name == "frm_Rpt_MeasurementProcess" && !opened)
-                {
-                    opened = true;
-                    top.BeginInvoke((Action)(() => { try { Query(top, wo, r); } catch (Exception ex) { r["error"] = ex.ToString(); } top.Close(); }));
-                }
-                else if (top == form1 && form1.Visible && !signedIn)
-                {
-                    signedIn = true;
-                    var item = form1.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => (string)i.Tag == "M073");
-                    r["menuVisible"] = item.Visible.ToString();
-                    form1.BeginInvoke((Action)(() => { if (item.Visible) item.PerformClick(); form1.Close(); }));
-                }
-                else if (top != form1 && name != "frm_Rpt_MeasurementProcess" && name != "frmWaitingBox" && handled.Add(top) && !SignIn(top))
-                {
-                    r["unexpected:" + name] = top.Text;
-                    top.Close();
-                }
-            };
-            timer.Start();
-            Application.Run(form1);
-            timer.Stop();
+                driver.Then(f => Harness.SignIn(f, "admin", "admin"))
+                    .Then(f =>
+                    {
+                        var item = form1.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => (string)i.Tag == "M073");
+                        r["menuVisible"] = item.Visible.ToString();
+                        if (item.Visible) item.PerformClick();
+                        form1.Close();
+                    })
+                    .Then(f =>
+                    {
+                        try { Query(f, wo, r); } catch (Exception ex) { r["error"] = ex.ToString(); }
+                        f.Close();
+                    });
+                Application.Run(form1);
+                r["messages"] = string.Join("|", driver.Messages);
+            }
             return r;
-        }
-
-        // The sign-in dialog of the MenuAuth part (stubs/MenuAuthority).
-        static bool SignIn(Form f)
-        {
-            if (f.GetType().Name != "LoginComboBox") return false;
-            Get<TextBox>(f, "txtUserName").Text = "admin";
-            Get<TextBox>(f, "txtPassword").Text = "admin";
-            f.BeginInvoke((Action)(() => Get<Button>(f, "btnOK").PerformClick()));
-            return true;
         }
 
         static T Get<T>(Control f, string name) where T : Control => (T)f.Controls.Find(name, true).Single();

@@ -52,14 +52,19 @@ namespace Tests.Printer
         internal static string Print(Action send, string expect)
         {
             StartService();
-            long start = File.Exists(LabelFile) ? new FileInfo(LabelFile).Length : 0;
+            long start = Mark();
             send();
-            string text = "";
-            for (int i = 0; i < 100 && !text.Contains(expect); i++)
-            {
-                Thread.Sleep(100);
-                text = Read(start);
-            }
+            return WaitLabel(start, expect);
+        }
+
+        internal static long Mark()
+        {
+            return File.Exists(LabelFile) ? new FileInfo(LabelFile).Length : 0;
+        }
+
+        internal static string WaitLabel(long start, string expect)
+        {
+            for (int i = 0; i < 100 && !Read(start).Contains(expect); i++) Thread.Sleep(100);
             Thread.Sleep(500);
             return Read(start);
         }

@@ -22,6 +22,7 @@ namespace CommonControl
         Running,  //运行
         Pause,  //pause
         Error,  //错误
+        STATE_START, STATE_PAUSE, STATE_CANCEL, STATE_MANUAL, STATE_MAINTENANCE, STATE_INITIAL,
     }
 
     public enum FuncButtonEnum
@@ -29,7 +30,8 @@ namespace CommonControl
         Reset,   //复位
         ZhongZhi,  //重置
         ChaDan,  //查单
-        AM   //手动/自动
+        AM,   //手动/自动
+        ccFunBtnReset, ccFunBtnCutOrder, ccFunBtnJumpOrder, ccFunBtnAM
     }
 
 }

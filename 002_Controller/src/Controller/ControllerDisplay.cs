@@ -406,7 +406,7 @@ namespace Controller
                     }
                 case FuncButtonEnum.ccFunBtnCutOrder:
                     {
-                        WoBatchStation.GetCurrentWorkOrder(ref WorkOrderNo, ref CurrentBatchIndex);
+                        WoBatchStation.GetCurrentWorkOrder(out WorkOrderNo, out CurrentBatchIndex);
                         if (string.IsNullOrEmpty(WorkOrderNo))
                         {
                             new WMsgBox("ALARM", Application.Current.FindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.FindResource("A0045").ToString()).ShowDialog();
@@ -431,7 +431,7 @@ namespace Controller
                             new WMsgBox("ALARM", Application.Current.FindResource("A0044") == null ? "工单排程中无未生产工单" : Application.Current.FindResource("A0044").ToString()).ShowDialog();
                             break;
                         }
-                        WoBatchStation.GetCurrentWorkOrder(ref WorkOrderNo, ref CurrentBatchIndex);
+                        WoBatchStation.GetCurrentWorkOrder(out WorkOrderNo, out CurrentBatchIndex);
                         if (string.IsNullOrEmpty(WorkOrderNo))
                         {
                             new WMsgBox("ALARM", Application.Current.FindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.FindResource("A0045").ToString()).ShowDialog();
@@ -600,10 +600,10 @@ namespace Controller
                     ccTotalWoBatch.InsideCornerRadius = new CornerRadius(1.5);
                     ccTotalWoBatch.InsideThickness = new System.Windows.Thickness(2, 2, 2, 2);
                     ccTotalWoBatch.RowContentWidth2 = 2; //与批次保持一致
-                    ccTotalWoBatch.SetBinding(ccWoBatch.WorkOrderNoProperty, "TotalCheckStationParameter.WorkOrderNo");
-                    ccTotalWoBatch.SetBinding(ccWoBatch.BatchProperty, "TotalCheckStationParameter.CurrentBatch");
-                    ccTotalWoBatch.SetResourceReference(ccWoBatch.MeterProperty, "Meter");
-                    ccTotalWoBatch.SetResourceReference(ccWoBatch.MeterRedProperty, "MeterRed");
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.WorkOrderNoProperty, "TotalCheckStationParameter.WorkOrderNo");
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.BatchProperty, "TotalCheckStationParameter.CurrentBatch");
+                    ccTotalWoBatch.SetResourceReference(CommonControl.ccWoBatch.MeterProperty, "Meter");
+                    ccTotalWoBatch.SetResourceReference(CommonControl.ccWoBatch.MeterRedProperty, "MeterRed");
 
                     var QueueModels = new Binding("TotalCheckStationParameter.FormulaModels");
                     var Number = new Binding("TotalCheckStationParameter.Number");
@@ -618,7 +618,7 @@ namespace Controller
                     SetValueBinding.Bindings.Add(Completed);
                     SetValueBinding.Converter = new IListSum();
                     SetValueBinding.ConverterParameter = "S";
-                    ccTotalWoBatch.SetBinding(ccWoBatch.SetTotalValueProperty, SetValueBinding);
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.SetTotalValueProperty, SetValueBinding);
 
                     //执行实际计算
                     var ActualValueBinding = new MultiBinding();
@@ -629,7 +629,7 @@ namespace Controller
                     ActualValueBinding.Bindings.Add(Completed);
                     ActualValueBinding.Converter = new IListSum();
                     ActualValueBinding.ConverterParameter = "A";
-                    ccTotalWoBatch.SetBinding(ccWoBatch.ActualTotalValueProperty, ActualValueBinding);
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.ActualTotalValueProperty, ActualValueBinding);
 
                     //执行报警计算
                     var BatchAlarmBinding = new MultiBinding();
@@ -639,11 +639,11 @@ namespace Controller
                     BatchAlarmBinding.Bindings.Add(Each);
                     var ScaleValueBinding = new Binding("TotalCheckStationParameter.ActualWeight");
                     ScaleValueBinding.StringFormat = "N1";
-                    ccTotalWoBatch.SetBinding(ccWoBatch.ScaleRealValueProperty, ScaleValueBinding);
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.ScaleRealValueProperty, ScaleValueBinding);
 
                     var SetScaleValueBinding = new Binding("TotalCheckStationParameter.SetValue");
                     SetScaleValueBinding.StringFormat = "N1";
-                    ccTotalWoBatch.SetBinding(ccWoBatch.SettingValueProperty, SetScaleValueBinding);
+                    ccTotalWoBatch.SetBinding(CommonControl.ccWoBatch.SettingValueProperty, SetScaleValueBinding);
                     ccTotalWoBatch.SetValue(Grid.ColumnProperty, 0);
                     ccTotalWoBatch.SetValue(Grid.RowProperty, 0);
                     p_GridTotalWoBatchsBody.Children.Add(ccTotalWoBatch);

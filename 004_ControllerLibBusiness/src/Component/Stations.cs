@@ -180,6 +180,7 @@ namespace ControllerLib.Business.Component
                 SmallWeightConfirm = new StateValueModel(1);
                 ManualPrintBarcode = new StateValueModel(2);
                 SmallWeightConfirm.ValueChange += new StateValueModel.ValueChangeEventArgs(StateValue_ValueChange);
+                ManualPrintBarcode.ValueChange += new StateValueModel.ValueChangeEventArgs(StateValue_ValueChange);
                 CurrentWorkOrder = new WorkOrderBatch();
                 DicTankChannelNo = new Dictionary<string, int>();
                 AlarmMsg = new AlarmNotify(AlarmLanguage, systemConfig);
@@ -2167,6 +2168,7 @@ namespace ControllerLib.Business.Component
                         }
                         bucket++;
                         GetGroupSetStation();
+                        GetGroupSetPCAlarm(); SetGroupSetPCAlarm();
                     }
                     catch (Exception ex)
                     {

@@ -1,6 +1,6 @@
 // Stand-in for the sign-in dialog of the outside sign-in service MenuAuthority.exe (MEF "LoginComboBox").
 // OK checks the user name and password against t_sys_user; on success Tag holds the signed-in user
-// (UserNo, UserName) and FrmAutoList the menu codes granted to the user's groups
+// (UserNo and UserName: the user's sign-in name) and FrmAutoList the menu codes granted to the user's groups
 // (t_SYS_UserGroupMapping -> t_SYS_UserGroupMenu).
 using System;
 using System.Collections;
@@ -34,7 +34,7 @@ namespace MenuAuthority
             StartPosition = FormStartPosition.CenterScreen;
             Hashtable words = languages != null && systemConfig.ContainsKey("Language") && languages.ContainsKey(systemConfig["Language"]) ? languages[systemConfig["Language"]] : null;
             if (words != null && words["A0046"] != null) btnOK.Text = words["A0046"].ToString();
-            Controls.AddRange(new Control[] { new Label { Text = "User", Left = 20, Top = 23 }, txtUserName, new Label { Text = "Password", Left = 20, Top = 58 }, txtPassword, btnOK, lblMsg });
+            Controls.AddRange(new Control[] { new Label { Text = "User", Left = 20, Top = 23, Width = 75 }, txtUserName, new Label { Text = "Password", Left = 20, Top = 58, Width = 75 }, txtPassword, btnOK, lblMsg });
             AcceptButton = btnOK;
             btnOK.Click += btnOK_Click;
         }
@@ -45,7 +45,7 @@ namespace MenuAuthority
             {
                 using (SqlConnection conn = new SqlConnection(string.Format(systemConfig["connstring"], systemConfig["DBIP"], 15)))
                 {
-                    DataTable user = Query(conn, "select UserNo, UserName from t_sys_user where UserName = @UserName and Password = @Password", txtPassword.Text);
+                    DataTable user = Query(conn, "select UserName from t_sys_user where UserName = @UserName and UserPassword = @Password and ValidFlag = 1", txtPassword.Text);
                     if (user.Rows.Count == 0)
                     {
                         lblMsg.Text = "Wrong user name or password";
@@ -54,7 +54,7 @@ namespace MenuAuthority
                     FrmAutoList = new List<string>();
                     foreach (DataRow r in Query(conn, "select distinct m.MenuCode from t_SYS_UserGroupMenu m inner join t_SYS_UserGroupMapping g on g.UserGroupNo = m.UserGroupNo where g.UserName = @UserName order by m.MenuCode", null).Rows)
                         FrmAutoList.Add(r["MenuCode"].ToString());
-                    Tag = new Dictionary<string, string> { { "UserNo", user.Rows[0]["UserNo"].ToString() }, { "UserName", user.Rows[0]["UserName"].ToString() } };
+                    Tag = new Dictionary<string, string> { { "UserNo", user.Rows[0]["UserName"].ToString() }, { "UserName", user.Rows[0]["UserName"].ToString() } };
                 }
                 DialogResult = DialogResult.OK;
                 Close();

@@ -1,0 +1,278 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
+using System.Data;
+using System.Data.SqlClient;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using ComponentParts;
+using Microsoft.Reporting.WinForms;
+using Newtonsoft.Json.Linq;
+using StackExchange.Redis;
+using Xunit;
+
+namespace Tests.Reports
+{
+    /// <summary>
+    /// 013 report screens, composed from ComposeParts\Reports under their menu codes as the main window composes them,
+    /// over rows written to the SQL Server stand-in as the other parts write them; the print opens the report viewer
+    /// stand-in, whose shown report (text lines, tables) is read back.
+    /// </summary>
+    [Collection("Services")]
+    public class ReportsTests
+    {
+        internal const string Conn = "Data Source=127.0.0.1;Initial Catalog=AWS_V5;User ID=sa;Password=sa";
+        internal static readonly DateTime Now = DateTime.Now;
+
+        internal static Form Open(string menuCode)
+        {
+            var sc = new Dictionary<string, string> { { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }, { "MachineID", "1" }, { "Language", "zh-CN" }, { "RedisConns", "abortConnect=false" }, { "RedisIP", "127.0.0.1" }, { "WorkOrderCompletionPath", "/tmp/autoscale/WorkOrderCompletion" }, { "CreateBarcode", "N" }, { "FactoryCode", "AWS" }, { "ScaleNum", "2" }, { "EmptyScaleNum", "0" }, { "EachScaleBucketNum", "12" } };
+            var c = new CompositionContainer(new DirectoryCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Reports")));
+            c.ComposeExportedValue("SystemConfig", sc);
+            c.ComposeExportedValue("LoginUser", new Dictionary<string, string> { { "UserNo", "admin" }, { "UserName", "admin" } });
+            c.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());
+            return (Form)c.GetExports<IFormManageCompose, IDictionary<string, object>>().Single(e => (string)e.Metadata["name"] == menuCode).Value;
+        }
+
+        internal static void Sql(string sql, params object[] values)
+        {
+            using (var c = new SqlConnection(Conn))
+            {
+                c.Open();
+                var cmd = new SqlCommand(sql, c);
+                for (int i = 0; i < values.Length; i++) cmd.Parameters.AddWithValue("@p" + i, values[i]);
+                cmd.ExecuteNonQuery();
+            }
+        }
+
+        /// <summary>
+        /// A work order with its formula, as 014 / 008 write them
+        /// </summary>
+        internal static void WorkOrder(string wo, string formula)
+        {
+            string guid = Guid.NewGuid().ToString("N");
+            Sql("INSERT INTO t_MFG_Formula([GUID], FormulaCode, FormulaName, ProductNo, MachineID) VALUES (@p0, @p1, @p2, @p3, 1)", guid, formula, formula + "名称", "P-" + formula);
+            Sql("INSERT INTO t_MFG_WorkOrder(WorkOrderNo, FormulaGUID, ProductNo, CusWorkOrderNo, OrderBatchNum, TargetBatchNum, OrderWeight, MachineID, OrderState, FormDate) VALUES (@p0, @p1, @p2, 'C-1', 5, 5, 10, 1, 2, @p3)", wo, guid, "P-" + formula, Now.Date);
+        }
+
+        /// <summary>
+        /// A weighed channel of a batch, as 004 Stations writes it (kg)
+        /// </summary>
+        internal static void Weighing(string wo, int batch, string channel, string material, decimal value, int isError)
+        {
+            Sql("INSERT INTO t_MFG_WeighingRecord(MachineID, WorkOrderNo, Batch, ChannelNo, MaterialNo, WeighingValue, IsError, WeighTime, IsValid) VALUES (1, @p0, @p1, @p2, @p3, @p4, @p5, @p6, 1)", wo, batch, channel, material, value, isError, Now);
+        }
+
+        /// <summary>
+        /// Opens the screen, runs body inside its message loop once shown, closes it; returns what body recorded
+        /// </summary>
+        internal static Dictionary<string, string> Run(Form frm, Action<FormDriver, Dictionary<string, string>> body)
+        {
+            var r = new Dictionary<string, string>();
+            using (var driver = new FormDriver())
+            {
+                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+                {
+                    try { body(driver, r); }
+                    catch (Exception ex) { r["error"] = ex.ToString(); }
+                    r["messages"] = string.Join("|", driver.Messages);
+                    frm.Close();
+                }));
+                Application.Run(frm);
+            }
+            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+            return r;
+        }
+
+        /// <summary>
+        /// Presses a print button whose handler opens a report form modally; records the viewer's shown report
+        /// ("lines", "table0", "table1"...: header row then rows, cells joined by ',') and closes the form
+        /// </summary>
+        internal static void Print(FormDriver driver, Dictionary<string, string> r, object form, string handler = "btnPrint_Click")
+        {
+            driver.Then(f =>
+            {
+                var viewers = f.Controls.Find("reportViewer1", true).OfType<ReportViewer>().ToList();
+                r["viewer"] = f.GetType().Name;
+                r["lines"] = string.Join("|", viewers.SelectMany(v => v.ReportLines));
+                int n = 0;
+                foreach (DataTable t in viewers.SelectMany(v => v.ReportTables))
+                    r["table" + n++] = string.Join("\n", new[] { string.Join(",", t.Columns.Cast<DataColumn>().Select(c => c.ColumnName.Trim())) }
+                        .Concat(t.Rows.Cast<DataRow>().Select(x => string.Join(",", x.ItemArray))));
+                f.Close();
+            });
+            FormDriver.Invoke(form, handler);
+        }
+
+        internal static T Ctl<T>(Form frm, string name) where T : Control
+        {
+            return (T)frm.Controls.Find(name, true).Single();
+        }
+
+        [Fact]
+        public void M013_QueryShowsTheBatchPivotedByMaterial_PrintShowsItInTheRewrittenReport()
+        {
+            string wo = "WR" + Now.ToString("HHmmssfff");
+            WorkOrder(wo, "FR" + wo);
+            Weighing(wo, 1, "NO.01", "MA" + wo, 1.2m, 0);
+            Weighing(wo, 1, "NO.02", "MB" + wo, 0.8m, 1);
+
+            var r = Run(Open("M013"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_WeighingRecord");
+                Ctl<TextBox>(f, "txtWorkOrderNo").Text = wo;
+                Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddHours(-1);
+                Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddHours(1);
+                FormDriver.Invoke(f, "btnQuery_Click");
+                var dgv = Ctl<DataGridView>(f, "dgvWeighing");
+                res["grid"] = string.Join(",", dgv.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.HeaderText)) + "|" + dgv.Rows.Count;
+                Print(driver, res, f);
+            });
+
+            Assert.Equal("WorkOrderNo,FormulaCode,Batch,称量时间,[01]MA" + wo + "(g),[02]MB" + wo + "(g),Total|1", r["grid"]);
+            Assert.Equal("frm_Rpt_RdlcWeighingRecordExport", r["viewer"]);
+            Assert.Contains("称量记录查询", r["lines"]);
+            string[] table = r["table0"].Split('\n');
+            Assert.Equal("工单编号,配方编号,批次,称量时间,[01]MA" + wo + "(g),[02]MB" + wo + "(g),合计", table[0]);
+            Assert.Equal(2, table.Length);
+            Assert.StartsWith(wo + ",FR" + wo + ",1,", table[1]);
+            Assert.EndsWith(",1200.0000,800.0000,2000.0000", table[1]);
+        }
+
+        [Fact]
+        public void M013_EmptyDateRange_ShowsNoRows_AndPrintSaysThereIsNothingToPrint()
+        {
+            var r = Run(Open("M013"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_WeighingRecord");
+                Ctl<DateTimePicker>(f, "dtpFrom").Value = new DateTime(2001, 1, 1);
+                Ctl<DateTimePicker>(f, "dtpTo").Value = new DateTime(2001, 1, 2);
+                FormDriver.Invoke(f, "btnQuery_Click");
+                res["rows"] = Ctl<DataGridView>(f, "dgvWeighing").Rows.Count.ToString();
+                FormDriver.Invoke(f, "btnPrint_Click");
+                Application.DoEvents();
+            });
+
+            Assert.Equal("0", r["rows"]);
+            Assert.Equal("缺少可打印的数据", r["messages"]);
+        }
+
+        [Fact]
+        public void M056_ReprintOfACompletedBatch_GoesToRedisAndComesOutOfThePrinterService()
+        {
+            string wo = "WB" + Now.ToString("HHmmssfff");
+            WorkOrder(wo, "FB" + wo);
+            Weighing(wo, 2, "NO.01", "MA", 1.5m, 0);
+            Weighing(wo, 2, "NO.02", "MB", 0.25m, 0);
+            Sql("INSERT INTO t_MFG_WorkOrderCompletionBarcode(MachineID, WorkOrderNo, Batch, BatchWeight, Barcode, CreateTime) VALUES (1, @p0, 2, 1.75, @p1, @p2)", wo, wo + "B2", Now);
+            Tests.Printer.PrinterTests.StartService();
+            long mark = Tests.Printer.PrinterTests.Mark();
+            var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
+
+            var r = Run(Open("M056"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_PrintBarcode");
+                Ctl<TextBox>(f, "txtWorkOrderNo").Text = wo;
+                Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddHours(-1);
+                Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddHours(1);
+                FormDriver.Invoke(f, "btnQuery_Click");
+                var dgv = Ctl<DataGridView>(f, "dgvWeighing");
+                res["rows"] = dgv.Rows.Count.ToString();
+                dgv.Rows[0].Selected = true;
+                Ctl<TextBox>(f, "txtPages").Text = "2";
+                FormDriver.Invoke(f, "btnPrint_Click");
+            });
+
+            Assert.Equal("1", r["rows"]);
+            JArray content = JArray.Parse(db14.HashGet("PrintBarCode", "content"));
+            Assert.Equal(2, content.Count);
+            Assert.Equal(wo + "B2", (string)content[0]["Barcode"]);
+            Assert.Equal(2, (int)content[0]["CurrentBatch"]);
+            Assert.Equal(1.75m, (decimal)content[0]["listWeighingRecordModels"][0]["WeighingValue"]);
+            string label = Tests.Printer.PrinterTests.WaitLabel(mark, wo + "B2");
+            Assert.Equal(2, label.Split('\n').Count(l => l.StartsWith("BARCODE") && l.Contains("\"" + wo + "B2\"")));
+            Assert.Contains("\"工单:" + wo + "\"", label);
+            Assert.Contains("\"批次:2\"", label);
+            Assert.Contains("\"重量:1750 g\"", label);
+        }
+
+        [Fact]
+        public void M015_AlarmLogQuery_AndPrint()
+        {
+            string msg = "料桶空" + Now.ToString("HHmmssfff");
+            Sql("INSERT INTO t_SYS_AlarmLog(MachineID, AlarmGroup, AlarmTime, AlarmCode, AlarmMsg, Notes) VALUES (1, 'E1', @p0, 'A0011', @p1, 'n1')", Now, msg);
+
+            var r = Run(Open("M015"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_ErrorLog");
+                Ctl<ComboBox>(f, "cbErrorGroup").SelectedValue = "E1";
+                Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
+                Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
+                FormDriver.Invoke(f, "btnQuery_Click");
+                res["rows"] = Ctl<DataGridView>(f, "dgvAlarmLog").Rows.Count.ToString();
+                Print(driver, res, f);
+            });
+
+            Assert.Equal("1", r["rows"]);
+            Assert.Equal("frm_Rpt_RdlcErrorLogExport", r["viewer"]);
+            string[] table = r["table0"].Split('\n');
+            Assert.Equal("异常类别,异常时间,异常代码,异常内容,备注", table[0]);
+            Assert.Equal(2, table.Length);
+            Assert.Contains(",A0011," + msg + ",n1", table[1]);
+        }
+
+        [Fact]
+        public void M072_OperationLogQuery_AndPrint()
+        {
+            string obj = "F" + Now.ToString("HHmmssfff");
+            Sql("INSERT INTO t_SYS_OperationLog(OperatingForm, OperatingType, Operator, OperatingObject, Field, OldValve, NewValue, OperatingTime) VALUES ('W0796', 'W1190', 'admin', @p0, 'W0084', '1', '2', @p1)", obj, Now);
+
+            var r = Run(Open("M072"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_OperationLog");
+                Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
+                Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
+                FormDriver.Invoke(f, "btnQuery_Click");
+                res["rows"] = Ctl<DataGridView>(f, "dgvOperationLog").Rows.Count.ToString();
+                Print(driver, res, f);
+            });
+
+            Assert.Equal("1", r["rows"]);
+            Assert.Equal("frm_Rpt_RdlcOperationLog", r["viewer"]);
+            string[] table = r["table0"].Split('\n');
+            Assert.Equal("操作内容,操作功能,内容详细,操作人员,操作时间", table[0]);
+            Assert.Equal(2, table.Length);
+            Assert.Contains(",admin,", table[1]);
+        }
+
+        [Fact]
+        public void M055_TogglingAColumnRewritesTheSettingsFile()
+        {
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Reports", "XML", "ReportColumnDisplay.xml");
+            Func<string> visible = () => { var ds = new DataSet(); ds.ReadXml(file); return ds.Tables["frm_Rpt_ErrorLogdgvAlarmLog"].Select("ColumnName='AlarmCode'")[0]["Visible"].ToString(); };
+            Assert.Equal("Y", visible());
+
+            var r = Run(Open("M055"), (driver, res) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_ReportView");
+                var cmb = Ctl<ComboBox>(f, "cmbReportNames");
+                res["reports"] = cmb.Items.Count.ToString();
+                cmb.SelectedValue = "frm_Rpt_ErrorLogdgvAlarmLog";
+                var dgv = Ctl<DataGridView>(f, "dgvReportColumnVisible");
+                int row = dgv.Rows.Cast<DataGridViewRow>().Single(x => x.Cells["ColumnName"].Value.ToString() == "AlarmCode").Index;
+                f.GetType().GetMethod("dgvReportColumnVisible_CellClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(f, new object[] { dgv, new DataGridViewCellEventArgs(dgv.Columns["ColumnVisible"].Index, row) });
+                res["after"] = visible();
+                f.GetType().GetMethod("dgvReportColumnVisible_CellClick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(f, new object[] { dgv, new DataGridViewCellEventArgs(dgv.Columns["ColumnVisible"].Index, row) });
+            });
+
+            Assert.Equal("2", r["reports"]);
+            Assert.Equal("N", r["after"]);
+            Assert.Equal("Y", visible());
+        }
+    }
+}
