@@ -66,6 +66,8 @@ namespace Tests.Controller
             Station = manualType == 0
                 ? new StationsPLC(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua)
                 : new StationManual(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
+            var wca = Station.ArrStation[0].Tanks[0].WriteControlAddress;
+            wca.PropertyChanged += (o, e) => { if (e.PropertyName == "AlarmOverproof") System.IO.File.AppendAllText("/tmp/trace.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " " + wca.AlarmOverproof + "\n" + Environment.StackTrace + "\n"); };
             machine = new Thread(Machine) { IsBackground = true };
             machine.Start();
         }
@@ -103,6 +105,7 @@ namespace Tests.Controller
             return true;
         }
 
+        public string Debug() { var t = Station.ArrStation[0].Tanks[0]; return $"w={t.WriteControlAddress.AlarmOverproof} r={t.ReadControlAddress.AlarmOverproof} run={Station.SystemState.Running} am={Station.SystemState.AM} ra={InputState.RemoveAlarm} tag={B("RemoveAlarm")} st={Station.ArrStation[0].Parameter.IsComplete}"; }
         public void Dump(double grams) => Surplus = grams;
         public bool WaitTag(string tag, bool value, int seconds) => Until(() => B(tag) == value, seconds);
         public void SetTag(string tag, object value) => Plc.Set(P + tag, value);

@@ -41,14 +41,14 @@ namespace Tests.Controller
             {
                 string ch = "NO.0" + ++i, part = "M" + i;
                 Sql("insert into t_MFG_WorkOrderFormula(WorkOrderNo,ChannelNo,MaterialNo,MaterialWeight,Tolerance,DropDiff) values(@p0,@p1,@p2,@p3,@p4,0.005)", wo, ch, part, set, tolerance);
-                Sql("if not exists(select 1 from t_BAS_Parts where PartNo=@p0) insert into t_BAS_Parts(PartNo,PartName,PartClass) values(@p0,@p1,'5')", part, "Material " + i);
+                Sql("delete from t_BAS_Parts where PartNo=@p0; insert into t_BAS_Parts(PartNo,PartName,PartClass) values(@p0,@p1,'5')", part, "Material " + i);
                 Sql("update t_BAS_BucketStock set Validflag=0 where BucketNo=@p0", ch);
                 Sql("insert into t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode,Validflag) values(@p0,@p1,100,100,@p2,1)", part, ch, "BC-" + wo + i);
             }
             if (manual > 0)
             {
                 Sql("insert into t_MFG_WorkOrderFormula(WorkOrderNo,ChannelNo,MaterialNo,MaterialWeight,Tolerance,DropDiff) values(@p0,'HS','M9',@p1,0.05,0)", wo, manual);
-                Sql("if not exists(select 1 from t_BAS_Parts where PartNo='M9') insert into t_BAS_Parts(PartNo,PartName,PartClass) values('M9','Hand material','5')");
+                Sql("delete from t_BAS_Parts where PartNo='M9'; insert into t_BAS_Parts(PartNo,PartName,PartClass) values('M9','Hand material','5')");
             }
             return wo;
         }
@@ -109,7 +109,7 @@ namespace Tests.Controller
                 if (!l.WaitTag("Tank01.AlarmOverproof", true, 90)) return "no overproof alarm to the PLC";
                 if (!Line.Until(() => light.HashGet("HA900", "WriteValue") == "1", 5)) return "no alarm light";
                 l.SetTag("RemoveAlarm", true);   // the operator clears the alarm on the panel
-                return l.Stopped(120) ? "" : "line did not stop";
+                if (l.Stopped(120)) return ""; System.IO.File.WriteAllText("/tmp/dbg.txt", l.Debug()); return "line did not stop";
             });
             Assert.Equal("", raised);
             var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);

@@ -102,6 +102,41 @@ namespace Tests.ControllerForms
             Assert.Equal("6000", r["afterRefused"]);
         }
 
+        // M029, first tab: each bucket's vibration switch (SetBucket 2), the same Redis item 004's stations read.
+        [Fact]
+        public void M029_ShowsEachBucketsVibrationSwitch_AndSavesAChange()
+        {
+            var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(2);
+            redis.HashSet("HB01SetVibrate", "Value", "1");
+            redis.HashSet("HB02SetVibrate", "Value", "0");
+            Form frm = Harness.GetForm("M029");
+            var r = new Dictionary<string, string>();
+            using (var driver = new FormDriver())
+            {
+                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
+                        Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
+                        Func<string> shown = () => string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
+                        Wait(() => shown() == "NO.01=true;NO.02=false");
+                        r["shown"] = shown();
+                        rows()[1].Value = "true";
+                        FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
+                        Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
+                        r["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
+                    }
+                    catch (Exception ex) { r["error"] = ex.ToString(); }
+                    frm.Close();
+                }));
+                Application.Run(frm);
+            }
+            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+            Assert.Equal("NO.01=true;NO.02=false", r["shown"]);
+            Assert.Equal("1 NO.01=true;NO.02=true", r["saved"]);
+        }
+
         static void Wait(Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }

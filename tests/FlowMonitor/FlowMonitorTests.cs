@@ -110,16 +110,18 @@ namespace Tests.FlowMonitor
         {
             var r = new Dictionary<string, string>();
             var form1 = new Form1();
+            form1.Shown += (s, e) => form1.BeginInvoke((Action)(() =>
+            {
+                var item = form1.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => (string)i.Tag == "M073");
+                r["menuVisible"] = item.Visible.ToString();
+                if (item.Visible) item.PerformClick();
+                form1.Close();
+            }));
             using (var driver = new FormDriver())
             {
-                driver.Then(f => Harness.SignIn(f, "admin", "admin"))
-                    .Then(f =>
-                    {
-                        var item = form1.MainMenuStrip.Items.Cast<ToolStripItem>().Single(i => (string)i.Tag == "M073");
-                        r["menuVisible"] = item.Visible.ToString();
-                        if (item.Visible) item.PerformClick();
-                        form1.Close();
-                    })
+                // Form1 counts as shown while its Load signs in through the MenuAuth part's dialog
+                driver.Then(f => { })
+                    .Then(f => Harness.SignIn(f, "admin", "admin"))
                     .Then(f =>
                     {
                         try { Query(f, wo, r); } catch (Exception ex) { r["error"] = ex.ToString(); }

@@ -18,13 +18,15 @@ namespace Tests.Printer
     /// <summary>
     /// 012 label printing service, composed and started as BaseMWindow.LoadPrinter does (ComposeParts\Printer,
     /// "SystemConfig" + "Languages", Action()); requests are written to Redis db14 PrintBarCode the way
-    /// 004 Stations.WorkOrderCompletionPrinter writes them; the TSCLib stand-in writes the labels to Labels\TSC.prn.
+    /// 004 Stations.WorkOrderCompletionPrinter writes them; the TSCLib stand-in writes the labels to $TSCLIB_OUT/TSC.prn.
     /// </summary>
     [Collection("Services")]
     public class PrinterTests
     {
         static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Printer");
-        static readonly string LabelFile = Path.Combine(Dir, "Labels", "TSC.prn");
+        // this run's labels (TSCLIB_OUT), apart from any other test run's printer service
+        static readonly string LabelDir = Path.Combine(Path.GetTempPath(), "TSCLib-" + System.Diagnostics.Process.GetCurrentProcess().Id);
+        static readonly string LabelFile = Path.Combine(LabelDir, "TSC.prn");
         static readonly IDatabase Db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
         static IActionCompose service;
 
@@ -39,6 +41,7 @@ namespace Tests.Printer
         internal static void StartService()
         {
             if (service != null) return;
+            Environment.SetEnvironmentVariable("TSCLIB_OUT", LabelDir);
             var container = new CompositionContainer(new DirectoryCatalog(Dir));
             container.ComposeExportedValue("SystemConfig", SystemConfig());
             container.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());

@@ -76,6 +76,8 @@ namespace Tests.Reports
             {
                 frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
                 {
+                    // lets the driver's timer see this screen first, so that the next window it hands on is the one body opens
+                    for (int i = 0; i < 5; i++) { System.Threading.Thread.Sleep(40); Application.DoEvents(); }
                     try { body(driver, r); }
                     catch (Exception ex) { r["error"] = ex.ToString(); }
                     r["messages"] = string.Join("|", driver.Messages);
@@ -95,6 +97,8 @@ namespace Tests.Reports
         {
             driver.Then(f =>
             {
+                try
+                {
                 var viewers = f.Controls.Find("reportViewer1", true).OfType<ReportViewer>().ToList();
                 r["viewer"] = f.GetType().Name;
                 r["lines"] = string.Join("|", viewers.SelectMany(v => v.ReportLines));
@@ -102,6 +106,8 @@ namespace Tests.Reports
                 foreach (DataTable t in viewers.SelectMany(v => v.ReportTables))
                     r["table" + n++] = string.Join("\n", new[] { string.Join(",", t.Columns.Cast<DataColumn>().Select(c => c.ColumnName.Trim())) }
                         .Concat(t.Rows.Cast<DataRow>().Select(x => string.Join(",", x.ItemArray))));
+                }
+                catch (Exception ex) { r["error"] = ex.ToString(); }
                 f.Close();
             });
             FormDriver.Invoke(form, handler);
@@ -132,11 +138,11 @@ namespace Tests.Reports
                 Print(driver, res, f);
             });
 
-            Assert.Equal("WorkOrderNo,FormulaCode,Batch,称量时间,[01]MA" + wo + "(g),[02]MB" + wo + "(g),Total|1", r["grid"]);
+            Assert.Equal(new[] { "工单编号", "配方编号", "批次", "称量时间", "检重错误", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "Total|1" }, r["grid"].Split(','));
             Assert.Equal("frm_Rpt_RdlcWeighingRecordExport", r["viewer"]);
             Assert.Contains("称量记录查询", r["lines"]);
             string[] table = r["table0"].Split('\n');
-            Assert.Equal("工单编号,配方编号,批次,称量时间,[01]MA" + wo + "(g),[02]MB" + wo + "(g),合计", table[0]);
+            Assert.Equal(new[] { "工单编号", "配方编号", "批次", "称量时间", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "合计" }, table[0].Split(','));
             Assert.Equal(2, table.Length);
             Assert.StartsWith(wo + ",FR" + wo + ",1,", table[1]);
             Assert.EndsWith(",1200.0000,800.0000,2000.0000", table[1]);
@@ -228,7 +234,7 @@ namespace Tests.Reports
         public void M072_OperationLogQuery_AndPrint()
         {
             string obj = "F" + Now.ToString("HHmmssfff");
-            Sql("INSERT INTO t_SYS_OperationLog(OperatingForm, OperatingType, Operator, OperatingObject, Field, OldValve, NewValue, OperatingTime) VALUES ('W0796', 'W1190', 'admin', @p0, 'W0084', '1', '2', @p1)", obj, Now);
+            Sql("INSERT INTO t_SYS_OperationLog(OperatingForm, OperatingType, Operator, OperatingObject, Field, OldValve, NewValue, OperatingTime) VALUES ('W0796', 'W1190', 'admin', 'F1', @p0, '1', '2', @p1)", obj, Now);
 
             var r = Run(Open("M072"), (driver, res) =>
             {
@@ -236,7 +242,7 @@ namespace Tests.Reports
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
                 Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
                 FormDriver.Invoke(f, "btnQuery_Click");
-                res["rows"] = Ctl<DataGridView>(f, "dgvOperationLog").Rows.Count.ToString();
+                res["rows"] = Ctl<DataGridView>(f, "dgvOperationLog").Rows.Cast<DataGridViewRow>().Count(x => x.Cells["Field"].Value.ToString() == obj + ":1-->2").ToString();
                 Print(driver, res, f);
             });
 
@@ -244,8 +250,7 @@ namespace Tests.Reports
             Assert.Equal("frm_Rpt_RdlcOperationLog", r["viewer"]);
             string[] table = r["table0"].Split('\n');
             Assert.Equal("操作内容,操作功能,内容详细,操作人员,操作时间", table[0]);
-            Assert.Equal(2, table.Length);
-            Assert.Contains(",admin,", table[1]);
+            Assert.Single(table.Where(l => l.Contains("," + obj + ":1-->2,admin,")));
         }
 
         [Fact]
