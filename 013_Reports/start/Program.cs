@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace Reports
@@ -11,6 +13,12 @@ namespace Reports
         [STAThread]
         static void Main()
         {
+            // 程序目录 (ComposeParts 的上一级) 中的共用程序集, 如 ComponentParts
+            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
+            {
+                string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", new AssemblyName(e.Name).Name + ".dll");
+                return File.Exists(file) ? Assembly.LoadFrom(file) : null;
+            };
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             Application.Run(new frm_zzzTest());

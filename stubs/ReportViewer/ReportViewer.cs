@@ -4,7 +4,7 @@
  * and tablixes (header rows and the detail row's =Fields!X.Value cells). SetParameters refuses a parameter the
  * report does not define, as the real viewer does. RefreshReport shows the report so a person can read it:
  * the text boxes outside the tablixes (title, =Parameters!X.Value) as lines of text, and each tablix as a grid
- * (column headers from its header row, one row per row of its data set). The toolbar's Export writes the same
+ * (column headers from its header row, hidden columns left out, one row per row of its data set). The toolbar's Export writes the same
  * to a UTF-8 CSV file (default name: LocalReport.DisplayName).
  */
 using System;
@@ -166,7 +166,10 @@ namespace Microsoft.Reporting.WinForms
                 int detail = rows.FindIndex(r => r.Any(t => Value(t).Contains("Fields!")));
                 var table = new DataTable(dataSetName);
                 List<XElement> cells = detail >= 0 ? rows[detail] : new List<XElement>();
-                for (int i = 0; i < cells.Count; i++)
+                // columns whose TablixMember is hidden (Visibility/Hidden = true) are not shown
+                var members = All(tablix, "TablixColumnHierarchy").SelectMany(h => All(h, "TablixMember")).ToList();
+                var shown = Enumerable.Range(0, cells.Count).Where(i => i >= members.Count || !All(members[i], "Hidden").Any(h => h.Value.Trim() == "true")).ToList();
+                foreach (int i in shown)
                 {
                     string header = string.Join(" ", rows.Take(detail).Where(r => i < r.Count).Select(r => Eval(Value(r[i]), null, null)).Where(s => s != ""));
                     string name = header == "" ? (string)cells[i].Attribute("Name") : header;
@@ -174,7 +177,7 @@ namespace Microsoft.Reporting.WinForms
                     table.Columns.Add(name);
                 }
                 foreach (DataRow row in data.Rows)
-                    table.Rows.Add(cells.Select(c => (object)Eval(Value(c), fields, row)).ToArray());
+                    table.Rows.Add(shown.Select(i => (object)Eval(Value(cells[i]), fields, row)).ToArray());
                 tables.Add(table);
             }
         }

@@ -23,11 +23,11 @@ namespace Tests.Controller
     public class Line : MarshalByRefObject
     {
         public const string P = "ns=2;s=PLC.";
-        public static Dictionary<string, string> Config(int manualType) => new Dictionary<string, string>
+        public static Dictionary<string, string> Config(int manualType, bool totalCheck) => new Dictionary<string, string>
         {
             { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" },
             { "ScaleNum", "1" }, { "EachScaleBucketNum", "2" }, { "EmptyScaleNum", "0" }, { "CommType", "0" }, { "MachineID", "1" },
-            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "N" },
+            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "N" },
             { "ScaleCOM", "COM7,9600,0,8,1" }, { "ManualScaleConfig", "0-0-0-0-0-0-0" }
         };
 
@@ -42,7 +42,7 @@ namespace Tests.Controller
 
         static bool B(string tag) => Plc.Get(P + tag) is bool b && b;
 
-        public void Build(int manualType)
+        public void Build(int manualType, bool totalCheck)
         {
             var mux = ConnectionMultiplexer.Connect("127.0.0.1:6379,allowAdmin=true");
             ti = mux.GetDatabase(1);
@@ -56,18 +56,18 @@ namespace Tests.Controller
             foreach (var kv in p) dev.HashSet("H" + kv.Key, "Value", kv.Value);
             mux.GetDatabase(14).HashSet("PrintBarCode", "isPrint", "Y");
 
-            var config = Config(manualType);
+            var config = Config(manualType, totalCheck);
             var deviceServices = XMLConvert.XMLFileConvertClass<List<DeviceService>>(Common.FilesOperation.AssemblyDirectory + "\\DeviceService.xml");
             var server = deviceServices.First(n => n.Name == "1");
             var ua = ReadOpcServers().First(n => n.Name == "1" && n.CommType == 0);
             var rs = new RedisServer(server.IP);
             MachineAttribute.OnLineManualScaleType = manualType;
             var login = new Dictionary<string, string> { { "UserName", "tester" } };
-            Station = manualType == 0
+            Station = manualType == 0 && totalCheck
+                ? new StationTotalCheck(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua)
+                : manualType == 0
                 ? new StationsPLC(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua)
                 : new StationManual(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
-            var wca = Station.ArrStation[0].Tanks[0].WriteControlAddress;
-            wca.PropertyChanged += (o, e) => { if (e.PropertyName == "AlarmOverproof") System.IO.File.AppendAllText("/tmp/trace.txt", DateTime.Now.ToString("HH:mm:ss.fff") + " " + wca.AlarmOverproof + "\n" + Environment.StackTrace + "\n"); };
             machine = new Thread(Machine) { IsBackground = true };
             machine.Start();
         }
@@ -92,8 +92,17 @@ namespace Tests.Controller
             }).ToList();
         }
 
-        /// <summary>Start (behind the dongle gate) and wait until the line runs</summary>
-        public bool Start(int seconds = 10) { Station.SystemRun(); return Until(() => Station.SystemState.Running, seconds); }
+        /// <summary>
+        /// Start (behind the dongle gate) and wait until the line runs. StationManual.SystemRun first runs
+        /// WorkOrderStartCheck, whose WPF OnLineMSMsg cannot be compiled under Mono: the manual line is started
+        /// by what runs once that check passes (fr: GetWorkOrder, then the stations' SystemRun).
+        /// </summary>
+        public bool Start(int seconds = 10)
+        {
+            if (Station is StationManual) typeof(StationManual).GetMethod("fr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Station, null);
+            else Station.SystemRun();
+            return Until(() => Station.SystemState.Running, seconds);
+        }
 
         /// <summary>Wait until the line has stopped again (Running 1 → 0)</summary>
         public bool Stopped(int seconds) => Until(() => !Station.SystemState.Running, seconds);
@@ -105,9 +114,9 @@ namespace Tests.Controller
             return true;
         }
 
-        public string Debug() { var t = Station.ArrStation[0].Tanks[0]; return $"w={t.WriteControlAddress.AlarmOverproof} r={t.ReadControlAddress.AlarmOverproof} run={Station.SystemState.Running} am={Station.SystemState.AM} ra={InputState.RemoveAlarm} tag={B("RemoveAlarm")} st={Station.ArrStation[0].Parameter.IsComplete}"; }
         public void Dump(double grams) => Surplus = grams;
         public bool WaitTag(string tag, bool value, int seconds) => Until(() => B(tag) == value, seconds);
+        public int Int(string tag) => Plc.Get(P + tag) is int i ? i : 0;
         public void SetTag(string tag, object value) => Plc.Set(P + tag, value);
         /// <summary>Puts `kg` on the hand scale on ScaleCOM</summary>
         public void Load(double kg) => PCManualScale.ScaleDevice.Get("COM7").Load = kg;

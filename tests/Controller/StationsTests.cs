@@ -53,13 +53,13 @@ namespace Tests.Controller
             return wo;
         }
 
-        static T InLine<T>(int manualType, Func<Line, T> run)
+        static T InLine<T>(int manualType, Func<Line, T> run, bool totalCheck = false)
         {
             var dom = AppDomain.CreateDomain("line", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 var line = (Line)dom.CreateInstanceAndUnwrap(typeof(Line).Assembly.FullName, typeof(Line).FullName);
-                line.Build(manualType);
+                line.Build(manualType, totalCheck);
                 return run(line);
             }
             finally { AppDomain.Unload(dom); }
@@ -109,7 +109,7 @@ namespace Tests.Controller
                 if (!l.WaitTag("Tank01.AlarmOverproof", true, 90)) return "no overproof alarm to the PLC";
                 if (!Line.Until(() => light.HashGet("HA900", "WriteValue") == "1", 5)) return "no alarm light";
                 l.SetTag("RemoveAlarm", true);   // the operator clears the alarm on the panel
-                if (l.Stopped(120)) return ""; System.IO.File.WriteAllText("/tmp/dbg.txt", l.Debug()); return "line did not stop";
+                return l.Stopped(120) ? "" : "line did not stop";
             });
             Assert.Equal("", raised);
             var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
@@ -141,6 +141,32 @@ namespace Tests.Controller
             var done = Sql("select BatchWeight,IsPrint from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0];
             Assert.True((bool)done["IsPrint"]);
             Assert.InRange(Convert.ToDouble(done["BatchWeight"]), 1.5, 1.56);
+        }
+    
+        [Fact]
+        public void Total_check_gets_the_formula_and_records_the_reweighed_batch()
+        {
+            string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
+            int total = 0;
+            string result = InLine(0, l =>
+            {
+                if (!l.Start() || !l.Stopped(240)) return "batch";
+                // the PLC of the check scale asks for the formula of the bucket coming in
+                l.SetTag("FormulaHandshakeStart", true); l.SetTag("FormulaHandshakeRequest", true);
+                if (!l.WaitTag("FormulaHandshakeReceive", true, 10) || !Line.Until(() => l.Int("Formula.TotalWeight") > 0, 10)) return "no formula";
+                total = l.Int("Formula.TotalWeight");
+                l.SetTag("FormulaHandshakeRequest", false); l.SetTag("FormulaHandshakeStart", false);
+                if (!l.WaitTag("FormulaHandshakeReceive", false, 10)) return "formula handshake not ended";
+                // then weighs it (bucket 1000 g + 0.51 kg) and uploads
+                l.SetTag("TotalCheckWeight", 1510);
+                l.SetTag("DataUploadStart", true); l.SetTag("DataUploadRequest", true);
+                if (!Line.Until(() => Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0 and ReweighingWeight is not null", wo).Rows.Count == 1, 20)) return "not recorded";
+                l.SetTag("DataUploadRequest", false); l.SetTag("DataUploadStart", false);
+                return l.WaitTag("DataUploadReceive", false, 10) ? "" : "upload handshake not ended";
+            }, totalCheck: true);
+            Assert.Equal("", result);
+            Assert.Equal(500, total);
+            Assert.Equal(0.51m, (decimal)Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0][0]);
         }
     }
 }

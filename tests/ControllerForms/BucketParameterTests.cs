@@ -137,6 +137,56 @@ namespace Tests.ControllerForms
             Assert.Equal("1 NO.01=true;NO.02=true", r["saved"]);
         }
 
+        // M030, point data tab: the serial ports in Redis db1 hash PORT ("ip:port" -> "type,first device,count");
+        // a port whose first device falls inside another port's devices on the same IP and type is refused.
+        [Fact]
+        public void M030_AddsASerialPortToRedis_AndRefusesOverlappingDeviceNumbers()
+        {
+            var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(1);
+            redis.KeyDelete("PORT");
+            redis.HashSet("PORT", "127.0.0.1:4001", "I,1,4");
+            Form frm = Harness.GetForm("M030");
+            var r = new Dictionary<string, string>();
+            frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+            {
+                using (var driver = new FormDriver())
+                {
+                    Action<string, string> add = (port, sta) => driver.Then(f =>
+                    {
+                        f.Controls.Find("txtIP", true)[0].Text = "127.0.0.1";
+                        f.Controls.Find("txtPort", true)[0].Text = port;
+                        ((NumericUpDown)f.Controls.Find("nudDeviceStaNum", true)[0]).Value = int.Parse(sta);
+                        ((NumericUpDown)f.Controls.Find("nudDeviceLength", true)[0]).Value = 2;
+                        ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+                        if (f.Visible) f.Close();
+                    });
+                    try
+                    {
+                        var tabs = (TabControl)frm.Controls.Find("tabControl1", true).Single();
+                        tabs.SelectedTab = tabs.TabPages["tabPointData"];
+                        var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
+                        var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
+                        r["shown"] = grid.Rows.Count.ToString();
+                        add("4002", "3");
+                        FormDriver.Invoke(uc, "tsmiAdd_Click");
+                        add("4003", "5");
+                        FormDriver.Invoke(uc, "tsmiAdd_Click");
+                        r["rows"] = grid.Rows.Count.ToString();
+                        r["messages"] = string.Join("|", driver.Messages);
+                    }
+                    catch (Exception ex) { r["error"] = ex.ToString(); }
+                }
+                frm.Close();
+            }));
+            Application.Run(frm);
+            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+            Assert.Equal("1", r["shown"]);
+            Assert.Equal("开始设备数已被设置过，请从新设置开始设备数", r["messages"].Split('|')[0]);
+            Assert.Null((string)redis.HashGet("PORT", "127.0.0.1:4002"));
+            Assert.Equal("I,5,2", (string)redis.HashGet("PORT", "127.0.0.1:4003"));
+            Assert.Equal("2", r["rows"]);
+        }
+
         static void Wait(Func<bool> done)
         {
             for (int i = 0; i < 100 && !done(); i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }

@@ -1,13 +1,9 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using ComponentParts;
 using ControllerModel;
 using Newtonsoft.Json;
 using StackExchange.Redis;
@@ -16,37 +12,25 @@ using Xunit;
 namespace Tests.Printer
 {
     /// <summary>
-    /// 012 label printing service, composed and started as BaseMWindow.LoadPrinter does (ComposeParts\Printer,
-    /// "SystemConfig" + "Languages", Action()); requests are written to Redis db14 PrintBarCode the way
+    /// 012 label printing service, composed and started by the program's start as BaseMWindow.LoadPrinter does
+    /// (ComposeParts\Printer, "SystemConfig" + "Languages", Action()); requests are written to Redis db14 PrintBarCode the way
     /// 004 Stations.WorkOrderCompletionPrinter writes them; the TSCLib stand-in writes the labels to $TSCLIB_OUT/TSC.prn.
     /// </summary>
     [Collection("Services")]
     public class PrinterTests
     {
-        static readonly string Dir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Printer");
         // this run's labels (TSCLIB_OUT), apart from any other test run's printer service
         static readonly string LabelDir = Path.Combine(Path.GetTempPath(), "TSCLib-" + System.Diagnostics.Process.GetCurrentProcess().Id);
         static readonly string LabelFile = Path.Combine(LabelDir, "TSC.prn");
         static readonly IDatabase Db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
-        static IActionCompose service;
-
-        static Dictionary<string, string> SystemConfig()
-        {
-            return new Dictionary<string, string> { { "RedisConns", "" }, { "RedisIP", "127.0.0.1" }, { "CreateBarcode", "N" }, { "FactoryCode", "AWS" }, { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }, { "MachineID", "1" }, { "Language", "zh-CN" }, { "CompletedBarcodeExDateAddDays", "3" } };
-        }
 
         /// <summary>
-        /// The running service (one per test run, as the main window starts one)
+        /// The running service: the printer part the program's start composes and starts (Harness)
         /// </summary>
         internal static void StartService()
         {
-            if (service != null) return;
             Environment.SetEnvironmentVariable("TSCLIB_OUT", LabelDir);
-            var container = new CompositionContainer(new DirectoryCatalog(Dir));
-            container.ComposeExportedValue("SystemConfig", SystemConfig());
-            container.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());
-            service = container.GetExports<IActionCompose, IDictionary<string, object>>().Single(o => o.Metadata["name"] as string == "Printer").Value;
-            service.Action();
+            Assert.NotNull(Harness.Start.PrinterSetting);
         }
 
         /// <summary>
@@ -104,7 +88,7 @@ namespace Tests.Printer
             Assert.Contains("\"重量:1750 g\"", label);
             Assert.Contains("BARCODE 20,250,\"128\",50,1,0,2,2,\"" + wo + "0003\"", label);
             Assert.Contains("PRINT 1,1", label);
-            Assert.Equal(1, label.Split('\n').Count(l => l.StartsWith("PRINT")));
+            Assert.Equal(1, label.Split('\n').Count(l => l.EndsWith("\"工单:" + wo + "\"")));
         }
 
         [Fact]
@@ -116,7 +100,7 @@ namespace Tests.Printer
                 new WeighingRecordModel { ChannelNo_Sort = 7, WeighingValue = 0m, SetValue = 0.2m, IsError = 2 },
                 new WeighingRecordModel { ChannelNo_Sort = 2, WeighingValue = 0m, SetValue = 0.3m, IsError = 2 })), "(4)900 g");
 
-            Assert.Equal(2, label.Split('\n').Count(l => l.StartsWith("PRINT")));
+            Assert.Equal(2, label.Split('\n').Count(l => l.EndsWith("\"工单:" + wo + "\"")));
             Assert.Contains("\"(4)900 g\"", label);
             Assert.Contains("\"[2]300 g\"", label);
             Assert.Contains("\"[7]200 g\"", label);

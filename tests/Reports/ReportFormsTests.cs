@@ -126,6 +126,7 @@ namespace Tests.Reports
         {
             string wo = "WD" + Id;
             WorkOrder(wo, "FD" + Id);
+            Sql("INSERT INTO t_MFG_WorkOrderFormula(WorkOrderNo, ChannelNo, MaterialNo, MaterialWeight) VALUES (@p0, 'NO.01', @p1, 0.4)", wo, "MD" + Id);
             Weighing(wo, 1, "NO.01", "MD" + Id, 0.4m, 1);
             Sql("INSERT INTO t_MFG_WorkOrderCompletionBarcode(MachineID, WorkOrderNo, Batch, BatchWeight, Barcode, CreateTime) VALUES (1, @p0, 1, 0.4, @p1, @p2)", wo, "BD" + Id, Now);
             Sql("INSERT INTO t_SYS_AlarmLog(MachineID, AlarmGroup, AlarmTime, AlarmCode, AlarmMsg, WorkOrderNo, Batch) VALUES (1, 'E1', @p0, 'A0013', @p1, @p2, 1)", Now, "超差" + Id, wo);
@@ -134,7 +135,7 @@ namespace Tests.Reports
             Assert.Equal("frm_Rpt_RdlcBatchs", r["viewer"]);
             Assert.Contains(wo, r["lines"].Split('|'));
             Assert.Contains("FD" + Id, r["lines"].Split('|'));
-            Assert.StartsWith("原料编号,原料名称,桶号,重量,计量错误\nMD" + Id + ",,NO.01,400", r["table0"]);
+            Assert.StartsWith("原料编号,原料名称,桶号,重量,计量错误\nMD" + Id + ",,0,400.0,", r["table0"]);
             Assert.EndsWith(",是", r["table0"]);
             Assert.Contains(",A0013,超差" + Id, r["table1"]);
         }

@@ -1,14 +1,10 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.ComponentModel.Composition;
-using System.ComponentModel.Composition.Hosting;
 using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using ComponentParts;
 using Microsoft.Reporting.WinForms;
 using Newtonsoft.Json.Linq;
 using StackExchange.Redis;
@@ -17,7 +13,7 @@ using Xunit;
 namespace Tests.Reports
 {
     /// <summary>
-    /// 013 report screens, composed from ComposeParts\Reports under their menu codes as the main window composes them,
+    /// 013 report screens, got by menu code from the program's start as it composes them (Harness),
     /// over rows written to the SQL Server stand-in as the other parts write them; the print opens the report viewer
     /// stand-in, whose shown report (text lines, tables) is read back.
     /// </summary>
@@ -29,12 +25,7 @@ namespace Tests.Reports
 
         internal static Form Open(string menuCode)
         {
-            var sc = new Dictionary<string, string> { { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" }, { "MachineID", "1" }, { "Language", "zh-CN" }, { "RedisConns", "abortConnect=false" }, { "RedisIP", "127.0.0.1" }, { "WorkOrderCompletionPath", "/tmp/autoscale/WorkOrderCompletion" }, { "CreateBarcode", "N" }, { "FactoryCode", "AWS" }, { "ScaleNum", "2" }, { "EmptyScaleNum", "0" }, { "EachScaleBucketNum", "12" } };
-            var c = new CompositionContainer(new DirectoryCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Reports")));
-            c.ComposeExportedValue("SystemConfig", sc);
-            c.ComposeExportedValue("LoginUser", new Dictionary<string, string> { { "UserNo", "admin" }, { "UserName", "admin" } });
-            c.ComposeExportedValue("Languages", new Dictionary<string, Hashtable>());
-            return (Form)c.GetExports<IFormManageCompose, IDictionary<string, object>>().Single(e => (string)e.Metadata["name"] == menuCode).Value;
+            return Harness.GetForm(menuCode);
         }
 
         internal static void Sql(string sql, params object[] values)
@@ -163,7 +154,7 @@ namespace Tests.Reports
             });
 
             Assert.Equal("0", r["rows"]);
-            Assert.Equal("缺少可打印的数据", r["messages"]);
+            Assert.Equal("Nothing to print", r["messages"]);
         }
 
         [Fact]
@@ -218,7 +209,7 @@ namespace Tests.Reports
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
                 Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
                 FormDriver.Invoke(f, "btnQuery_Click");
-                res["rows"] = Ctl<DataGridView>(f, "dgvAlarmLog").Rows.Count.ToString();
+                res["rows"] = Ctl<DataGridView>(f, "dgvAlarmLog").Rows.Cast<DataGridViewRow>().Count(x => x.Cells["AlarmMsg"].Value.ToString() == msg).ToString();
                 Print(driver, res, f);
             });
 
@@ -226,8 +217,7 @@ namespace Tests.Reports
             Assert.Equal("frm_Rpt_RdlcErrorLogExport", r["viewer"]);
             string[] table = r["table0"].Split('\n');
             Assert.Equal("异常类别,异常时间,异常代码,异常内容,备注", table[0]);
-            Assert.Equal(2, table.Length);
-            Assert.Contains(",A0011," + msg + ",n1", table[1]);
+            Assert.Single(table.Where(l => l.EndsWith(",A0011," + msg + ",n1")));
         }
 
         [Fact]

@@ -218,8 +218,6 @@ namespace ControllerLib.Business.Component
                     workOrderBatch.CheckWeight = (Weight - stationParameter.EmptyWeight) / 1000;
                     double SetVauleSum = (Weight - stationParameter.EmptyWeight) / 1000;
                     double toleranceSum = 0;
-                    double MinSetValue = SetVauleSum - toleranceSum;
-                    double MaxSetValue = SetVauleSum + toleranceSum;
 
                     if (stationParameter.FormulaModels != null)
                     {
@@ -266,6 +264,8 @@ namespace ControllerLib.Business.Component
                     workOrderBatch.EmptyWeight = stationParameter.EmptyWeight;
                     workOrderBatch.IsWeighingError = stationParameter.IsWeighingError;
                     BarcodeSchedules[0].Barcode = stationParameter.WorkOrderNo + stationParameter.CurrentBatch.ToString("0000");
+                    double MinSetValue = SetVauleSum - toleranceSum;
+                    double MaxSetValue = SetVauleSum + toleranceSum;
                     if (workOrderBatch.CheckWeight >= MinSetValue && workOrderBatch.CheckWeight <= MaxSetValue)//比对复称记录称重异常是否有误   复称投料重量异常比较
                     {
                         stationParameter.IsCheckingError = false;
