@@ -27,7 +27,7 @@ namespace Tests.Controller
         {
             { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" },
             { "ScaleNum", "1" }, { "EachScaleBucketNum", "2" }, { "EmptyScaleNum", "0" }, { "CommType", "0" }, { "MachineID", "1" },
-            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "N" },
+            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "Y" }, { "ScanBarcodeCOM", "COM8,9600,0,8,1" },
             { "ScaleCOM", "COM7,9600,0,8,1" }, { "ManualScaleConfig", "0-0-0-0-0-0-0" }
         };
 
@@ -116,7 +116,10 @@ namespace Tests.Controller
 
         public void Dump(double grams) => Surplus = grams;
         public bool WaitTag(string tag, bool value, int seconds) => Until(() => B(tag) == value, seconds);
-        public int Int(string tag) => Plc.Get(P + tag) is int i ? i : 0;
+        public bool Tag(string tag) => B(tag);
+        public int Int(string tag) => Convert.ToInt32(Plc.Get(P + tag) ?? 0);
+        /// <summary>The barcode scanner on ScanBarcodeCOM reads `data`</summary>
+        public void Scan(string data) => NetRsDevice.NetRs232.Scan("COM8", data);
         public void SetTag(string tag, object value) => Plc.Set(P + tag, value);
         /// <summary>Puts `kg` on the hand scale on ScaleCOM</summary>
         public void Load(double kg) => PCManualScale.ScaleDevice.Get("COM7").Load = kg;

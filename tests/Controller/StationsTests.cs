@@ -160,13 +160,32 @@ namespace Tests.Controller
                 // then weighs it (bucket 1000 g + 0.51 kg) and uploads
                 l.SetTag("TotalCheckWeight", 1510);
                 l.SetTag("DataUploadStart", true); l.SetTag("DataUploadRequest", true);
-                if (!Line.Until(() => Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0 and ReweighingWeight is not null", wo).Rows.Count == 1, 20)) return "not recorded";
+                if (!Line.Until(() => Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0 and ReweighingWeight > 0", wo).Rows.Count == 1, 20)) return "not recorded";
                 l.SetTag("DataUploadRequest", false); l.SetTag("DataUploadStart", false);
                 return l.WaitTag("DataUploadReceive", false, 10) ? "" : "upload handshake not ended";
             }, totalCheck: true);
             Assert.Equal("", result);
             Assert.Equal(500, total);
             Assert.Equal(0.51m, (decimal)Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0][0]);
+        }
+    
+        [Fact]
+        public void Scanned_material_barcode_opens_its_bucket_and_a_used_one_is_refused()
+        {
+            string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp;
+            Sql("delete from t_BAS_Buckets where PartNo='M1'; insert into t_BAS_Buckets(MachineID,BucketNo,PartNo) values(1,'NO.01','M1')");
+            Sql("insert into t_BAS_MaterialBarcode(Barcode,MaterialNo,BeUsed) values(@p0,'M1',1)", used);
+            Func<string, string> label = b => $"M1,M1,T,x,LOT1,25,{b},1,2026-12-18";
+            string result = InLine(0, l =>
+            {
+                l.Scan(label(fresh));
+                if (!l.WaitTag("ScanBarcodeOK", true, 10) || l.Int("ScanBarcodeBucket") != 1) return "bucket 1 not opened: " + l.Int("ScanBarcodeBucket");
+                if (!l.WaitTag("ScanBarcodeOK", false, 10)) return "open signal not reset";
+                l.Scan(label(used));
+                if (!Line.Until(() => l.Int("ScanBarcodeBucket") == 93, 10)) return "used barcode not refused: " + l.Int("ScanBarcodeBucket");
+                return l.Tag("ScanBarcodeOK") ? "opened for a used barcode" : "";
+            });
+            Assert.Equal("", result);
         }
     }
 }

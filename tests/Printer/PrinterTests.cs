@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel.Composition;
+using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -104,6 +106,29 @@ namespace Tests.Printer
             Assert.Contains("\"(4)900 g\"", label);
             Assert.Contains("\"[2]300 g\"", label);
             Assert.Contains("\"[7]200 g\"", label);
+        }
+
+        [Fact]
+        public void TwoDBarcodeMode_PrintsAQrCodeOfTheWorkOrdersProductAndFormula()
+        {
+            string wo = "WQ" + DateTime.Now.ToString("HHmmssfff");
+            Tests.Reports.ReportsTests.WorkOrder(wo, "FQ" + wo);
+            StartService();
+            // a second printer part, composed as the start composes it but with 2D labels; printing called as its loop calls it
+            var sc = new Dictionary<string, string>(Harness.SystemConfig) { ["CreateBarcode"] = "Y", ["FactoryCode"] = "2DBarcode" };
+            var container = new CompositionContainer(new DirectoryCatalog(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ComposeParts", "Printer")));
+            container.ComposeExportedValue("SystemConfig", sc);
+            container.ComposeExportedValue("Languages", Harness.Start.LanguageDic);
+            object part = container.GetExports<ComponentParts.IActionCompose, IDictionary<string, object>>().Single(o => o.Metadata["name"] as string == "Printer").Value;
+            Type model = part.GetType().Assembly.GetType("Printer.Common.PrinterModel");
+            object request = JsonConvert.DeserializeObject(JsonConvert.SerializeObject(Batch(wo, false, new WeighingRecordModel { ChannelNo_Sort = 1, WeighingValue = 0.75m, SetValue = 0.75m })), model);
+            long start = Mark();
+            part.GetType().GetMethod("PrinterBarCode").Invoke(part, new[] { request });
+            string label = WaitLabel(start, "QRCODE");
+
+            Assert.Contains("QRCODE 400,10,L,6,A,0,M2,S3,\"" + wo + "0003,P-FQ" + wo + "," + wo + ",FQ" + wo + "名称,750,g," + DateTime.Now.AddDays(3).ToString("yyyyMMdd") + "\"", label);
+            Assert.Contains("\"条码:" + wo + "0003\"", label);
+            Assert.DoesNotContain("BARCODE ", label);
         }
     }
 }

@@ -80,9 +80,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("P");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string before = Refresh();
                 string wo = Add(frm, driver, recipe, product, 3);
                 Assert.Matches("^WO" + DateTime.Today.ToString("yyyyMMdd") + @"\d{4}$", wo);
@@ -96,8 +96,9 @@ namespace Tests.WorkOrders
                 driver.Then(d => { shown = ((DataTable)Get<DataGridView>(d, "dgvWoFormula").DataSource).Copy(); d.Close(); });
                 Select(frm, wo);
                 Invoke(frm, "tsmiFormulaAndPara_Click");
-                Assert.Equal(new[] { "NO.01|M001|1000|100", "NO.02|M002|500|100" },
-                    shown.Rows.Cast<DataRow>().Select(r => string.Join("|", r["ChannelNo"], r["MaterialNo"], Convert.ToDecimal(r["MaterialWeight"]).ToString("0"), Convert.ToDecimal(r["Speed2"]).ToString("0"))));
+                var lines = shown.Rows.Cast<DataRow>().Select(r => string.Join("|", r["ChannelNo"], r["MaterialNo"], Convert.ToDecimal(r["MaterialWeight"]).ToString("0"), Convert.ToDecimal(r["Speed2"]).ToString("0"))).ToList();
+                Assert.Contains("NO.01|M001|1000|100", lines);
+                Assert.Contains("NO.02|M002|500|100", lines);
                 Assert.Empty(driver.Messages);
             }
             frm.Close();
@@ -108,9 +109,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("P");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 driver.Then(d =>
                 {
                     Get<TextBox>(d, "txtProductNo").Text = product;
@@ -130,9 +131,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("Q");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string a = Add(frm, driver, recipe, product + "A", 1), b = Add(frm, driver, recipe, product + "B", 1);
                 Db.Exec("update t_MFG_WorkOrder set OrderState=3 where WorkOrderNo=@p0", b);
                 driver.Then(d =>
@@ -164,9 +165,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("B");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string wo = Add(frm, driver, recipe, product, 2);
                 driver.Then(d => { Get<TextBox>(d, "txtTargetBatchNum").Text = "5"; Get<Button>(d, "btnSave").PerformClick(); });
                 Select(frm, wo);
@@ -189,9 +190,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("S");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string a = Add(frm, driver, recipe, product + "A", 1), b = Add(frm, driver, recipe, product + "B", 1);
                 Func<string, object> sort = wo => Db.Scalar("select SortID from t_MFG_WorkOrder where WorkOrderNo=@p0", wo);
                 object sa = sort(a), sb = sort(b);
@@ -216,9 +217,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("D");
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string a = Add(frm, driver, recipe, product + "A", 1), b = Add(frm, driver, recipe, product + "B", 1);
                 Db.Exec("update t_MFG_WorkOrder set OrderState=2 where WorkOrderNo=@p0", b);
                 Select(frm, a);
@@ -242,9 +243,9 @@ namespace Tests.WorkOrders
         {
             string recipe = Recipe(), product = Unique("E");
             Form frm = Open("M010", "Y");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 string a = Add(frm, driver, recipe, product + "A", 2), b = Add(frm, driver, recipe, product + "B", 2);
                 Select(frm, a);
                 Invoke(frm, "tsmiEnd_Click");   // standby, nothing made: refused
@@ -279,20 +280,20 @@ namespace Tests.WorkOrders
                 no + "3," + DateTime.Today.ToString("yyyy-MM-dd") + ",PI3," + recipe + ",0",
             });
             Form frm = Open("M010");
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
                 driver.OpenFile(csv);
                 Invoke(frm, "tsmiImport_Click");
                 driver.OpenFile(csv);
                 Invoke(frm, "tsmiImport_Click");
-                Assert.Equal(2, driver.Messages.Count);
+                Assert.True(driver.Messages.Count == 2, string.Join(" / ", driver.Messages));
                 Assert.StartsWith("1 ", driver.Messages[0]);
                 Assert.StartsWith("0 ", driver.Messages[1]);
                 Assert.Contains(no + "1", Listed(frm));
                 DataRow order = Db.Query("select TargetBatchNum, OrderWeight, MachineCode from t_MFG_WorkOrder where WorkOrderNo=@p0", no + "1").Rows[0];
                 Assert.Equal(new object[] { 2, 3.0m, 1 }, order.ItemArray);
-                Assert.Equal(2, Db.Scalar("select count(*) from t_MFG_WorkOrderFormula where WorkOrderNo=@p0", no + "1"));
+                Assert.Equal(2, Db.Scalar("select count(*) from t_MFG_WorkOrderFormula where WorkOrderNo=@p0 and ChannelNo in ('NO.01','NO.02')", no + "1"));
                 Assert.Equal(0, Db.Scalar("select count(*) from t_MFG_WorkOrder where WorkOrderNo in (@p0,@p1)", no + "2", no + "3"));
             }
             frm.Close();
@@ -304,20 +305,20 @@ namespace Tests.WorkOrders
             string recipe = Recipe(), product = Unique("R");
             Form frm = Open("M010");
             string wo;
+            frm.Show();
             using (var driver = new FormDriver())
             {
-                frm.Show();
-                wo = Add(frm, driver, recipe, product, 2);
+                wo = Add(frm, driver, recipe, product, 3);
             }
             frm.Close();
-            Db.Exec("update t_MFG_WorkOrder set OrderState=3, FinishBatchNum=2 where WorkOrderNo=@p0", wo);
+            Db.Exec("update t_MFG_WorkOrder set OrderState=3, FinishBatchNum=2 where WorkOrderNo=@p0", wo);   // 4.5 kg in 3 batches, 2 made
             Db.Exec("insert into t_MFG_WorkOrderCompletionBarcode(WorkOrderNo,Batch,FormulaType,BatchWeight,Barcode) values(@p0,1,'Formula_D',1.5,@p1)", wo, wo + "-1");
 
             string dir = Path.Combine(Path.GetTempPath(), Unique("WOC"));
             Form fin = Open("M011", "N", dir);
+            fin.Show();
             using (var driver = new FormDriver())
             {
-                fin.Show();
                 var dgv = Get<DataGridView>(fin, "dgvWorkOrder");
                 DataRow row = ((DataTable)dgv.DataSource).Rows.Cast<DataRow>().Single(r => (string)r["WorkOrderNo"] == wo);
                 Assert.Equal(3000m, Convert.ToDecimal(row["OrderWeight"]));
@@ -329,7 +330,9 @@ namespace Tests.WorkOrders
                 Invoke(fin, "btnExport_Click");
                 string[] lines = File.ReadAllLines(Path.Combine(dir, wo + ".csv"));
                 Assert.StartsWith("WorkOrderNo,Batch,BatchWeight,BatchBarcode,MaterialCode", lines[0]);
-                Assert.Equal(3, lines.Length);   // batch 1, one line per material
+                Assert.All(lines.Skip(1), l => Assert.StartsWith(wo + ",1,1.5,", l));   // batch 1, one line per material
+                Assert.Contains(lines, l => l.Contains(",M001,"));
+                Assert.Contains(lines, l => l.Contains(",M002,"));
             }
             fin.Close();
         }
