@@ -364,7 +364,7 @@ namespace WorkOrders
                 }
 
                 string strWorkOrderNo = dgvWorkOrder.SelectedRows[0].Cells["WorkOrderNo"].Value.ToString();//选中的工单单号
-                string currWorkOrderNo = (string)Common.Mtd.rhdb14.RedisDatabase.HashGet("RealTimeValue", "CurrentWorkOrderNo");//当前在产的工单
+                string currWorkOrderNo = (string)Common.Mtd.rhdb14.RedisDatabase.HashGet("RealTimeWorkOrder", "WorkOrderNo");//当前在产的工单
                 string machineCode = dgvWorkOrder.SelectedRows[0].Cells["MachineCode"].Value.ToString();//当前选中机台
                 B_WorkOrder bll = new B_WorkOrder();
                 if (!bll.CanBeEndWorkOrder(strWorkOrderNo) || strWorkOrderNo == currWorkOrderNo)

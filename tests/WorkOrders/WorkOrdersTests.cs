@@ -252,9 +252,13 @@ namespace Tests.WorkOrders
                 Assert.Equal(1, Db.Scalar("select OrderState from t_MFG_WorkOrder where WorkOrderNo=@p0", a));
 
                 Db.Exec("update t_MFG_WorkOrder set OrderState=2 where WorkOrderNo=@p0", b);
+                Redis14.HashSet("RealTimeWorkOrder", "WorkOrderNo", b);   // the controller is running it: refused
                 Select(frm, b);
                 Invoke(frm, "tsmiEnd_Click");
-                Assert.Equal(2, driver.Messages.Count);   // the refusal, the confirmation
+                Assert.Equal(2, Db.Scalar("select OrderState from t_MFG_WorkOrder where WorkOrderNo=@p0", b));
+                Redis14.HashSet("RealTimeWorkOrder", "WorkOrderNo", "");
+                Invoke(frm, "tsmiEnd_Click");
+                Assert.Equal(3, driver.Messages.Count);   // two refusals, the confirmation
                 Assert.Equal(3, Db.Scalar("select OrderState from t_MFG_WorkOrder where WorkOrderNo=@p0", b));
                 Assert.Equal(1, Db.Scalar("select count(*) from t_SYS_OperationLog where OperatingType='A0042' and OperatingObject=@p0", b));
                 Assert.Equal(0, Db.Scalar("select count(*) from t_SYS_UploadTasks where Parameter1=@p0 and TaskState=0", b));
