@@ -38,7 +38,7 @@ namespace Reports
         protected void Init(string name, string text, string keyText, Dictionary<string, string> systemConfig, Dictionary<string, string> loginUser, Dictionary<string, Hashtable> languages)
         {
             Name = name;
-            Text = Mtd.GetWordByCode(name, text);
+            Text = text;
             lblKey.Text = keyText;
             lblKey.Visible = txtKey.Visible = keyText != null;
             this.systemConfig = systemConfig;

@@ -121,11 +121,31 @@ class Renderer
             case DeleteSpecification de: return Delete(de);
             case PivotedTableReference pv: return Pivot(pv);
             case ExistsPredicate ep: return "EXISTS (" + R(ep.Subquery.QueryExpression) + ")";
+            case BooleanComparisonExpression bc: return Cmp(bc, bc.FirstExpression, bc.SecondExpression);
+            case BooleanTernaryExpression bt: return Cmp(bt, bt.FirstExpression, bt.SecondExpression, bt.ThirdExpression);
+            case InPredicate ip when ip.Subquery == null: return Cmp(ip, ip.Values.Prepend(ip.Expression).ToArray());
             case SchemaObjectFunctionTableReference tf:
                 return tf.SchemaObject.BaseIdentifier.Value + "(" + string.Join(",", tf.Parameters.Select(R)) + ")" + (tf.Alias != null ? " AS " + Q(tf.Alias.Value) : "");
             case UnqualifiedJoin uj when uj.UnqualifiedJoinType != UnqualifiedJoinType.CrossJoin:
                 throw new SqlError(40000, "CROSS/OUTER APPLY is not supported by the SQL Server stand-in.");
         }
+        return null;
+    }
+
+    /// <summary>A comparison of a date/datetime (or number) with a string, or of a date with a datetime: as SQL Server does
+    /// by type precedence, the other side is converted first (tdate/tdt; a string constant to the number's type),
+    /// so that the stored texts and the numbers compare right.</summary>
+    string Cmp(TSqlFragment f, params ScalarExpression[] es)
+    {
+        var ts = es.Select(Infer).ToArray();
+        if (ts.Any(t => t?.N == "time")) return null;
+        string fn = ts.Any(t => t?.IsDate == true && t.N != "date") ? "tdt(" : ts.Any(t => t?.N == "date") ? "tdate(" : null;
+        var num = fn == null ? ts.FirstOrDefault(t => t?.IsNumeric == true) : null;
+        if (num != null) fn = $"tconvert('{num}',";
+        if (fn == null) return null;
+        for (int i = 0; i < es.Length; i++)
+            if (ts[i] != null && (ts[i].IsString && (num == null || es[i] is StringLiteral or VariableReference) || fn == "tdt(" && ts[i].N == "date") && !Repl.ContainsKey(es[i]))
+                Repl[es[i]] = fn + R(es[i]) + (num != null ? ",NULL,NULL)" : ")");
         return null;
     }
 
@@ -212,7 +232,7 @@ class Renderer
             "STR" => $"tstr({A(0)},{A(1)},{A(2)})",
             "GETDATE" or "SYSDATETIME" or "CURRENT_TIMESTAMP" => "getdate()",
             "GETUTCDATE" or "SYSUTCDATETIME" => "getutcdate()",
-            "DATEADD" => $"tdateadd({Part(0)},{A(1)},{A(2)})",
+            "DATEADD" => ps.Count > 2 && Infer(ps[2])?.N == "date" ? $"tdate(tdateadd({Part(0)},{A(1)},{A(2)}))" : $"tdateadd({Part(0)},{A(1)},{A(2)})",
             "DATEDIFF" or "DATEDIFF_BIG" => $"tdatediff({Part(0)},{A(1)},{A(2)})",
             "DATEPART" => $"tdatepart({Part(0)},{A(1)})",
             "DATENAME" => $"tdatename({Part(0)},{A(1)})",
@@ -437,7 +457,8 @@ class Renderer
             case BinaryExpression be:
                 {
                     var a = Infer(be.FirstExpression); var b = Infer(be.SecondExpression);
-                    if (be.BinaryExpressionType == BinaryExpressionType.Add && (a?.IsString == true || b?.IsString == true)) return SqlT.NVarChar;
+                    if (be.BinaryExpressionType == BinaryExpressionType.Add && (a?.IsString == true || b?.IsString == true))
+                        return a?.IsNumeric == true ? a : b?.IsNumeric == true ? b : SqlT.NVarChar; // '1' + 1 is an int
                     if (a == null || b == null) return a ?? b;
                     if (a.IsDate) return a;
                     if (!a.IsNumeric || !b.IsNumeric) return a.IsNumeric ? a : b.IsNumeric ? b : SqlT.NVarChar;
@@ -471,7 +492,7 @@ class Renderer
                         case "ISDATE": case "ISNUMERIC": case "OBJECT_ID": case "DATALENGTH": case "PATINDEX": case "DB_ID": case "ERROR_NUMBER": return SqlT.Int;
                         case "COUNT_BIG": case "ROW_NUMBER": case "RANK": case "DENSE_RANK": case "NTILE": case "DATEDIFF_BIG": return SqlT.Of("bigint");
                         case "GETDATE": case "SYSDATETIME": case "GETUTCDATE": return SqlT.DateTimeT;
-                        case "DATEADD": return fc.Parameters.Count > 2 ? Infer(fc.Parameters[2]) ?? SqlT.DateTimeT : SqlT.DateTimeT;
+                        case "DATEADD": return fc.Parameters.Count > 2 && Infer(fc.Parameters[2]) is { IsDate: true } dt ? dt : SqlT.DateTimeT;
                         case "SUM":
                             {
                                 var t = a0(); if (t == null) return null;

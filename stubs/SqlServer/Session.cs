@@ -807,7 +807,7 @@ class Session : IDisposable
     // ---------------- DDL ----------------
     static string StoreType(SqlT t) => t.N switch
     {
-        "decimal" => $"decimal_{t.P}_{t.S}",
+        "decimal" => $"decimal_{t.P}_{t.S}_real", // REAL affinity: 3.0000 stays 3.0, so decimal / int does not divide as integers
         "nvarchar" => t.Len == -1 ? "ntext" : "nvarchar",
         _ => t.N
     };

@@ -25,7 +25,7 @@ class SqlT
     public static SqlT Parse(string text)
     {
         if (string.IsNullOrEmpty(text)) return null;
-        var dm = Regex.Match(text, @"^(?:decimal|numeric)_(\d+)_(\d+)$", RegexOptions.IgnoreCase);
+        var dm = Regex.Match(text, @"^(?:decimal|numeric)_(\d+)_(\d+)(?:_real)?$", RegexOptions.IgnoreCase);
         if (dm.Success) return new SqlT("decimal", int.Parse(dm.Groups[1].Value), int.Parse(dm.Groups[2].Value));
         var m = TypeRx.Match(text); if (!m.Success) return null;
         string n = m.Groups[1].Value.ToLowerInvariant(); string a = m.Groups[2].Value, b = m.Groups[3].Value;

@@ -8,7 +8,7 @@ namespace Tests
 {
     /// <summary>
     /// Plays the user at the modal windows a screen's handler opens (its dialogs, MessageBoxes, the file dialog):
-    /// a WinForms timer on the test's UI thread hands each newly shown window, in order, to the next step.
+    /// a WinForms timer on the test's UI thread hands each newly shown modal window, in order, to the next step.
     /// MessageBoxes are read into Messages and answered Yes / OK unless a step says otherwise. A step that throws
     /// closes its window; the exception is thrown again when the driver is disposed.
     /// Mono's own forms: MessageBox.MessageBoxForm (msgbox_text, msgbox_buttons), CommonDialog's form (owner).
@@ -30,7 +30,7 @@ namespace Tests
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (!f.Visible || !seen.Add(f)) continue;
+                    if (!f.Visible || !f.Modal || !seen.Add(f)) continue;
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         Messages.Add((string)Get(f, "msgbox_text"));

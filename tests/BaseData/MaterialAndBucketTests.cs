@@ -75,8 +75,8 @@ namespace Tests.BaseData
                 Invoke(frm, "tsmDelete_Click");
                 Assert.DoesNotContain(no, PartNos(frm));
                 Invoke(frm, "tsmSave_Click");
-                Assert.Equal(0, Db.Scalar("select count(*) from t_BAS_Parts where PartNo=@p0", no));
                 Assert.Empty(driver.Messages);
+                Assert.Equal(0, Db.Scalar("select count(*) from t_BAS_Parts where PartNo=@p0", no));
             }
             frm.Close();
         }
@@ -126,9 +126,9 @@ namespace Tests.BaseData
         {
             string mat = Unique("B");
             Db.Exec("insert into t_BAS_Parts(PartNo, PartName, PartClass, Units) values (@p0, 'Bucket test', '5', 'kg')", mat);
-            Db.Exec("update t_BAS_Buckets set PartNo='' where BucketNo in ('NO.03','NO.04')");
+            Db.Exec("update t_BAS_Buckets set PartNo=case BucketNo when 'NO.01' then 'M001' when 'NO.02' then 'M002' when 'NO.04' then @p0 else '' end", mat);
             Db.Exec("update t_BAS_BucketStock set SignedQty=0, Validflag=0");
-            Db.Exec("insert into t_BAS_BucketStock(MaterialNo, BucketNo, Qty, SignedQty, Validflag) values ('M002', 'NO.04', 5, 5, 1)");
+            Db.Exec("insert into t_BAS_BucketStock(MaterialNo, BucketNo, Qty, SignedQty, Validflag) values (@p0, 'NO.04', 5, 5, 1)", mat);
             Form frm = Screens.Open("M003");
             try
             {
@@ -137,7 +137,7 @@ namespace Tests.BaseData
                     frm.Show();
                     var buckets = Get<DataTable>(frm, "dtBucket");
                     Func<string, DataRow> bucket = no => Get<DataTable>(frm, "dtBucket").Select("BucketNo='" + no + "'")[0];
-                    Assert.Equal("NO.01=M001;NO.02=M002;NO.03=;NO.04=", string.Join(";", buckets.Rows.Cast<DataRow>().Select(r => r["BucketNo"] + "=" + r["cbPartNo"])));
+                    Assert.Equal("NO.01=M001;NO.02=M002;NO.03=;NO.04=" + mat, string.Join(";", buckets.Rows.Cast<DataRow>().Select(r => r["BucketNo"] + "=" + r["cbPartNo"])));
 
                     string before = Counter();
                     bucket("NO.03")["cbPartNo"] = "M003";
@@ -150,16 +150,16 @@ namespace Tests.BaseData
                     Invoke(frm, "tsmSaveBucket_Click");
                     Assert.Equal("The same part number is in several buckets", driver.Messages.Last());
 
-                    // NO.04 still holds stock of M002: asked first; No keeps everything, Yes saves and clears that stock
-                    bucket("NO.04")["cbPartNo"] = mat;
+                    // emptying NO.04, which still holds stock of its material: asked first; No keeps everything, Yes saves and clears that stock
+                    bucket("NO.04")["cbPartNo"] = "";
                     driver.Answer = DialogResult.No;
                     Invoke(frm, "tsmSaveBucket_Click");
-                    Assert.Equal("Bucket [NO.04] still holds part [M002]; saving clears the stock. Save?", driver.Messages.Last());
-                    Assert.Equal("", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
+                    Assert.Equal("Bucket [NO.04] still holds part [" + mat + "]; saving clears the stock. Save?", driver.Messages.Last());
+                    Assert.Equal(mat, Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
                     driver.Answer = DialogResult.Yes;
                     Invoke(frm, "tsmSaveBucket_Click");
-                    Assert.Equal(mat, Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
-                    Assert.Equal("0.0000/False", Db.Query("select SignedQty, Validflag from t_BAS_BucketStock where BucketNo='NO.04' and MaterialNo='M002'").Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1]).Single());
+                    Assert.Equal("", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
+                    Assert.Equal("0.0000/False", Db.Query("select SignedQty, Validflag from t_BAS_BucketStock where BucketNo='NO.04' and MaterialNo=@p0", mat).Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1]).Single());
                     Assert.Equal(4, driver.Messages.Count);
                 }
             }

@@ -23,11 +23,11 @@ namespace Tests.Controller
     public class Line : MarshalByRefObject
     {
         public const string P = "ns=2;s=PLC.";
-        public static Dictionary<string, string> Config(int manualType, bool totalCheck) => new Dictionary<string, string>
+        public static Dictionary<string, string> Config(int manualType, bool totalCheck, bool modbus) => new Dictionary<string, string>
         {
             { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" },
             { "ScaleNum", "1" }, { "EachScaleBucketNum", "2" }, { "EmptyScaleNum", "0" }, { "CommType", "0" }, { "MachineID", "1" },
-            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "Y" }, { "ScanBarcodeCOM", "COM8,9600,0,8,1" },
+            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "UseModbusInterface", modbus ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "Y" }, { "ScanBarcodeCOM", "COM8,9600,0,8,1" },
             { "ScaleCOM", "COM7,9600,0,8,1" }, { "ManualScaleConfig", "0-0-0-0-0-0-0" }
         };
 
@@ -42,7 +42,7 @@ namespace Tests.Controller
 
         static bool B(string tag) => Plc.Get(P + tag) is bool b && b;
 
-        public void Build(int manualType, bool totalCheck)
+        public void Build(int manualType, bool totalCheck, bool modbus)
         {
             var mux = ConnectionMultiplexer.Connect("127.0.0.1:6379,allowAdmin=true");
             ti = mux.GetDatabase(1);
@@ -56,7 +56,7 @@ namespace Tests.Controller
             foreach (var kv in p) dev.HashSet("H" + kv.Key, "Value", kv.Value);
             mux.GetDatabase(14).HashSet("PrintBarCode", "isPrint", "Y");
 
-            var config = Config(manualType, totalCheck);
+            var config = Config(manualType, totalCheck, modbus);
             var deviceServices = XMLConvert.XMLFileConvertClass<List<DeviceService>>(Common.FilesOperation.AssemblyDirectory + "\\DeviceService.xml");
             var server = deviceServices.First(n => n.Name == "1");
             var ua = ReadOpcServers().First(n => n.Name == "1" && n.CommType == 0);
@@ -117,6 +117,7 @@ namespace Tests.Controller
         public void Dump(double grams) => Surplus = grams;
         public bool WaitTag(string tag, bool value, int seconds) => Until(() => B(tag) == value, seconds);
         public bool Tag(string tag) => B(tag);
+        public string Queue() => string.Join(",", Station.ScheduleModels.Select(m => m.WorkOrderNo));
         public int Int(string tag) => Convert.ToInt32(Plc.Get(P + tag) ?? 0);
         /// <summary>The barcode scanner on ScanBarcodeCOM reads `data`</summary>
         public void Scan(string data) => NetRsDevice.NetRs232.Scan("COM8", data);

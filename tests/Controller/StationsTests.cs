@@ -53,13 +53,13 @@ namespace Tests.Controller
             return wo;
         }
 
-        static T InLine<T>(int manualType, Func<Line, T> run, bool totalCheck = false)
+        static T InLine<T>(int manualType, Func<Line, T> run, bool totalCheck = false, bool modbus = false)
         {
             var dom = AppDomain.CreateDomain("line", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 var line = (Line)dom.CreateInstanceAndUnwrap(typeof(Line).Assembly.FullName, typeof(Line).FullName);
-                line.Build(manualType, totalCheck);
+                line.Build(manualType, totalCheck, modbus);
                 return run(line);
             }
             finally { AppDomain.Unload(dom); }
@@ -186,6 +186,29 @@ namespace Tests.Controller
                 return l.Tag("ScanBarcodeOK") ? "opened for a used barcode" : "";
             });
             Assert.Equal("", result);
+        }
+    
+        [Fact]
+        public void Modbus_refresh_request_reloads_the_production_queue()
+        {
+            string wo = null;
+            var reply = new byte[8];
+            string queue = InLine(0, l =>
+            {
+                System.Threading.Thread.Sleep(1500);   // the queue loaded at start
+                wo = SeedWorkOrder(2, 0.3m, 0.2m, 0.02m);
+                if (l.Queue().Contains(wo)) return "already queued";
+                using (var c = new System.Net.Sockets.TcpClient("127.0.0.1", 502))
+                {
+                    var s = c.GetStream();
+                    s.Write(new byte[] { 0, 1, 0, 0, 0, 2, 1, 0x41 }, 0, 8);   // MBAP + refresh work orders
+                    s.Read(reply, 0, 8);
+                }
+                Line.Until(() => l.Queue().Contains(wo), 5);
+                return l.Queue();
+            }, modbus: true);
+            Assert.Equal(new byte[] { 0, 1, 0, 0, 0, 2, 1, 0x41 }, reply);
+            Assert.Contains(wo, queue);
         }
     }
 }
