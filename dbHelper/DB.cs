@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
+using System.Windows.Forms;
 
 namespace dbHelper
 {
@@ -143,6 +144,16 @@ namespace dbHelper
                     throw;
                 }
             }
+        }
+
+        /// <summary>
+        /// 保存dataGridView中数据改变到数据库 (sql: 该表的查询, SqlCommandBuilder 由它生成增删改)
+        /// </summary>
+        public void SaveDgvChg(string sql, DataTable dt, DataGridView dgv)
+        {
+            using (SqlConnection conn = new SqlConnection(connectionString))
+                new SqlCommandBuilder(new SqlDataAdapter(sql, conn)).DataAdapter.Update(dt);
+            dgv.Update();
         }
         #endregion
 

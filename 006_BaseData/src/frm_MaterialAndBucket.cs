@@ -170,7 +170,7 @@ namespace BaseData
                 B_MaterialAndBucket PartBll = new B_MaterialAndBucket();
                 if (PartBll.CanBeDelete(dgvPN.SelectedRows[0].Cells["PartNo"].Value.ToString()) == true)
                 {
-                    dgvPN.Rows.RemoveAt(dgvPN.SelectedRows[0].Index);
+                    ((DataRowView)dgvPN.SelectedRows[0].DataBoundItem).Delete();//Mono: Rows.RemoveAt leaves the bound row
                 }
                 else
                 {

@@ -160,7 +160,7 @@ namespace Tests.BaseData
                     Invoke(frm, "tsmSaveBucket_Click");
                     Assert.Equal("", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
                     Assert.Equal("0.0000/False", Db.Query("select SignedQty, Validflag from t_BAS_BucketStock where BucketNo='NO.04' and MaterialNo=@p0", mat).Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1]).Single());
-                    Assert.Equal(4, driver.Messages.Count);
+                    Assert.Equal(3, driver.Messages.Count);
                 }
             }
             finally

@@ -38,7 +38,6 @@ namespace Tests.Controller
         bool bucketIn;
         /// <summary>g per second and Hz while a tank's big run is on; small feed and inch in g/s; added at once when a tank starts</summary>
         public double FlowPerHz = 1.5, SmallFlow = 15, InchFlow = 4, Surplus;
-        public List<string> Done = new List<string>();
 
         static bool B(string tag) => Plc.Get(P + tag) is bool b && b;
 
@@ -63,11 +62,8 @@ namespace Tests.Controller
             var rs = new RedisServer(server.IP);
             MachineAttribute.OnLineManualScaleType = manualType;
             var login = new Dictionary<string, string> { { "UserName", "tester" } };
-            Station = manualType == 0 && totalCheck
-                ? new StationTotalCheck(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua)
-                : manualType == 0
-                ? new StationsPLC(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua)
-                : new StationManual(1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
+            var type = manualType != 0 ? typeof(StationManual) : totalCheck ? typeof(StationTotalCheck) : typeof(StationsPLC);   // as ControllerDisplay picks it
+            Station = (Stations)Activator.CreateInstance(type, 1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
             machine = new Thread(Machine) { IsBackground = true };
             machine.Start();
         }
@@ -172,7 +168,7 @@ namespace Tests.Controller
             if (req && !rec) { Plc.Set(P + h + "Receive", true); moving[h] = DateTime.Now.AddSeconds(1); }
             else if (rec && !req && start && !comp && DateTime.Now > moving[h])
             {
-                if (h != "Restart") { if (bucketIn) Done.Add(contents.ToString("0.0")); bucketIn = h != "Conveyor"; contents = 0; }
+                if (h != "Restart") { bucketIn = h != "Conveyor"; contents = 0; }
                 Plc.Set(P + h + "Complete", true);
             }
             else if (!start && (rec || comp)) { Plc.Set(P + h + "Receive", false); Plc.Set(P + h + "Complete", false); }

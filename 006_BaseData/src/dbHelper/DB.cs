@@ -1,6 +1,3 @@
-using System.Data;
-using System.Data.SqlClient;
-using System.Windows.Forms;
 using BaseData.Common;
 
 namespace BaseData.dbHelper
@@ -13,16 +10,6 @@ namespace BaseData.dbHelper
         protected override string connectionString
         {
             get { return string.Format(Mtd.ConnString, Mtd.DBIP, 15); }
-        }
-
-        /// <summary>
-        /// 保存dataGridView中数据改变到数据库 (sql: 该表的查询, SqlCommandBuilder 由它生成增删改)
-        /// </summary>
-        public void SaveDgvChg(string sql, DataTable dt, DataGridView dgv)
-        {
-            using (SqlConnection conn = new SqlConnection(connectionString))
-                new SqlCommandBuilder(new SqlDataAdapter(sql, conn)).DataAdapter.Update(dt);
-            dgv.Update();
         }
     }
 }
