@@ -77,6 +77,20 @@ namespace Tests
 
         public static T Get<T>(object o, string field) { return (T)Get(o, field); }
 
+        /// <summary>The values a grid (a form's field) shows in one column.</summary>
+        public static List<string> Column(object form, string grid, string column)
+        {
+            return Get<DataGridView>(form, grid).Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[column].Value)).ToList();
+        }
+
+        /// <summary>Selects the one row of a grid whose column shows value, as a click on it does.</summary>
+        public static void SelectRow(object form, string grid, string column, string value)
+        {
+            var dgv = Get<DataGridView>(form, grid);
+            dgv.ClearSelection();
+            dgv.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
+        }
+
         /// <summary>Runs a form's own event handler, e.g. Invoke(frm, "tsmSave_Click").</summary>
         public static void Invoke(object form, string handler)
         {

@@ -20,18 +20,6 @@ namespace Tests.BaseData
 
         static string Unique(string prefix) { return prefix + DateTime.Now.ToString("HHmmssfff"); }
 
-        static List<string> PartNos(Form frm)
-        {
-            return Get<DataGridView>(frm, "dgvPN").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["PartNo"].Value.ToString()).ToList();
-        }
-
-        static void SelectPart(Form frm, string partNo)
-        {
-            var dgv = Get<DataGridView>(frm, "dgvPN");
-            dgv.ClearSelection();
-            dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["PartNo"].Value.ToString() == partNo).Selected = true;
-        }
-
         static string Counter() { return Redis14.HashGet("MaterialAndBucket", "MaterialAndBucket"); }
 
         static void WaitCounterAfter(string before)
@@ -48,7 +36,7 @@ namespace Tests.BaseData
             using (var driver = new FormDriver())
             {
                 frm.Show();
-                Assert.Equal(new[] { "M001", "M002", "M003" }, PartNos(frm).Where(p => p.StartsWith("M00")));
+                Assert.Equal(new[] { "M001", "M002", "M003" }, Column(frm, "dgvPN", "PartNo").Where(p => p.StartsWith("M00")));
 
                 driver.Then(d =>
                 {
@@ -58,7 +46,7 @@ namespace Tests.BaseData
                     Get<Button>(d, "btnSave").PerformClick();
                 });
                 Invoke(frm, "tsmAdd_Click");
-                Assert.Contains(no, PartNos(frm));
+                Assert.Contains(no, Column(frm, "dgvPN", "PartNo"));
                 DataRow part = Db.Query("select PartName, PartClass, Units, UnitBarcodeWeight from t_BAS_Parts where PartNo=@p0", no).Rows[0];
                 Assert.Equal(new object[] { "Filler", "5", "kg", 12.5m }, part.ItemArray);
 
@@ -71,9 +59,9 @@ namespace Tests.BaseData
                 WaitCounterAfter(before);
 
                 // delete: off the grid, then out of the database on save
-                SelectPart(frm, no);
+                SelectRow(frm, "dgvPN", "PartNo", no);
                 Invoke(frm, "tsmDelete_Click");
-                Assert.DoesNotContain(no, PartNos(frm));
+                Assert.DoesNotContain(no, Column(frm, "dgvPN", "PartNo"));
                 Invoke(frm, "tsmSave_Click");
                 Assert.Empty(driver.Messages);
                 Assert.Equal(0, Db.Scalar("select count(*) from t_BAS_Parts where PartNo=@p0", no));
@@ -107,9 +95,9 @@ namespace Tests.BaseData
 
                     foreach (string used in new[] { "M001", "M003" })
                     {
-                        SelectPart(frm, used);
+                        SelectRow(frm, "dgvPN", "PartNo", used);
                         Invoke(frm, "tsmDelete_Click");
-                        Assert.Contains(used, PartNos(frm));
+                        Assert.Contains(used, Column(frm, "dgvPN", "PartNo"));
                     }
                     Assert.Equal(new[] { "Failed!", "Failed!" }, driver.Messages.Skip(2));
                 }
@@ -177,7 +165,6 @@ namespace Tests.BaseData
             string guid = Guid.NewGuid().ToString("N");
             Db.Exec("insert into t_BAS_Shifts([Guid], ShiftNo) values (@p0, @p1)", guid, Unique("S"));
             Form frm = Screens.Open("M003");   // a BaseData screen has set the settings the dialog reads
-            frm.Show();
             var asm = frm.GetType().Assembly;
             object shift = Activator.CreateInstance(asm.GetType("BaseData.Model.ShiftsModel"));
             shift.GetType().GetProperty("GUID").SetValue(shift, guid);
@@ -187,6 +174,7 @@ namespace Tests.BaseData
             ev.AddEventHandler(dlg, Delegate.CreateDelegate(ev.EventHandlerType, added, "Add"));
             using (var driver = new FormDriver())
             {
+                frm.Show();
                 driver.Then(d =>
                 {
                     foreach (var s in new[] { ("Day", 8, 16, false, "A"), ("Mid", 12, 14, false, "B"), ("Eve", 16, 23, false, "A"), ("Night", 16, 9, true, "B"), ("Night", 16, 0, false, "B") })

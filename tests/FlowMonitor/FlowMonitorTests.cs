@@ -119,9 +119,8 @@ namespace Tests.FlowMonitor
             }));
             using (var driver = new FormDriver())
             {
-                // Form1 counts as shown while its Load signs in through the MenuAuth part's dialog
-                driver.Then(f => { })
-                    .Then(f => Harness.SignIn(f, "admin", "admin"))
+                // Form1's Load signs in through the MenuAuth part's dialog, then M073 opens
+                driver.Then(f => Harness.SignIn(f, "admin", "admin"))
                     .Then(f =>
                     {
                         try { Query(f, wo, r); } catch (Exception ex) { r["error"] = ex.ToString(); }

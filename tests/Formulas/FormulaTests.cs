@@ -23,13 +23,6 @@ namespace Tests.Formulas
             return frm;
         }
 
-        static void SelectFormula(Form frm, string code)
-        {
-            var dgv = Get<DataGridView>(frm, "dgvFormula");
-            dgv.ClearSelection();
-            dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["FormulaCode"].Value.ToString() == code).Selected = true;
-        }
-
         static Action<Form> AddRecipe(string code, string name = "Recipe")
         {
             return d =>
@@ -82,7 +75,7 @@ namespace Tests.Formulas
                 Assert.Equal(new object[] { "Recipe", "G1", 1 }, Db.Query("select FormulaName, FormulaGroupNo, MachineCode from t_MFG_Formula where FormulaCode=@p0", code).Rows[0].ItemArray);
                 Assert.Equal("2", Db.Scalar("select PartClass from t_BAS_Parts where PartNo=@p0", code));
 
-                SelectFormula(frm, code);
+                SelectRow(frm, "dgvFormula", "FormulaCode", code);
                 driver.Then(AddEntry("M001", "500")).Then(AddEntry("M002", "300"));
                 Invoke(frm, "tsmiAdd2_Click");
                 Invoke(frm, "tsmiAdd2_Click");
@@ -94,13 +87,13 @@ namespace Tests.Formulas
                 Invoke(frm, "tsmiSave_Click");
                 Assert.Equal("M001=0.6/0.05/0.02/0.002/0.001/0.005;M002=0.3/0.05/0.02/0.002/0.001/0.005 total 0.9", Recipe(code));
 
-                SelectFormula(frm, code);
+                SelectRow(frm, "dgvFormula", "FormulaCode", code);
                 driver.Then(AddRecipe(copy, "Copy"));
                 Invoke(frm, "tsmiCopy_Click");
                 Assert.Equal(Recipe(code), Recipe(copy));
                 Assert.Equal("Copy", Db.Scalar("select FormulaName from t_MFG_Formula where FormulaCode=@p0", copy));
 
-                SelectFormula(frm, code);
+                SelectRow(frm, "dgvFormula", "FormulaCode", code);
                 Invoke(frm, "tsmiVerify_Click");
                 Assert.Equal(true, Db.Scalar("select ReviewState from t_MFG_Formula where FormulaCode=@p0", code));
 
@@ -109,7 +102,7 @@ namespace Tests.Formulas
                 Invoke(frm, "tsmiImport_Click");
                 Assert.Equal("M001=0.25/0.05/0.02/0.002/0.001/0.005;M002=0.5/0.05/0.02/0.002/0.001/0.005 total 0.75", Recipe(imported));
                 Assert.Equal(new[] { "1 recipes imported" }, driver.Messages);
-                Assert.Contains(imported, Get<DataGridView>(frm, "dgvFormula").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["FormulaCode"].Value.ToString()));
+                Assert.Contains(imported, Column(frm, "dgvFormula", "FormulaCode"));
             }
             frm.Close();
         }
@@ -127,7 +120,7 @@ namespace Tests.Formulas
                     driver.Then(AddRecipe(code)).Then(AddRecipe(code));
                     Invoke(frm, "tsmiAdd_Click");
                     Invoke(frm, "tsmiAdd_Click");
-                    SelectFormula(frm, code);
+                    SelectRow(frm, "dgvFormula", "FormulaCode", code);
                     driver.Then(AddEntry("M001", "500")).Then(AddEntry("M001", "200"));
                     Invoke(frm, "tsmiAdd2_Click");
                     Invoke(frm, "tsmiAdd2_Click");
@@ -142,7 +135,7 @@ namespace Tests.Formulas
 
                     string guid = (string)Db.Scalar("select [GUID] from t_MFG_Formula where FormulaCode=@p0", code);
                     Db.Exec("insert into t_MFG_WorkOrder(WorkOrderNo, FormulaGUID) values (@p0, @p1)", code, guid);
-                    SelectFormula(frm, code);
+                    SelectRow(frm, "dgvFormula", "FormulaCode", code);
                     Invoke(frm, "tsmiDelete_Click");
                     Assert.Equal("The recipe is used by production data and cannot be deleted!", driver.Messages.Last());
                     Assert.Equal(1, Db.Scalar("select count(*) from t_MFG_Formula where FormulaCode=@p0", code));
@@ -151,7 +144,7 @@ namespace Tests.Formulas
                 frm = Open("M004", ("AllowDeleteFormula", "Y"));
                 using (var driver = new FormDriver())
                 {
-                    SelectFormula(frm, code);
+                    SelectRow(frm, "dgvFormula", "FormulaCode", code);
                     Invoke(frm, "tsmiDelete_Click");
                     Assert.Equal(new[] { "Delete recipe:" + code + "?" }, driver.Messages);
                     Assert.Equal(0, Db.Scalar("select count(*) from t_MFG_Formula where FormulaCode=@p0", code));
@@ -206,7 +199,7 @@ namespace Tests.Formulas
             {
                 driver.Then(AddRecipe(code));
                 Invoke(frm, "tsmiAdd_Click");
-                SelectFormula(frm, code);
+                SelectRow(frm, "dgvFormula", "FormulaCode", code);
                 List<string> offered = null;
                 driver.Then(d =>
                 {
@@ -231,7 +224,7 @@ namespace Tests.Formulas
             {
                 using (var driver = new FormDriver())
                 {
-                    var groups = (Func<List<string>>)(() => Get<DataGridView>(frm, "dgvFormulaGroup").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["GroupNo"].Value.ToString()).ToList());
+                    Func<List<string>> groups = () => Column(frm, "dgvFormulaGroup", "GroupNo");
                     Assert.Contains("G1", groups());
                     driver.Then(d =>
                     {
@@ -251,7 +244,7 @@ namespace Tests.Formulas
                     // a recipe of G1 moved to the new group through M004's group change
                     Db.Exec("insert into t_MFG_Formula([GUID], FormulaCode, FormulaName, FormulaGroupNo) values (@p0, @p1, 'moved', 'G1')", Guid.NewGuid().ToString("N"), code);
                     Form m004 = Open("M004");
-                    SelectFormula(m004, code);
+                    SelectRow(m004, "dgvFormula", "FormulaCode", code);
                     driver.Then(d =>
                     {
                         Get<ComboBox>(d, "cmbNFormulaGroup").SelectedValue = g;
@@ -261,11 +254,9 @@ namespace Tests.Formulas
                     m004.Close();
                     Assert.Equal(g, Db.Scalar("select FormulaGroupNo from t_MFG_Formula where FormulaCode=@p0", code));
 
-                    var dgv = Get<DataGridView>(frm, "dgvFormulaGroup");
                     Action<string> delete = no =>
                     {
-                        dgv.ClearSelection();
-                        dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["GroupNo"].Value.ToString() == no).Selected = true;
+                        SelectRow(frm, "dgvFormulaGroup", "GroupNo", no);
                         Invoke(frm, "tsmiDelete_Click");
                     };
                     delete(g);
