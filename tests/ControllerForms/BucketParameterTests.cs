@@ -119,7 +119,7 @@ namespace Tests.ControllerForms
                     {
                         var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
                         Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
-                        Func<string> shown = () => string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
+                        Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
                         Wait(() => shown() == "NO.01=true;NO.02=false");
                         r["shown"] = shown();
                         rows()[1].Value = "true";
