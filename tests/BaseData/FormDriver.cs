@@ -91,6 +91,29 @@ namespace Tests
             dgv.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
         }
 
+        /// <summary>
+        /// Opens the screen, runs body inside its message loop once shown, closes it; returns what body recorded
+        /// </summary>
+        public static Dictionary<string, string> Run(Form frm, Action<FormDriver, Dictionary<string, string>> body)
+        {
+            var r = new Dictionary<string, string>();
+            using (var driver = new FormDriver())
+            {
+                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+                {
+                    // lets the driver's timer see this screen first, so that the next window it hands on is the one body opens
+                    for (int i = 0; i < 5; i++) { System.Threading.Thread.Sleep(40); Application.DoEvents(); }
+                    try { body(driver, r); }
+                    catch (Exception ex) { r["error"] = ex.ToString(); }
+                    r["messages"] = string.Join("|", driver.Messages);
+                    frm.Close();
+                }));
+                Application.Run(frm);
+            }
+            Xunit.Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+            return r;
+        }
+
         /// <summary>Runs a form's own event handler, e.g. Invoke(frm, "tsmSave_Click").</summary>
         public static void Invoke(object form, string handler)
         {

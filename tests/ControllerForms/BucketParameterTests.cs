@@ -22,34 +22,23 @@ namespace Tests.ControllerForms
             redis.HashSet("HB01Duration", "Value", "55");
 
             Form frm = Harness.GetForm("M070");
-            var r = new Dictionary<string, string>();
-            using (var driver = new FormDriver())
+            var r = FormDriver.Run(frm, (driver, res) =>
             {
-                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
-                {
-                    try
-                    {
-                        var uc = frm.Controls.Find("BucketParameterpanel", true).Single().Controls[0];
-                        var dt = FormDriver.Get<DataTable>(uc, "paramDt");
-                        Wait(() => dt.Rows.Count == 2 && dt.Rows[0]["Duration"] as string == "5.5");
-                        r["rows"] = string.Join(";", dt.Rows.Cast<DataRow>().Select(x => x["TankName"] + "=" + x["Duration"]));
-                        dt.Rows[0]["Duration"] = "6.5";
-                        FormDriver.Invoke(uc, "tsmiSave_Click");
-                        Wait(() => (string)redis.HashGet("HB01Duration", "Value") == "65" && driver.Messages.Count > 0);
-                        r["saved"] = redis.HashGet("HB01Duration", "Value");
-                        dt.Rows[0]["Duration"] = "3";
-                        FormDriver.Invoke(uc, "tsmiSave_Click");
-                        Wait(() => driver.Messages.Count > 1);
-                        r["refused"] = driver.Messages[1];
-                        Application.DoEvents(); System.Threading.Thread.Sleep(300);
-                        r["afterRefused"] = redis.HashGet("HB01Duration", "Value");
-                    }
-                    catch (Exception ex) { r["error"] = ex.ToString(); }
-                    frm.Close();
-                }));
-                Application.Run(frm);
-            }
-            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+                var uc = frm.Controls.Find("BucketParameterpanel", true).Single().Controls[0];
+                var dt = FormDriver.Get<DataTable>(uc, "paramDt");
+                Wait(() => dt.Rows.Count == 2 && dt.Rows[0]["Duration"] as string == "5.5");
+                res["rows"] = string.Join(";", dt.Rows.Cast<DataRow>().Select(x => x["TankName"] + "=" + x["Duration"]));
+                dt.Rows[0]["Duration"] = "6.5";
+                FormDriver.Invoke(uc, "tsmiSave_Click");
+                Wait(() => (string)redis.HashGet("HB01Duration", "Value") == "65" && driver.Messages.Count > 0);
+                res["saved"] = redis.HashGet("HB01Duration", "Value");
+                dt.Rows[0]["Duration"] = "3";
+                FormDriver.Invoke(uc, "tsmiSave_Click");
+                Wait(() => driver.Messages.Count > 1);
+                res["refused"] = driver.Messages[1];
+                Application.DoEvents(); System.Threading.Thread.Sleep(300);
+                res["afterRefused"] = redis.HashGet("HB01Duration", "Value");
+            });
             Assert.Equal("NO.01=5.5;NO.02=15", r["rows"]);
             Assert.Equal("65", r["saved"]);
             Assert.Contains("[NO.01]", r["refused"]);
@@ -65,37 +54,27 @@ namespace Tests.ControllerForms
             foreach (var v in values) redis.HashSet("HB02" + v.Key, "Value", v.Value);
             string manual = Harness.SystemConfig["Manual"];
             Harness.SystemConfig["Manual"] = "2";
-            var r = new Dictionary<string, string>();
+            Dictionary<string, string> r;
             try
             {
                 Form frm = Harness.GetForm("M075");
-                using (var driver = new FormDriver())
+                r = FormDriver.Run(frm, (driver, res) =>
                 {
-                    frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
-                    {
-                        try
-                        {
-                            var dt = FormDriver.Get<DataTable>(frm, "paramDt");
-                            Wait(() => dt.Rows.Count == 1 && dt.Rows[0]["Speed2"] as string == "5");
-                            r["row"] = string.Join("/", dt.Rows[0].ItemArray);
-                            dt.Rows[0]["Speed2"] = "6";
-                            FormDriver.Invoke(frm, "cmsSave_Click");
-                            Wait(() => (string)redis.HashGet("HB02Speed2", "Value") == "6000" && driver.Messages.Count > 0);
-                            r["saved"] = redis.HashGet("HB02Speed2", "Value");
-                            dt.Rows[0]["Speed2"] = "1";
-                            FormDriver.Invoke(frm, "cmsSave_Click");
-                            Wait(() => driver.Messages.Count > 1);
-                            r["refused"] = driver.Messages[1];
-                            r["afterRefused"] = redis.HashGet("HB02Speed2", "Value");
-                        }
-                        catch (Exception ex) { r["error"] = ex.ToString(); }
-                        frm.Close();
-                    }));
-                    Application.Run(frm);
-                }
+                    var dt = FormDriver.Get<DataTable>(frm, "paramDt");
+                    Wait(() => dt.Rows.Count == 1 && dt.Rows[0]["Speed2"] as string == "5");
+                    res["row"] = string.Join("/", dt.Rows[0].ItemArray);
+                    dt.Rows[0]["Speed2"] = "6";
+                    FormDriver.Invoke(frm, "cmsSave_Click");
+                    Wait(() => (string)redis.HashGet("HB02Speed2", "Value") == "6000" && driver.Messages.Count > 0);
+                    res["saved"] = redis.HashGet("HB02Speed2", "Value");
+                    dt.Rows[0]["Speed2"] = "1";
+                    FormDriver.Invoke(frm, "cmsSave_Click");
+                    Wait(() => driver.Messages.Count > 1);
+                    res["refused"] = driver.Messages[1];
+                    res["afterRefused"] = redis.HashGet("HB02Speed2", "Value");
+                });
             }
             finally { Harness.SystemConfig["Manual"] = manual; }
-            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
             Assert.Equal("2/NO.02/5/2/0.5/0.1/50/10", r["row"]);
             Assert.Equal("6000", r["saved"]);
             Assert.Contains("[NO.02]", r["refused"]);
@@ -110,29 +89,18 @@ namespace Tests.ControllerForms
             redis.HashSet("HB01SetVibrate", "Value", "1");
             redis.HashSet("HB02SetVibrate", "Value", "0");
             Form frm = Harness.GetForm("M029");
-            var r = new Dictionary<string, string>();
-            using (var driver = new FormDriver())
+            var r = FormDriver.Run(frm, (driver, res) =>
             {
-                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
-                {
-                    try
-                    {
-                        var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
-                        Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
-                        Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
-                        Wait(() => shown() == "NO.01=true;NO.02=false");
-                        r["shown"] = shown();
-                        rows()[1].Value = "true";
-                        FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
-                        Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
-                        r["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
-                    }
-                    catch (Exception ex) { r["error"] = ex.ToString(); }
-                    frm.Close();
-                }));
-                Application.Run(frm);
-            }
-            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+                var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
+                Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
+                Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
+                Wait(() => shown() == "NO.01=true;NO.02=false");
+                res["shown"] = shown();
+                rows()[1].Value = "true";
+                FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
+                Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
+                res["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
+            });
             Assert.Equal("NO.01=true;NO.02=false", r["shown"]);
             Assert.Equal("1 NO.01=true;NO.02=true", r["saved"]);
         }
@@ -146,40 +114,28 @@ namespace Tests.ControllerForms
             redis.KeyDelete("PORT");
             redis.HashSet("PORT", "127.0.0.1:4001", "I,1,4");
             Form frm = Harness.GetForm("M030");
-            var r = new Dictionary<string, string>();
-            frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
+            var r = FormDriver.Run(frm, (driver, res) =>
             {
-                using (var driver = new FormDriver())
+                Action<string, string> add = (port, sta) => driver.Then(f =>
                 {
-                    Action<string, string> add = (port, sta) => driver.Then(f =>
-                    {
-                        f.Controls.Find("txtIP", true)[0].Text = "127.0.0.1";
-                        f.Controls.Find("txtPort", true)[0].Text = port;
-                        ((NumericUpDown)f.Controls.Find("nudDeviceStaNum", true)[0]).Value = int.Parse(sta);
-                        ((NumericUpDown)f.Controls.Find("nudDeviceLength", true)[0]).Value = 2;
-                        ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
-                        if (f.Visible) f.Close();
-                    });
-                    try
-                    {
-                        var tabs = (TabControl)frm.Controls.Find("tabControl1", true).Single();
-                        tabs.SelectedTab = tabs.TabPages["tabPointData"];
-                        var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
-                        var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
-                        r["shown"] = grid.Rows.Count.ToString();
-                        add("4002", "3");
-                        FormDriver.Invoke(uc, "tsmiAdd_Click");
-                        add("4003", "5");
-                        FormDriver.Invoke(uc, "tsmiAdd_Click");
-                        r["rows"] = grid.Rows.Count.ToString();
-                        r["messages"] = string.Join("|", driver.Messages);
-                    }
-                    catch (Exception ex) { r["error"] = ex.ToString(); }
-                }
-                frm.Close();
-            }));
-            Application.Run(frm);
-            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
+                    f.Controls.Find("txtIP", true)[0].Text = "127.0.0.1";
+                    f.Controls.Find("txtPort", true)[0].Text = port;
+                    ((NumericUpDown)f.Controls.Find("nudDeviceStaNum", true)[0]).Value = int.Parse(sta);
+                    ((NumericUpDown)f.Controls.Find("nudDeviceLength", true)[0]).Value = 2;
+                    ((Button)f.Controls.Find("btnOK", true)[0]).PerformClick();
+                    if (f.Visible) f.Close();
+                });
+                var tabs = (TabControl)frm.Controls.Find("tabControl1", true).Single();
+                tabs.SelectedTab = tabs.TabPages["tabPointData"];
+                var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
+                var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
+                res["shown"] = grid.Rows.Count.ToString();
+                add("4002", "3");
+                FormDriver.Invoke(uc, "tsmiAdd_Click");
+                add("4003", "5");
+                FormDriver.Invoke(uc, "tsmiAdd_Click");
+                res["rows"] = grid.Rows.Count.ToString();
+            });
             Assert.Equal("1", r["shown"]);
             Assert.Equal("开始设备数已被设置过，请从新设置开始设备数", r["messages"].Split('|')[0]);
             Assert.Null((string)redis.HashGet("PORT", "127.0.0.1:4002"));

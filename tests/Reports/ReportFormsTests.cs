@@ -21,7 +21,7 @@ namespace Tests.Reports
         /// </summary>
         static Dictionary<string, string> QueryAndPrint(string code, string key, bool print = true)
         {
-            return Run(Open(code), (driver, res) =>
+            return FormDriver.Run(Open(code), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Last();
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);

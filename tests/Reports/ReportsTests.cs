@@ -58,29 +58,6 @@ namespace Tests.Reports
         }
 
         /// <summary>
-        /// Opens the screen, runs body inside its message loop once shown, closes it; returns what body recorded
-        /// </summary>
-        internal static Dictionary<string, string> Run(Form frm, Action<FormDriver, Dictionary<string, string>> body)
-        {
-            var r = new Dictionary<string, string>();
-            using (var driver = new FormDriver())
-            {
-                frm.Shown += (s, e) => frm.BeginInvoke((Action)(() =>
-                {
-                    // lets the driver's timer see this screen first, so that the next window it hands on is the one body opens
-                    for (int i = 0; i < 5; i++) { System.Threading.Thread.Sleep(40); Application.DoEvents(); }
-                    try { body(driver, r); }
-                    catch (Exception ex) { r["error"] = ex.ToString(); }
-                    r["messages"] = string.Join("|", driver.Messages);
-                    frm.Close();
-                }));
-                Application.Run(frm);
-            }
-            Assert.False(r.ContainsKey("error"), r.ContainsKey("error") ? r["error"] : "");
-            return r;
-        }
-
-        /// <summary>
         /// Presses a print button whose handler opens a report form modally; records the viewer's shown report
         /// ("lines", "table0", "table1"...: header row then rows, cells joined by ',') and closes the form
         /// </summary>
@@ -117,7 +94,7 @@ namespace Tests.Reports
             Weighing(wo, 1, "NO.01", "MA" + wo, 1.2m, 0);
             Weighing(wo, 1, "NO.02", "MB" + wo, 0.8m, 1);
 
-            var r = Run(Open("M013"), (driver, res) =>
+            var r = FormDriver.Run(Open("M013"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_WeighingRecord");
                 Ctl<TextBox>(f, "txtWorkOrderNo").Text = wo;
@@ -142,7 +119,7 @@ namespace Tests.Reports
         [Fact]
         public void M013_EmptyDateRange_ShowsNoRows_AndPrintSaysThereIsNothingToPrint()
         {
-            var r = Run(Open("M013"), (driver, res) =>
+            var r = FormDriver.Run(Open("M013"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_WeighingRecord");
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = new DateTime(2001, 1, 1);
@@ -169,7 +146,7 @@ namespace Tests.Reports
             long mark = Tests.Printer.PrinterTests.Mark();
             var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
 
-            var r = Run(Open("M056"), (driver, res) =>
+            var r = FormDriver.Run(Open("M056"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_PrintBarcode");
                 Ctl<TextBox>(f, "txtWorkOrderNo").Text = wo;
@@ -202,7 +179,7 @@ namespace Tests.Reports
             string msg = "料桶空" + Now.ToString("HHmmssfff");
             Sql("INSERT INTO t_SYS_AlarmLog(MachineID, AlarmGroup, AlarmTime, AlarmCode, AlarmMsg, Notes) VALUES (1, 'E1', @p0, 'A0011', @p1, 'n1')", Now, msg);
 
-            var r = Run(Open("M015"), (driver, res) =>
+            var r = FormDriver.Run(Open("M015"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_ErrorLog");
                 Ctl<ComboBox>(f, "cbErrorGroup").SelectedValue = "E1";
@@ -226,7 +203,7 @@ namespace Tests.Reports
             string obj = "F" + Now.ToString("HHmmssfff");
             Sql("INSERT INTO t_SYS_OperationLog(OperatingForm, OperatingType, Operator, OperatingObject, Field, OldValve, NewValue, OperatingTime) VALUES ('W0796', 'W1190', 'admin', 'F1', @p0, '1', '2', @p1)", obj, Now);
 
-            var r = Run(Open("M072"), (driver, res) =>
+            var r = FormDriver.Run(Open("M072"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_OperationLog");
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
@@ -250,7 +227,7 @@ namespace Tests.Reports
             Func<string> visible = () => { var ds = new DataSet(); ds.ReadXml(file); return ds.Tables["frm_Rpt_ErrorLogdgvAlarmLog"].Select("ColumnName='AlarmCode'")[0]["Visible"].ToString(); };
             Assert.Equal("Y", visible());
 
-            var r = Run(Open("M055"), (driver, res) =>
+            var r = FormDriver.Run(Open("M055"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_ReportView");
                 var cmb = Ctl<ComboBox>(f, "cmbReportNames");
