@@ -6,13 +6,15 @@ using System.Linq;
 using System.Windows.Forms;
 using AutoScale.ComposeParts;
 using AutoScale.Forms.Classes;
+using AutoScaleEncryptDogMtd;
 using ComponentParts;
 using FilesOperation;
 
 namespace AutoScale.Start
 {
     /// <summary>
-    /// 插件组合 (同 BaseMWindow): 系统配置 -> 多语言 -> 登录(MenuAuth 目录的 LoginComboBox) -> 补打印 -> 菜单编码对应的窗体
+    /// 插件组合 (同 BaseMWindow): 系统配置 -> 多语言 -> 加密狗 -> 登录(MenuAuth 目录的 LoginComboBox) -> 补打印 -> 菜单编码对应的窗体
+    /// (Compose: 加密狗验证之后的组合, 不含加密狗验证)
     /// </summary>
     public class StartCompose
     {
@@ -21,6 +23,7 @@ namespace AutoScale.Start
         public Dictionary<string, Hashtable> LanguageDic;
         public IFormManageCompose LoginFrm;
         public IActionCompose PrinterSetting;
+        private readonly EncryptDog encryptDog = new EncryptDog();
 
         /// <summary>
         /// 启动顺序: 系统配置 -> 多语言 -> 登录 -> 补打印; 登录失败时 false
@@ -88,8 +91,59 @@ namespace AutoScale.Start
         public Form GetForm(string menuCode)
         {
             if (LoginFrm == null || !LoginFrm.FrmAutoList.Contains(menuCode)) return null;
-            return FormParts.GetForm(menuCode, SystemConfig, LoginUser, LanguageDic, LoginFrm.FrmAutoList, null);
+            return FormParts.GetForm(menuCode, SystemConfig, LoginUser, LanguageDic, LoginFrm.FrmAutoList, GetExpiryDateDog);
         }
+
+        #region 加密狗
+
+        /// <summary>
+        /// 加密狗验证 (同 BaseMWindow.InitLoadDog): 登录失败时提示 A0030, 返回 false (程序结束)
+        /// </summary>
+        public bool InitLoadDog()
+        {
+            try
+            {
+                if (!encryptDog.DogLogin())
+                {
+                    string txt = "加密狗登录验证失败";
+                    if (LanguageDic != null && SystemConfig != null && SystemConfig.ContainsKey("Language") && LanguageDic.ContainsKey(SystemConfig["Language"]))
+                    {
+                        var dic = LanguageDic[SystemConfig["Language"]];
+                        if (dic != null && dic.ContainsKey("A0030")) txt = dic["A0030"].ToString();
+                    }
+                    MessageBox.Show(txt, "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return false;
+                }
+                if (encryptDog.CheckFactoryTest())
+                    MessageBox.Show("厂内试机中", "", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                else if (!encryptDog.CheckExpiryDate())
+                    Log.GetIns().WriteReadmeLog(new ArrayList { "加密狗有效期验证失败,已过期" }, Log.LogType.Normal, "EncryptDogLog");
+                return true;
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+                return false;
+            }
+        }
+
+        /// <summary>
+        /// 加密狗有效期 (同 BaseMWindow.GetExpiryDateDog)
+        /// </summary>
+        public object GetExpiryDateDog()
+        {
+            try
+            {
+                return encryptDog.GetExpiryDate();
+            }
+            catch (Exception ex)
+            {
+                Log.GetIns().WriteErrorLog(ex, Log.LogType.Error);
+                return "";
+            }
+        }
+
+        #endregion
     }
 
     internal static class Program
@@ -104,7 +158,11 @@ namespace AutoScale.Start
             {
                 Application.EnableVisualStyles();
                 StartCompose start = new StartCompose();
-                if (!start.Compose()) return 1;
+                start.LoadConfig();
+                start.LoadMultilingual();
+                if (!start.InitLoadDog()) return 4;
+                if (!start.Login()) return 1;
+                start.LoadPrinter();
                 Form frm = start.GetForm(args.Length > 0 ? args[0] : "");
                 if (frm == null)
                 {
