@@ -147,7 +147,7 @@ CREATE PROCEDURE [dbo].[p_GetWeighingRecordAndStock]
 AS
 BEGIN
 	SET NOCOUNT ON
-	SELECT wf.MaterialNo, MAX(wf.ChannelNo) AS ChannelNo,
+	SELECT wf.WorkOrderNo, wf.MaterialNo, MAX(wf.ChannelNo) AS ChannelNo,
 		CAST(MAX(wf.MaterialWeight) * MAX(w.FinishBatchNum) AS decimal(18, 4)) AS PlanWeight,
 		CAST(ISNULL((SELECT SUM(r.WeighingValue) FROM t_MFG_WeighingRecord r
 			WHERE r.WorkOrderNo = wf.WorkOrderNo AND r.MaterialNo = wf.MaterialNo AND r.IsValid = 1), 0) AS decimal(18, 4)) AS WeighingWeight,

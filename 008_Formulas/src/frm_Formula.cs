@@ -622,7 +622,7 @@ namespace Formulas
                         if (dgvr.Cells["MaterialWeight"].Value == null ||
                             !mt.isFloat(dgvr.Cells["MaterialWeight"].Value.ToString()))
                         {
-                            string msg = Common.Mtd.GetWordByCode("W0046", "请输入正确格式的重量值");
+                            string msg = Common.Mtd.GetWordByCode("W0819", "请输入正确格式的重量值");
                             MessageBox.Show(msg);
                             return;
                         }
@@ -630,14 +630,14 @@ namespace Formulas
                         {
                             if (!mt.isFloat(dgvr.Cells["DropDiff"].Value.ToString()))
                             {
-                                string msg = Common.Mtd.GetWordByCode("W0046", "请输入正确格式的落差值");
+                                string msg = Common.Mtd.GetWordByCode("W0821", "请输入正确格式的落差值");
                                 MessageBox.Show(msg);
                                 return;
                             }
                         }
                         if (!mt.isFloat(dgvr.Cells["Tolerance"].Value.ToString()))
                         {
-                            string msg = Common.Mtd.GetWordByCode("W0046", "请输入正确格式的超差值");
+                            string msg = Common.Mtd.GetWordByCode("W0822", "请输入正确格式的超差值");
                             MessageBox.Show(msg);
                             return;
                         }
@@ -645,7 +645,7 @@ namespace Formulas
                         string s = lstNo.Find(o => o == dgvr.Cells["MaterialNo"].Value.ToString());
                         if (!string.IsNullOrEmpty(s))
                         {
-                            string msg = Common.Mtd.GetWordByCode("W0046", "配方中有重复料号");
+                            string msg = Common.Mtd.GetWordByCode("W0053", "配方中有重复料号");
                             MessageBox.Show(msg);
                             return;
                         }

@@ -103,6 +103,15 @@ namespace Tests.Formulas
                 Assert.Equal("M001=0.25/0.05/0.02/0.002/0.001/0.005;M002=0.5/0.05/0.02/0.002/0.001/0.005 total 0.75", Recipe(imported));
                 Assert.Equal(new[] { "1 recipes imported" }, driver.Messages);
                 Assert.Contains(imported, Column(frm, "dgvFormula", "FormulaCode"));
+
+                // an imported recipe has the same (empty) version as the others: its code is taken, a copy keeps its parameters
+                driver.Then(AddRecipe(imported));
+                Invoke(frm, "tsmiAdd_Click");
+                Assert.Equal("The recipe number already exists!", driver.Messages.Last());
+                SelectRow(frm, "dgvFormula", "FormulaCode", imported);
+                driver.Then(AddRecipe(imported + "C", "Copy"));
+                Invoke(frm, "tsmiCopy_Click");
+                Assert.Equal(Recipe(imported), Recipe(imported + "C"));
             }
             frm.Close();
         }

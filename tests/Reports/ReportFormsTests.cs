@@ -68,9 +68,9 @@ namespace Tests.Reports
             Weighing(wo, 1, "NO.01", "MC" + Id, 0.49m, 0);
             Weighing(wo, 2, "NO.01", "MC" + Id, 0.51m, 0);
             var r = QueryAndPrint("M017", wo);
-            Assert.Equal("MC" + Id + ",NO.01,1.0000,1.0000,0.0000", r["rows"]);
+            Assert.Equal(wo + ",MC" + Id + ",NO.01,1.0000,1.0000,0.0000", r["rows"]);
             Assert.Equal("frm_Rpt_RdlcWorkOrderCostAnalysis", r["viewer"]);
-            Assert.Equal(new[] { "工单号,MaterialNo,ChannelNo,PlanWeight,WeighingWeight,StockQty", ",MC" + Id + ",NO.01,1.0000,1.0000,0.0000" }, r["table0"].Split('\n'));
+            Assert.Equal(new[] { "工单号,MaterialNo,ChannelNo,PlanWeight,WeighingWeight,StockQty", wo + ",MC" + Id + ",NO.01,1.0000,1.0000,0.0000" }, r["table0"].Split('\n'));
         }
 
         [Fact]
