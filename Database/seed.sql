@@ -1,5 +1,5 @@
 -- Database AWS_V5: the rows the program needs to start: word bank groups its combos read, the app settings
--- (date formats), one machine (MachineID 1, MachineCode 1) with four channels / buckets and their machine
+-- (date formats), one machine (MachineID 1, MachineCode 1) with two channels / buckets and their machine
 -- parameters, the default shift, two groups, one user. Matches 010_FactorySettings/XML/*.xml.
 USE [AWS_V5]
 GO
@@ -35,17 +35,16 @@ GO
 INSERT INTO t_BAS_Machines(MachineID, MachineCode, MachineName) VALUES (1, 1, N'1号配料机')
 GO
 INSERT INTO t_BAS_Buckets(MachineID, MachineCode, BucketGroup, BucketNo, PartNo) VALUES
- (1, 1, 'A', 'NO.01', ''), (1, 1, 'A', 'NO.02', ''), (1, 1, 'A', 'NO.03', ''), (1, 1, 'A', 'NO.04', '')
+ (1, 1, 'A', 'NO.01', ''), (1, 1, 'A', 'NO.02', '')
 GO
 INSERT INTO t_BAS_MachineChannels(MachineID, MachineCode, ChannelNo, ChannelType, BucketID) VALUES
- (1, 1, 'NO.01', 'A', 1), (1, 1, 'NO.02', 'A', 2), (1, 1, 'NO.03', 'A', 3), (1, 1, 'NO.04', 'A', 4)
+ (1, 1, 'NO.01', 'A', 1), (1, 1, 'NO.02', 'A', 2)
 GO
 INSERT INTO t_BAS_MachineParameter(MachineID, MachineCode, ChannelNo, Speed2, Speed3, Tolerance, DropDiff, Inching) VALUES
- (1, 1, 'NO.01', 0.05, 0.02, 0.002, 0.001, 0.005), (1, 1, 'NO.02', 0.05, 0.02, 0.002, 0.001, 0.005),
- (1, 1, 'NO.03', 0.05, 0.02, 0.002, 0.001, 0.005), (1, 1, 'NO.04', 0.05, 0.02, 0.002, 0.001, 0.005)
+ (1, 1, 'NO.01', 0.05, 0.02, 0.002, 0.001, 0.005), (1, 1, 'NO.02', 0.05, 0.02, 0.002, 0.001, 0.005)
 GO
 INSERT INTO BucketFrequency(TankNo, LowFrequency, HighFrequency, Interval, Length) VALUES
- (1, 10, 50, 100, 10), (2, 10, 50, 100, 10), (3, 10, 50, 100, 10), (4, 10, 50, 100, 10)
+ (1, 10, 50, 100, 10), (2, 10, 50, 100, 10)
 GO
 INSERT INTO t_BAS_Shifts([Guid], ShiftNo, IsDefault, IsEffect) VALUES ('0f6c1e2a9b3d4c5e8a7b6c5d4e3f2a1b', 'S1', 1, 1)
 GO

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -89,6 +90,14 @@ namespace Tests
             var dgv = Get<DataGridView>(form, grid);
             dgv.ClearSelection();
             dgv.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[column].Value) == value).Selected = true;
+        }
+
+        /// <summary>Clicks a grid cell in its middle with the left mouse button, as a user ticks a check box cell.</summary>
+        public static void ClickCell(DataGridView grid, int row, string column)
+        {
+            Rectangle r = grid.GetCellDisplayRectangle(grid.Columns[column].Index, row, false);
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (string m in new[] { "OnMouseDown", "OnMouseUp", "OnMouseClick" }) typeof(Control).GetMethod(m, Any).Invoke(grid, new object[] { e });
         }
 
         /// <summary>

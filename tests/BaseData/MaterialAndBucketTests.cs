@@ -114,9 +114,9 @@ namespace Tests.BaseData
         {
             string mat = Unique("B");
             Db.Exec("insert into t_BAS_Parts(PartNo, PartName, PartClass, Units) values (@p0, 'Bucket test', '5', 'kg')", mat);
-            Db.Exec("update t_BAS_Buckets set PartNo=case BucketNo when 'NO.01' then 'M001' when 'NO.02' then 'M002' when 'NO.04' then @p0 else '' end", mat);
+            Db.Exec("update t_BAS_Buckets set PartNo=case BucketNo when 'NO.01' then 'M001' when 'NO.02' then @p0 else '' end", mat);
             Db.Exec("update t_BAS_BucketStock set SignedQty=0, Validflag=0");
-            Db.Exec("insert into t_BAS_BucketStock(MaterialNo, BucketNo, Qty, SignedQty, Validflag) values (@p0, 'NO.04', 5, 5, 1)", mat);
+            Db.Exec("insert into t_BAS_BucketStock(MaterialNo, BucketNo, Qty, SignedQty, Validflag) values (@p0, 'NO.02', 5, 5, 1)", mat);
             Form frm = Screens.Open("M003");
             try
             {
@@ -125,36 +125,36 @@ namespace Tests.BaseData
                     frm.Show();
                     var buckets = Get<DataTable>(frm, "dtBucket");
                     Func<string, DataRow> bucket = no => Get<DataTable>(frm, "dtBucket").Select("BucketNo='" + no + "'")[0];
-                    Assert.Equal("NO.01=M001;NO.02=M002;NO.03=;NO.04=" + mat, string.Join(";", buckets.Rows.Cast<DataRow>().Select(r => r["BucketNo"] + "=" + r["cbPartNo"])));
+                    Assert.Equal("NO.01=M001;NO.02=" + mat, string.Join(";", buckets.Rows.Cast<DataRow>().Select(r => r["BucketNo"] + "=" + r["cbPartNo"])));
 
                     string before = Counter();
-                    bucket("NO.03")["cbPartNo"] = "M003";
+                    bucket("NO.01")["cbPartNo"] = "M003";
                     Invoke(frm, "tsmSaveBucket_Click");
-                    Assert.Equal("M003", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.03'"));
+                    Assert.Equal("M003", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.01'"));
                     Assert.Empty(driver.Messages);
                     WaitCounterAfter(before);
 
-                    bucket("NO.04")["cbPartNo"] = "M001";
+                    bucket("NO.02")["cbPartNo"] = "M003";
                     Invoke(frm, "tsmSaveBucket_Click");
                     Assert.Equal("The same part number is in several buckets", driver.Messages.Last());
 
-                    // emptying NO.04, which still holds stock of its material: asked first; No keeps everything, Yes saves and clears that stock
-                    bucket("NO.04")["cbPartNo"] = "";
+                    // emptying NO.02, which still holds stock of its material: asked first; No keeps everything, Yes saves and clears that stock
+                    bucket("NO.02")["cbPartNo"] = "";
                     driver.Answer = DialogResult.No;
                     Invoke(frm, "tsmSaveBucket_Click");
-                    Assert.Equal("Bucket [NO.04] still holds part [" + mat + "]; saving clears the stock. Save?", driver.Messages.Last());
-                    Assert.Equal(mat, Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
+                    Assert.Equal("Bucket [NO.02] still holds part [" + mat + "]; saving clears the stock. Save?", driver.Messages.Last());
+                    Assert.Equal(mat, Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.02'"));
                     driver.Answer = DialogResult.Yes;
                     Invoke(frm, "tsmSaveBucket_Click");
-                    Assert.Equal("", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.04'"));
-                    Assert.Equal("0.0000/False", Db.Query("select SignedQty, Validflag from t_BAS_BucketStock where BucketNo='NO.04' and MaterialNo=@p0", mat).Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1]).Single());
+                    Assert.Equal("", Db.Scalar("select PartNo from t_BAS_Buckets where BucketNo='NO.02'"));
+                    Assert.Equal("0.0000/False", Db.Query("select SignedQty, Validflag from t_BAS_BucketStock where BucketNo='NO.02' and MaterialNo=@p0", mat).Rows.Cast<DataRow>().Select(r => r[0] + "/" + r[1]).Single());
                     Assert.Equal(3, driver.Messages.Count);
                 }
             }
             finally
             {
                 frm.Close();
-                Db.Exec("update t_BAS_Buckets set PartNo='' where BucketNo in ('NO.03','NO.04')");
+                Db.Exec("update t_BAS_Buckets set PartNo=case BucketNo when 'NO.01' then 'M001' else 'M002' end");
                 Db.Exec("delete from t_BAS_Parts where PartNo=@p0", mat);
             }
         }

@@ -23,13 +23,6 @@ namespace Tests.Controller
     public class Line : MarshalByRefObject
     {
         public const string P = "ns=2;s=PLC.";
-        public static Dictionary<string, string> Config(int manualType, bool totalCheck, bool modbus) => new Dictionary<string, string>
-        {
-            { "connstring", "Data Source={0};Initial Catalog=AWS_V5;User ID=sa;Password=sa;Connect Timeout={1}" }, { "DBIP", "127.0.0.1" },
-            { "ScaleNum", "1" }, { "EachScaleBucketNum", "2" }, { "EmptyScaleNum", "0" }, { "CommType", "0" }, { "MachineID", "1" },
-            { "OnLineManualScaleType", manualType.ToString() }, { "TotalCheck", totalCheck ? "Y" : "N" }, { "UseModbusInterface", modbus ? "Y" : "N" }, { "ConfirmOverproof", "N" }, { "PrintBarcode", "Y" }, { "FoolProofing", "Y" }, { "ScanBarcodeCOM", "COM8,9600,0,8,1" },
-            { "ScaleCOM", "COM7,9600,0,8,1" }, { "ManualScaleConfig", "0-0-0-0-0-0-0" }
-        };
 
         public Stations Station;
         IDatabase ti, dev;
@@ -41,29 +34,30 @@ namespace Tests.Controller
 
         static bool B(string tag) => Plc.Get(P + tag) is bool b && b;
 
-        public void Build(int manualType, bool totalCheck, bool modbus)
+        /// <summary>The stations built from `config` (the program's SystemConfig) as ControllerDisplay builds them, in automatic mode</summary>
+        public void Build(Dictionary<string, string> config)
         {
             var mux = ConnectionMultiplexer.Connect("127.0.0.1:6379,allowAdmin=true");
             ti = mux.GetDatabase(1);
             dev = mux.GetDatabase(2);
             foreach (int db in new[] { 1, 2 }) mux.GetServer("127.0.0.1:6379").FlushDatabase(db);
             // 参数 as the settings screens leave them (Redis device hashes "H"+Key)
-            var p = new Dictionary<string, int> { { "P002", 1 }, { "P101", 10 }, { "P102", 1500 }, { "P103", 500 }, { "P104", 50 }, { "P105", 100 }, { "P106", 100 } };
+            var p = new Dictionary<string, int> { { "P101", 10 }, { "P102", 1500 }, { "P103", 500 }, { "P104", 50 }, { "P105", 100 }, { "P106", 100 } };
             foreach (var t in new[] { "01", "02" })
                 foreach (var kv in new Dictionary<string, int> { { "FeedMode", 1 }, { "MeasuringTimeOut", 600 }, { "Duration", 20 }, { "TimeInertia", 10 }, { "TimeSpeed3", 20 }, { "TimeInch", 10 }, { "FrequencyInchStartTime", 10 }, { "FrequencyInchOnSpeed3", 10 }, { "Speed3FixedValue", 50 } })
                     p["B" + t + kv.Key] = kv.Value;
             foreach (var kv in p) dev.HashSet("H" + kv.Key, "Value", kv.Value);
             mux.GetDatabase(14).HashSet("PrintBarCode", "isPrint", "Y");
 
-            var config = Config(manualType, totalCheck, modbus);
             var deviceServices = XMLConvert.XMLFileConvertClass<List<DeviceService>>(Common.FilesOperation.AssemblyDirectory + "\\DeviceService.xml");
             var server = deviceServices.First(n => n.Name == "1");
-            var ua = ReadOpcServers().First(n => n.Name == "1" && n.CommType == 0);
+            var ua = ReadOpcServers().First(n => n.Name == "1" && n.CommType == int.Parse(config["CommType"]));
             var rs = new RedisServer(server.IP);
-            MachineAttribute.OnLineManualScaleType = manualType;
+            MachineAttribute.OnLineManualScaleType = int.Parse(config["OnLineManualScaleType"]);
             var login = new Dictionary<string, string> { { "UserName", "tester" } };
-            var type = manualType != 0 ? typeof(StationManual) : totalCheck ? typeof(StationTotalCheck) : typeof(StationsPLC);   // as ControllerDisplay picks it
-            Station = (Stations)Activator.CreateInstance(type, 1, 2, rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
+            var type = MachineAttribute.OnLineManualScaleType != 0 ? typeof(StationManual) : config["TotalCheck"] == "Y" ? typeof(StationTotalCheck) : typeof(StationsPLC);   // as ControllerDisplay picks it
+            Station = (Stations)Activator.CreateInstance(type, int.Parse(config["ScaleNum"]), int.Parse(config["EachScaleBucketNum"]), rs.GetDataBase(server.DBIndex), rs.GetDataBase(1), server, config, login, rs.GetDataBase(14), rs.GetDataBase(15), new Dictionary<string, string>(), ua);
+            Station.AM();   // 自动, as the display's auto/manual button sets it
             machine = new Thread(Machine) { IsBackground = true };
             machine.Start();
         }
@@ -95,6 +89,7 @@ namespace Tests.Controller
         /// </summary>
         public bool Start(int seconds = 10)
         {
+            if (!Until(() => Station.SystemState.AM, seconds)) return false;
             if (Station is StationManual) typeof(StationManual).GetMethod("fr", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(Station, null);
             else Station.SystemRun();
             return Until(() => Station.SystemState.Running, seconds);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
@@ -53,25 +54,26 @@ namespace Tests.Controller
             return wo;
         }
 
-        static T InLine<T>(int manualType, Func<Line, T> run, bool totalCheck = false, bool modbus = false)
+        /// <summary>The line built from the shipped config (the SystemConfig the program hands ControllerDisplay), `changed` keys ("key=value") set otherwise</summary>
+        static T InLine<T>(Func<Line, T> run, params string[] changed)
         {
+            var config = new Dictionary<string, string>(Harness.SystemConfig);
+            foreach (string kv in changed) config[kv.Split('=')[0]] = kv.Split('=')[1];
             var dom = AppDomain.CreateDomain("line", null, AppDomain.CurrentDomain.SetupInformation);
             try
             {
                 var line = (Line)dom.CreateInstanceAndUnwrap(typeof(Line).Assembly.FullName, typeof(Line).FullName);
-                line.Build(manualType, totalCheck, modbus);
+                line.Build(config);
                 return run(line);
             }
             finally { AppDomain.Unload(dom); }
         }
 
         [Fact]
-        public void One_batch_runs_from_start_to_its_records_and_print_request()
+        public void One_batch_runs_from_start_to_its_records()
         {
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
-            var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
-            db14.HashDelete("PrintBarCode", "content");
-            bool stopped = InLine(0, l => l.Start() && l.Stopped(240));
+            bool stopped = InLine(l => l.Start() && l.Stopped(240));   // the shipped config and maps: 1 station, tanks NO.01 / NO.02 (NO.02 a manual-speed tank)
             Assert.True(stopped, "the line did not run and stop again");
 
             var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
@@ -92,17 +94,16 @@ namespace Tests.Controller
             // 流量记录 in this month's Flowrecord database
             string flowDb = "Flowrecord_" + DateTime.Now.ToString("yyyyMM") + "01";
             Assert.True(Convert.ToInt32(Sql($"select count(*) from {flowDb}.dbo.flowrecord where WorkOrderNo=@p0", wo).Rows[0][0]) > 0);
-            // 打印请求
-            var content = JArray.Parse(db14.HashGet("PrintBarCode", "content"));
-            Assert.Equal(wo + "0001", (string)content[0]["Barcode"]);
         }
     
         [Fact]
-        public void Overweight_tank_raises_the_overproof_alarm_and_records_the_batch_as_error()
+        public void Overweight_tank_raises_the_overproof_alarm_and_records_and_prints_the_batch_as_error()
         {
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
             var light = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(2);
-            string raised = InLine(0, l =>
+            var db14 = ConnectionMultiplexer.Connect("127.0.0.1:6379").GetDatabase(14);
+            db14.HashDelete("PrintBarCode", "content");
+            string raised = InLine(l =>
             {
                 l.Dump(400);   // a lump falls in when tank 1 opens: 0.4 kg against 0.3 ± 0.02
                 if (!l.Start()) return "not started";
@@ -110,20 +111,22 @@ namespace Tests.Controller
                 if (!Line.Until(() => light.HashGet("HA900", "WriteValue") == "1", 5)) return "no alarm light";
                 l.SetTag("RemoveAlarm", true);   // the operator clears the alarm on the panel
                 return l.Stopped(120) ? "" : "line did not stop";
-            });
+            }, "PrintBarcode=Y");
             Assert.Equal("", raised);
             var records = Sql("select ChannelNo,WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 order by ChannelNo", wo);
             Assert.Equal(1, Convert.ToInt32(records.Rows[0]["IsError"]));
             Assert.InRange((decimal)records.Rows[0]["WeighingValue"], 0.38m, 0.45m);
             Assert.Equal(2, Convert.ToInt32(records.Rows[1]["IsError"]));   // later tanks locked, not dosed
             Assert.True((bool)Sql("select IsWeighingError from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0][0]);
+            // 打印请求
+            Assert.Equal(wo + "0001", (string)JArray.Parse(db14.HashGet("PrintBarCode", "content"))[0]["Barcode"]);
         }
 
         [Fact]
         public void Manual_station_records_the_hand_weighing_after_the_tanks()
         {
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m, manual: 1.0m);
-            string result = InLine(2, l =>
+            string result = InLine(l =>
             {
                 l.Load(0);
                 if (!l.Start()) return "not started";
@@ -132,7 +135,7 @@ namespace Tests.Controller
                 System.Threading.Thread.Sleep(500);
                 l.SetTag("SmallWeightConfirm", true);   // confirm button
                 return l.Stopped(30) ? "" : "line did not stop";
-            });
+            }, "OnLineManualScaleType=2", "ScaleCOM=COM7,9600,0,8,1", "PrintBarcode=Y");
             Assert.Equal("", result);
             var hand = Sql("select WeighingValue,IsError from t_MFG_WeighingRecord where WorkOrderNo=@p0 and MaterialNo='M9'", wo);
             Assert.Equal(1, hand.Rows.Count);
@@ -148,7 +151,7 @@ namespace Tests.Controller
         {
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
             int total = 0;
-            string result = InLine(0, l =>
+            string result = InLine(l =>
             {
                 if (!l.Start() || !l.Stopped(240)) return "batch";
                 // the PLC of the check scale asks for the formula of the bucket coming in
@@ -163,7 +166,7 @@ namespace Tests.Controller
                 if (!Line.Until(() => Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0 and ReweighingWeight > 0", wo).Rows.Count == 1, 20)) return "not recorded";
                 l.SetTag("DataUploadRequest", false); l.SetTag("DataUploadStart", false);
                 return l.WaitTag("DataUploadReceive", false, 10) ? "" : "upload handshake not ended";
-            }, totalCheck: true);
+            }, "TotalCheck=Y");
             Assert.Equal("", result);
             Assert.Equal(500, total);
             Assert.Equal(0.51m, (decimal)Sql("select ReweighingWeight from t_MFG_WorkOrderCompletionBarcode where WorkOrderNo=@p0", wo).Rows[0][0]);
@@ -176,7 +179,7 @@ namespace Tests.Controller
             Sql("delete from t_BAS_Buckets where PartNo='M1'; insert into t_BAS_Buckets(MachineID,BucketNo,PartNo) values(1,'NO.01','M1')");
             Sql("insert into t_BAS_MaterialBarcode(Barcode,MaterialNo,BeUsed) values(@p0,'M1',1)", used);
             Func<string, string> label = b => $"M1,M1,T,x,LOT1,25,{b},1,2026-12-18";
-            string result = InLine(0, l =>
+            string result = InLine(l =>
             {
                 l.Scan(label(fresh));
                 if (!l.WaitTag("ScanBarcodeOK", true, 10) || l.Int("ScanBarcodeBucket") != 1) return "bucket 1 not opened: " + l.Int("ScanBarcodeBucket");
@@ -184,7 +187,7 @@ namespace Tests.Controller
                 l.Scan(label(used));
                 if (!Line.Until(() => l.Int("ScanBarcodeBucket") == 93, 10)) return "used barcode not refused: " + l.Int("ScanBarcodeBucket");
                 return l.Tag("ScanBarcodeOK") ? "opened for a used barcode" : "";
-            });
+            }, "FoolProofing=Y", "ScanBarcodeCOM=COM8,9600,0,8,1");
             Assert.Equal("", result);
         }
     
@@ -193,7 +196,7 @@ namespace Tests.Controller
         {
             string wo = null;
             var reply = new byte[8];
-            string queue = InLine(0, l =>
+            string queue = InLine(l =>
             {
                 System.Threading.Thread.Sleep(1500);   // the queue loaded at start
                 wo = SeedWorkOrder(2, 0.3m, 0.2m, 0.02m);
@@ -206,7 +209,7 @@ namespace Tests.Controller
                 }
                 Line.Until(() => l.Queue().Contains(wo), 5);
                 return l.Queue();
-            }, modbus: true);
+            }, "UseModbusInterface=Y");
             Assert.Equal(new byte[] { 0, 1, 0, 0, 0, 2, 1, 0x41 }, reply);
             Assert.Contains(wo, queue);
         }

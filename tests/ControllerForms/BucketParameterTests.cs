@@ -45,45 +45,39 @@ namespace Tests.ControllerForms
             Assert.Equal("65", r["afterRefused"]);
         }
 
-        // M075: the manual buckets named by SystemConfig "Manual"; speeds in g (3 decimals), Speed2 may not be below Speed3.
+        // M075: the manual buckets named by the shipped config's "Manual" (2); speeds in g (3 decimals), Speed2 may not be below Speed3.
         [Fact]
         public void M075_ShowsTheManualBucketsParameters_SavesThem_AndRefusesSpeed2BelowSpeed3()
         {
             var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(2);
             var values = new Dictionary<string, string> { { "Speed2", "5000" }, { "Speed3", "2000" }, { "Inching", "500" }, { "DropDiff", "100" }, { "HighFrequency", "500" }, { "LowFrequency", "100" } };
             foreach (var v in values) redis.HashSet("HB02" + v.Key, "Value", v.Value);
-            string manual = Harness.SystemConfig["Manual"];
-            Harness.SystemConfig["Manual"] = "2";
-            Dictionary<string, string> r;
-            try
+            Form frm = Harness.GetForm("M075");
+            var r = FormDriver.Run(frm, (driver, res) =>
             {
-                Form frm = Harness.GetForm("M075");
-                r = FormDriver.Run(frm, (driver, res) =>
-                {
-                    var dt = FormDriver.Get<DataTable>(frm, "paramDt");
-                    Wait(() => dt.Rows.Count == 1 && dt.Rows[0]["Speed2"] as string == "5");
-                    res["row"] = string.Join("/", dt.Rows[0].ItemArray);
-                    dt.Rows[0]["Speed2"] = "6";
-                    FormDriver.Invoke(frm, "cmsSave_Click");
-                    Wait(() => (string)redis.HashGet("HB02Speed2", "Value") == "6000" && driver.Messages.Count > 0);
-                    res["saved"] = redis.HashGet("HB02Speed2", "Value");
-                    dt.Rows[0]["Speed2"] = "1";
-                    FormDriver.Invoke(frm, "cmsSave_Click");
-                    Wait(() => driver.Messages.Count > 1);
-                    res["refused"] = driver.Messages[1];
-                    res["afterRefused"] = redis.HashGet("HB02Speed2", "Value");
-                });
-            }
-            finally { Harness.SystemConfig["Manual"] = manual; }
+                var dt = FormDriver.Get<DataTable>(frm, "paramDt");
+                Wait(() => dt.Rows.Count == 1 && dt.Rows[0]["Speed2"] as string == "5");
+                res["row"] = string.Join("/", dt.Rows[0].ItemArray);
+                dt.Rows[0]["Speed2"] = "6";
+                FormDriver.Invoke(frm, "cmsSave_Click");
+                Wait(() => (string)redis.HashGet("HB02Speed2", "Value") == "6000" && driver.Messages.Count > 0);
+                res["saved"] = redis.HashGet("HB02Speed2", "Value");
+                dt.Rows[0]["Speed2"] = "1";
+                FormDriver.Invoke(frm, "cmsSave_Click");
+                Wait(() => driver.Messages.Count > 1);
+                res["refused"] = driver.Messages[1];
+                res["afterRefused"] = redis.HashGet("HB02Speed2", "Value");
+            });
             Assert.Equal("2/NO.02/5/2/0.5/0.1/50/10", r["row"]);
             Assert.Equal("6000", r["saved"]);
             Assert.Contains("[NO.02]", r["refused"]);
             Assert.Equal("6000", r["afterRefused"]);
         }
 
-        // M029, first tab: each bucket's vibration switch (SetBucket 2), the same Redis item 004's stations read.
+        // M029, first tab: each bucket's vibration switch (SetBucket 2), the same Redis item 004's stations read, ticked in
+        // the grid as a user ticks it; the other tabs list one row per bucket (the six "other" parameters on theirs).
         [Fact]
-        public void M029_ShowsEachBucketsVibrationSwitch_AndSavesAChange()
+        public void M029_ShowsEachBucketsVibrationSwitch_SavesATick_AndListsTheBucketsOnEachTab()
         {
             var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(2);
             redis.HashSet("HB01SetVibrate", "Value", "1");
@@ -96,16 +90,25 @@ namespace Tests.ControllerForms
                 Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
                 Wait(() => shown() == "NO.01=true;NO.02=false");
                 res["shown"] = shown();
-                rows()[1].Value = "true";
+                FormDriver.ClickCell(grid, 1, "Value");   // ticks NO.02
                 FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
                 Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
                 res["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
+                var tabs = (TabControl)frm.Controls.Find("tabControl", true).Single();
+                res["tabs"] = string.Join(",", new[] { "VibrationOpenTime", "VibrationCloseTime", "Timeout", "Other", "BucketAlarm" }.Select(t =>
+                {
+                    tabs.SelectedTab = tabs.TabPages["tab" + t];
+                    var g = (DataGridView)frm.Controls.Find(t + "panel", true).Single().Controls[0].Controls.Find("dgv" + (t == "BucketAlarm" ? "Alarm" : t), true).Single();
+                    Wait(() => g.Rows.Count > 0);
+                    return g.Rows.Count;
+                }));
             });
             Assert.Equal("NO.01=true;NO.02=false", r["shown"]);
             Assert.Equal("1 NO.01=true;NO.02=true", r["saved"]);
+            Assert.Equal("2,2,2,6,2", r["tabs"]);
         }
 
-        // M030, point data tab: the serial ports in Redis db1 hash PORT ("ip:port" -> "type,first device,count");
+        // M030: its first tabs list the PLC parameter and each bucket's conveyor type. Point data tab: the serial ports in Redis db1 hash PORT ("ip:port" -> "type,first device,count");
         // a port whose first device falls inside another port's devices on the same IP and type is refused.
         [Fact]
         public void M030_AddsASerialPortToRedis_AndRefusesOverlappingDeviceNumbers()
@@ -126,6 +129,13 @@ namespace Tests.ControllerForms
                     if (f.Visible) f.Close();
                 });
                 var tabs = (TabControl)frm.Controls.Find("tabControl1", true).Single();
+                res["tabs"] = string.Join(",", new[] { "TableNum.dgvParameter", "BlankingParameter.dgvBlankingParameter" }.Select(t =>
+                {
+                    tabs.SelectedTab = tabs.TabPages["tab" + t.Split('.')[0]];
+                    var g = (DataGridView)frm.Controls.Find(t.Split('.')[1], true).Single();
+                    Wait(() => g.Rows.Count > 0);
+                    return g.Rows.Count;
+                }));
                 tabs.SelectedTab = tabs.TabPages["tabPointData"];
                 var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
                 var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
@@ -136,6 +146,7 @@ namespace Tests.ControllerForms
                 FormDriver.Invoke(uc, "tsmiAdd_Click");
                 res["rows"] = grid.Rows.Count.ToString();
             });
+            Assert.Equal("1,2", r["tabs"]);   // the PLC's table-head count; one conveyor type per bucket
             Assert.Equal("1", r["shown"]);
             Assert.Equal("开始设备数已被设置过，请从新设置开始设备数", r["messages"].Split('|')[0]);
             Assert.Null((string)redis.HashGet("PORT", "127.0.0.1:4002"));

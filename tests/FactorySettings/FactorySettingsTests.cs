@@ -36,7 +36,7 @@ namespace Tests.FactorySettings
             Form frm = FormParts.GetForm("M059", start.SystemConfig, start.LoginUser, start.LanguageDic, start.LoginFrm.FrmAutoList, () => dog.GetExpiryDate());
             frm.Show();
             Assert.Equal("", Get<Label>(frm, "lblDog").Text);
-            string shipped = "1|1|NO.01|0.05|0.02|0.002|0.001|0.005;1|1|NO.02|0.05|0.02|0.002|0.001|0.005;1|1|NO.03|0.05|0.02|0.002|0.001|0.005;1|1|NO.04|0.05|0.02|0.002|0.001|0.005";
+            string shipped = "1|1|NO.01|0.05|0.02|0.002|0.001|0.005;1|1|NO.02|0.05|0.02|0.002|0.001|0.005";
             using (var driver = new FormDriver())
             {
                 Db.Exec("update t_BAS_MachineParameter set Speed2=0.09, MachineCode=7 where ChannelNo='NO.02'");
@@ -66,24 +66,24 @@ namespace Tests.FactorySettings
         [Fact]
         public void M060_ShowsTheBucketParametersInGrams_AndSavesThemInKg()
         {
-            Db.Exec("update t_BAS_MachineParameter set Speed2=0.05, Tolerance=0.002 where ChannelNo='NO.03'");
+            Db.Exec("update t_BAS_MachineParameter set Speed2=0.05, Tolerance=0.002 where ChannelNo='NO.02'");
             Form frm = Screens.Open("M060");
             frm.Show();
             using (var driver = new FormDriver())
             {
                 DataTable dt = (DataTable)Get<DataGridView>(frm, "dgvScrewUse").DataSource;
-                Assert.Equal(new[] { "NO.01", "NO.02", "NO.03", "NO.04" }, dt.Rows.Cast<DataRow>().Select(r => (string)r["ChannelNo"]));
-                DataRow row = dt.Select("ChannelNo='NO.03'")[0];
+                Assert.Equal(new[] { "NO.01", "NO.02" }, dt.Rows.Cast<DataRow>().Select(r => (string)r["ChannelNo"]));
+                DataRow row = dt.Select("ChannelNo='NO.02'")[0];
                 Assert.Equal(50m, (decimal)row["Speed2"]);
                 row["Speed2"] = 80;
                 row["Tolerance"] = 2.5m;
                 Invoke(frm, "tsmiSave_Click");
                 Assert.Single(driver.Messages);
-                DataRow saved = Db.Query("select Speed2, Tolerance, Speed3 from t_BAS_MachineParameter where ChannelNo='NO.03'").Rows[0];
+                DataRow saved = Db.Query("select Speed2, Tolerance, Speed3 from t_BAS_MachineParameter where ChannelNo='NO.02'").Rows[0];
                 Assert.Equal(new object[] { 0.08m, 0.0025m, 0.02m }, saved.ItemArray);
             }
             frm.Close();
-            Db.Exec("update t_BAS_MachineParameter set Speed2=0.05, Tolerance=0.002 where ChannelNo='NO.03'");
+            Db.Exec("update t_BAS_MachineParameter set Speed2=0.05, Tolerance=0.002 where ChannelNo='NO.02'");
         }
 
         [Fact]

@@ -77,13 +77,13 @@ namespace Tests.Reports
         public void M018_BucketStockInRecords()
         {
             Sql("INSERT INTO t_BAS_MaterialBarcode(Barcode, MaterialNo, UnitBarcodeWeight, LotNo, ExpirationDate) VALUES (@p0, @p1, 25, 'L1', '2030-01-01')", "SB" + Id, "MS" + Id);
-            Sql("INSERT INTO t_BAS_BucketStock(MachineID, MaterialNo, BucketNo, Qty, SignedQty, Barcode, CreateTime) VALUES (1, @p0, 'NO.03', 25, 25, @p1, @p2)", "MS" + Id, "SB" + Id, Now);
+            Sql("INSERT INTO t_BAS_BucketStock(MachineID, MaterialNo, BucketNo, Qty, SignedQty, Barcode, CreateTime) VALUES (1, @p0, 'NO.02', 25, 25, @p1, @p2)", "MS" + Id, "SB" + Id, Now);
             var r = QueryAndPrint("M018", "MS" + Id);
             Assert.Equal("frm_Rpt_RdlcBucketStockInRecord", r["viewer"]);
             string[] t = r["table0"].Split('\n');
             Assert.Equal("桶号,原料编号,单位重量,物料条码,加料日期,有效期", t[0]);
             Assert.Equal(2, t.Length);
-            Assert.StartsWith("NO.03,MS" + Id + ",25.0000,SB" + Id + ",", t[1]);
+            Assert.StartsWith("NO.02,MS" + Id + ",25.0000,SB" + Id + ",", t[1]);
         }
 
         [Fact]

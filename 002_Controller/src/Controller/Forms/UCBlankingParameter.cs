@@ -40,6 +40,7 @@ namespace Controller.Forms
             this.deviceServices = deviceServices;
             this.redisDbEx = redisDbEx;
             Binding();
+            this.Load += (s, e) => GetDevice();   //控件建好后再读一次: 建好前读完的值显示不了
         }
         private void Binding()
         {
@@ -521,6 +522,7 @@ namespace Controller.Forms
             this.ValueB.MinimumWidth = 300;
             this.ValueB.Name = "ValueB";
             this.ValueB.Resizable = System.Windows.Forms.DataGridViewTriState.True;
+            this.ValueB.CellTemplate.ValueType = typeof(string);
             this.ValueB.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
             this.ValueB.Width = 300;
             // 

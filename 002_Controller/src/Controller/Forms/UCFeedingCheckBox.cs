@@ -32,6 +32,7 @@ namespace Controller.Forms
             _languageDic = languages;
             this._systemConfig = _systemConfig;
             InitOpcGroup();
+            this.Load += (s, e) => GetDeviceFeeding();   //控件建好后再读一次: 建好前读完的值显示不了
         }
         #region 加载方法
         /// <summary>

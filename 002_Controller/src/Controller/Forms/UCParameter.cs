@@ -38,6 +38,7 @@ namespace Controller.Forms
             this.OpcuaSession = OpcuaSession;
             this.OpcServer = OpcServer;
             InitOpcGroup();
+            this.Load += (s, e) => GetDeviceP();   //控件建好后再读一次: 建好前读完的值显示不了
         }
 
         /// <summary>

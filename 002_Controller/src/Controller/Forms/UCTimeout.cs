@@ -38,6 +38,7 @@ namespace Controller.Forms
             this.deviceServices = deviceServices;
             this.redisDbEx = redisDbEx;
             Binding();
+            this.Load += (s, e) => VTimeOut();   //控件建好后再读一次: 建好前读完的值显示不了
         }
 
         /// <summary>

@@ -53,6 +53,7 @@ namespace Controller.Forms
             this.deviceServices = deviceServices;
             this.redisDbEx = redisDbEx;
             this.Binding();
+            this.Load += (s, e) => VCloseTime();   //控件建好后再读一次: 建好前读完的值显示不了
         }
 
         private void Binding()

@@ -32,6 +32,7 @@ namespace Controller.Forms
             this.deviceServices = deviceServices;
             this.redisDbEx = redisDbEx;
             Binding();
+            this.Load += (s, e) => VOpen();   //控件建好后再读一次: 建好前读完的值显示不了
         }
 
         private void Binding()
