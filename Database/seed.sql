@@ -14,16 +14,17 @@ INSERT INTO t_SYS_WordBank(WordGroup, WordCode, WordName, [zh-CN], [zh-TW], [en-
  ('AlarmGroup', 'E2', N'设备报警', N'设备报警', N'設備報警', 'Device alarm', 2, N'设备报警'),
  ('AlarmGroup', 'E3', N'扫码报警', N'扫码报警', N'掃碼報警', 'Barcode alarm', 3, N'扫码报警'),
  ('OperatingType', 'W1189', N'新增', N'新增', N'新增', 'Add', 1, 'W1189'),
- ('OperatingType', 'W1190', N'修改', N'修改', N'修改', 'Update', 2, 'W1190'),
- ('OperatingType', 'W0109', N'删除', N'删除', N'刪除', 'Delete', 3, 'W0109'),
- ('OperatingType', 'W0816', N'审核', N'审核', N'審核', 'Verify', 4, 'W0816'),
- ('OperatingType', 'A0042', N'操作', N'操作', N'操作', 'Operate', 5, 'A0042'),
- ('OperatingForm', 'W0098', N'物料与料桶', '1,2,3', '1,2,3', '1,2,3', 1, 'W0098'),
- ('OperatingForm', 'W0796', N'配方', '1,2,3,4', '1,2,3,4', '1,2,3,4', 2, 'W0796'),
- ('OperatingForm', 'W1193', N'工单', '1,2,3', '1,2,3', '1,2,3', 3, 'W1193'),
- ('OperatingForm', 'W1194', N'班次', '1,2,3', '1,2,3', '1,2,3', 4, 'W1194'),
- ('OperatingForm', 'W0914', N'系统设置', '1,2,3,5', '1,2,3,5', '1,2,3,5', 5, 'W0914'),
- ('OperatingForm', 'W0002', N'主界面', '5', '5', '5', 6, 'W0002')
+ ('OperatingType', 'W1190', N'删除', N'删除', N'刪除', 'Delete', 2, 'W1190'),
+ ('OperatingType', 'W0109', N'修改', N'修改', N'修改', 'Modify', 3, 'W0109'),
+ ('OperatingType', 'W0816', N'修改', N'修改', N'修改', 'Modify', 4, 'W0816'),
+ ('OperatingType', 'A0042', N'结案', N'结案', N'結案', 'Close', 5, 'A0042'),
+ ('OperatingForm', 'W0002', N'原料与料桶', '1,2,4', '1,2,4', '1,2,4', 1, 'W0002'),
+ ('OperatingForm', 'W0011', N'料桶原料配置', '1,2,4', '1,2,4', '1,2,4', 2, 'W0011'),
+ ('OperatingForm', 'W1193', N'配方', '1,2,4', '1,2,4', '1,2,4', 3, 'W1193'),
+ ('OperatingForm', 'W1194', N'配方明细', '1,2,4', '1,2,4', '1,2,4', 4, 'W1194'),
+ ('OperatingForm', 'W0796', N'配方分组', '1,2', '1,2', '1,2', 5, 'W0796'),
+ ('OperatingForm', 'W0098', N'工单', '2,3,5', '2,3,5', '2,3,5', 6, 'W0098'),
+ ('OperatingForm', 'W0914', N'班次', '1', '1', '1', 7, 'W0914')
 GO
 INSERT INTO t_SYS_AppConfig(GroupCode, ConfigItem, ConfigValue, ConfigTitle, SerialNumber, LanguageWordCode) VALUES
  ('DateFormat', 'DBDateTimeFormat', 'yyyy-MM-dd HH:mm:ss', N'数据库日期时间格式', 1, ''),
