@@ -90,7 +90,7 @@ namespace Tests.BaseData
                         d.Close();
                     });
                     Invoke(frm, "tsmAdd_Click");
-                    Assert.Equal(new[] { "Please enter 物料编号", "This 物料编号 already exists!" }, driver.Messages);
+                    Assert.Equal(new[] { "Please enter Material No.", "This Material No. already exists!" }, driver.Messages);
                     Assert.Equal(parts, Db.Scalar("select count(*) from t_BAS_Parts"));
 
                     foreach (string used in new[] { "M001", "M003" })

@@ -94,10 +94,13 @@ namespace Tests.ControllerForms
                 var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
                 Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
                 Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
+                // Mono may create the grid's handle after the screen's first read has come back, which the screen then drops: read again once shown
+                var uc = frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0];
+                uc.GetType().GetMethod("VOpen", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(uc, null);
                 Wait(() => shown() == "NO.01=true;NO.02=false");
                 res["shown"] = shown();
                 rows()[1].Value = "true";
-                FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
+                FormDriver.Invoke(uc, "tsmiSave_Click");
                 Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
                 res["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
             });

@@ -239,7 +239,7 @@ namespace Tests.Formulas
                     Invoke(frm, "tsmiAdd_Click");
                     Invoke(frm, "tsmiAdd_Click");
                     Assert.Contains(g, groups());
-                    Assert.Equal(new[] { "This 配方分组编号 already exists!" }, driver.Messages);
+                    Assert.Equal(new[] { "This Recipe group No. already exists!" }, driver.Messages);
 
                     // a recipe of G1 moved to the new group through M004's group change
                     Db.Exec("insert into t_MFG_Formula([GUID], FormulaCode, FormulaName, FormulaGroupNo) values (@p0, @p1, 'moved', 'G1')", Guid.NewGuid().ToString("N"), code);

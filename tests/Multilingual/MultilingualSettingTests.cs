@@ -5,6 +5,7 @@ using System.ComponentModel.Composition;
 using System.ComponentModel.Composition.Hosting;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using ComponentParts;
 using StackExchange.Redis;
 using Xunit;
@@ -36,6 +37,21 @@ namespace Tests.Multilingual
             Assert.False(redis.KeyExists("stale"));
             Assert.Equal("执行成功", (string)redis.HashGet("zh-CN", "W0140"));
             Assert.Equal(dic["en-US"].Count, (int)redis.HashLength("en-US"));
+        }
+
+        // A screen's captions (title, tab, column header, menu item) from the word mapping that the build copies beside each part,
+        // in the language the start's settings name.
+        [Fact]
+        public void M003_CaptionsFollowTheLanguage()
+        {
+            Func<string, string> captions = lang =>
+            {
+                Form frm = Screens.Open("M003", sc => sc["Language"] = lang);
+                return FormDriver.Run(frm, (d, r) => r["c"] = string.Join("|", frm.Text, FormDriver.Get<TabPage>(frm, "tabPage1").Text,
+                    FormDriver.Get<DataGridView>(frm, "dgvPN").Columns["PartNo"].HeaderText, FormDriver.Get<ToolStripMenuItem>(frm, "tsmAdd").Text))["c"];
+            };
+            Assert.Equal("Materials and buckets|Raw materials|Material No.|&Add", captions("en-US"));
+            Assert.Equal("原料与料桶|原料基本资料|物料编号|新增(&A)", captions("zh-CN"));
         }
     }
 }

@@ -43,7 +43,7 @@ namespace Tests.Reports
             var r = QueryAndPrint("M014", "BT" + Id);
             Assert.Equal("frm_Rpt_RdlcWeighingBarcodeExport", r["viewer"]);
             string[] t = r["table0"].Split('\n');
-            Assert.Equal("工单号,批次,批次重量,批次条码,原料编号,称量重量,原料条码,称量时间", t[0]);
+            Assert.Equal("Work order No.,Batch,Batch weight,Barcode,Material No.,Weight,Material barcode,Created", t[0]);
             Assert.Equal(2, t.Length);
             Assert.StartsWith(wo + ",1,500,BT" + Id + ",MT" + Id + ",500.0000,RM" + Id + ",", t[1]);
         }
@@ -54,7 +54,7 @@ namespace Tests.Reports
             Sql("INSERT INTO t_BAS_BucketStockAdjustment(MachineID, MaterialNo, BucketNo, Qty, AdjustFlag, AdjustTime) VALUES (1, @p0, 'NO.02', 0.25, -1, @p1)", "MJ" + Id, Now);
             var r = QueryAndPrint("M016", null);
             Assert.Equal("frm_Rpt_RdlcBucketStockAdjust", r["viewer"]);
-            Assert.Equal("物料编号,桶号,调整量,调整时间", r["table0"].Split('\n')[0]);
+            Assert.Equal("Material No.,Bucket No.,Adjustment,Adjusted", r["table0"].Split('\n')[0]);
             Assert.Contains("MJ" + Id + ",NO.02,-250.", r["table0"]);
         }
 
@@ -81,7 +81,7 @@ namespace Tests.Reports
             var r = QueryAndPrint("M018", "MS" + Id);
             Assert.Equal("frm_Rpt_RdlcBucketStockInRecord", r["viewer"]);
             string[] t = r["table0"].Split('\n');
-            Assert.Equal("桶号,原料编号,单位重量,物料条码,加料日期,有效期", t[0]);
+            Assert.Equal("Bucket No.,Material No.,Weight per barcode,Barcode,Created,Expiry date", t[0]);
             Assert.Equal(2, t.Length);
             Assert.StartsWith("NO.03,MS" + Id + ",25.0000,SB" + Id + ",", t[1]);
         }
@@ -104,7 +104,7 @@ namespace Tests.Reports
             Weighing("ManualWeighed", 0, "", "MW" + Id, 1.5m, 0);
             var r = QueryAndPrint("M020", null);
             Assert.Equal("frm_Rpt_RdlcManualWeighingInquiry", r["viewer"]);
-            Assert.Equal("物料编号,重量,称量时间", r["table0"].Split('\n')[0]);
+            Assert.Equal("Material No.,Weight,Weighing time", r["table0"].Split('\n')[0]);
             Assert.Contains("MW" + Id + ",1500.0000,", r["table0"]);
         }
 
@@ -117,7 +117,7 @@ namespace Tests.Reports
             Weighing(wo, 2, "NO.01", "MP", 0.3m, 1);
             var r = QueryAndPrint("M071", null);
             Assert.Equal("frm_Rpt_RdlcProductionStatistics", r["viewer"]);
-            Assert.Equal("配方编号,配方名称,总计批次,不合格批次,不合格率(%),起始日期,终止日期", r["table0"].Split('\n')[0]);
+            Assert.Equal("Recipe No.,Recipe name,Total batches,NG batches,NG rate (%),From,To", r["table0"].Split('\n')[0]);
             Assert.Contains("FP" + Id + ",FP" + Id + "名称,2,1,50,", r["table0"]);
         }
 

@@ -106,11 +106,11 @@ namespace Tests.Reports
                 Print(driver, res, f);
             });
 
-            Assert.Equal(new[] { "工单编号", "配方编号", "批次", "称量时间", "检重错误", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "Total|1" }, r["grid"].Split(','));
+            Assert.Equal(new[] { "Work order No.", "Recipe No.", "Batch", "Weighing time", "Check-weight error", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "Total|1" }, r["grid"].Split(','));
             Assert.Equal("frm_Rpt_RdlcWeighingRecordExport", r["viewer"]);
-            Assert.Contains("称量记录查询", r["lines"]);
+            Assert.Contains("Weighing records", r["lines"]);
             string[] table = r["table0"].Split('\n');
-            Assert.Equal(new[] { "工单编号", "配方编号", "批次", "称量时间", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "合计" }, table[0].Split(','));
+            Assert.Equal(new[] { "Work order No.", "Recipe No.", "Batch", "Weighing time", "[01]MA" + wo + "(g)", "[02]MB" + wo + "(g)", "Total" }, table[0].Split(','));
             Assert.Equal(2, table.Length);
             Assert.StartsWith(wo + ",FR" + wo + ",1,", table[1]);
             Assert.EndsWith(",1200.0000,800.0000,2000.0000", table[1]);
@@ -193,7 +193,7 @@ namespace Tests.Reports
             Assert.Equal("1", r["rows"]);
             Assert.Equal("frm_Rpt_RdlcErrorLogExport", r["viewer"]);
             string[] table = r["table0"].Split('\n');
-            Assert.Equal("异常类别,异常时间,异常代码,异常内容,备注", table[0]);
+            Assert.Equal("Alarm group,Alarm time,Alarm code,Alarm message,Notes", table[0]);
             Assert.Single(table.Where(l => l.EndsWith(",A0011," + msg + ",n1")));
         }
 
@@ -216,8 +216,9 @@ namespace Tests.Reports
             Assert.Equal("1", r["rows"]);
             Assert.Equal("frm_Rpt_RdlcOperationLog", r["viewer"]);
             string[] table = r["table0"].Split('\n');
-            Assert.Equal("操作内容,操作功能,内容详细,操作人员,操作时间", table[0]);
-            Assert.Single(table.Where(l => l.Contains("," + obj + ":1-->2,admin,")));
+            Assert.Equal("Content,Operation,Details,Operator,Operation time", table[0]);
+            // the form and operation codes in the words of the language files (W0796 recipe groups, W1190 delete)
+            Assert.Single(table.Where(l => l.StartsWith("Recipe groups,Delete," + obj + ":1-->2,admin,")));
         }
 
         [Fact]
