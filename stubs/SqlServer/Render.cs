@@ -17,6 +17,7 @@ class Renderer
     public readonly Dictionary<TSqlFragment, string> Repl = new();
     readonly List<NamedTableReference> tables = new();
     readonly List<QueryDerivedTable> derived = new();
+    readonly List<PivotedTableReference> pivots = new();
 
     class Indexer : TSqlFragmentVisitor
     {
@@ -29,6 +30,7 @@ class Renderer
             l.Add(node);
             if (node is NamedTableReference nt) R.tables.Add(nt);
             if (node is QueryDerivedTable qd) R.derived.Add(qd);
+            if (node is PivotedTableReference pv) R.pivots.Add(pv);
         }
     }
 
@@ -413,6 +415,15 @@ class Renderer
             var q = First(d.QueryExpression);
             var el = q?.SelectElements.OfType<SelectScalarExpression>().FirstOrDefault(e => string.Equals(ElementName(e), col, StringComparison.OrdinalIgnoreCase));
             if (el != null) return Infer(el.Expression);
+        }
+        // a pivoted column has the type of its aggregate over the value column
+        foreach (var pv in pivots)
+        {
+            if (qualifier != null && !string.Equals(pv.Alias?.Value, qualifier, StringComparison.OrdinalIgnoreCase)) continue;
+            if (!pv.InColumns.Any(c => c.Value.Equals(col, StringComparison.OrdinalIgnoreCase))) continue;
+            var agg = new FunctionCall { FunctionName = pv.AggregateFunctionIdentifier.Identifiers[^1] };
+            agg.Parameters.Add(pv.ValueColumns[0]);
+            return Infer(agg);
         }
         return null;
     }

@@ -178,7 +178,7 @@ namespace Tests.Controller
             string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp;
             Sql("delete from t_BAS_Buckets where PartNo='M1'; insert into t_BAS_Buckets(MachineID,BucketNo,PartNo) values(1,'NO.01','M1')");
             Sql("insert into t_BAS_MaterialBarcode(Barcode,MaterialNo,BeUsed) values(@p0,'M1',1)", used);
-            Func<string, string> label = b => $"M1,M1,T,x,LOT1,25,{b},1,2026-12-18";
+            Func<string, string> label = b => $"M1,Material 1,T,x,LOT1,25,{b},1,2026-12-18";   // number, name, type, ..., barcode, count, date
             string result = InLine(l =>
             {
                 l.Scan(label(fresh));

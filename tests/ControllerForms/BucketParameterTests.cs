@@ -29,9 +29,10 @@ namespace Tests.ControllerForms
                 Wait(() => dt.Rows.Count == 2 && dt.Rows[0]["Duration"] as string == "5.5");
                 res["rows"] = string.Join(";", dt.Rows.Cast<DataRow>().Select(x => x["TankName"] + "=" + x["Duration"]));
                 dt.Rows[0]["Duration"] = "6.5";
+                FormDriver.ClickCell(FormDriver.Get<DataGridView>(uc, "dgvBucket"), 0, "Speed3Continue");   // a tick straight before Save
                 FormDriver.Invoke(uc, "tsmiSave_Click");
                 Wait(() => (string)redis.HashGet("HB01Duration", "Value") == "65" && driver.Messages.Count > 0);
-                res["saved"] = redis.HashGet("HB01Duration", "Value");
+                res["saved"] = redis.HashGet("HB01Duration", "Value") + " " + redis.HashGet("HB01Speed3Continue", "Value");
                 dt.Rows[0]["Duration"] = "3";
                 FormDriver.Invoke(uc, "tsmiSave_Click");
                 Wait(() => driver.Messages.Count > 1);
@@ -40,7 +41,7 @@ namespace Tests.ControllerForms
                 res["afterRefused"] = redis.HashGet("HB01Duration", "Value");
             });
             Assert.Equal("NO.01=5.5;NO.02=15", r["rows"]);
-            Assert.Equal("65", r["saved"]);
+            Assert.Equal("65 0", r["saved"]);
             Assert.Contains("[NO.01]", r["refused"]);
             Assert.Equal("65", r["afterRefused"]);
         }
@@ -88,12 +89,14 @@ namespace Tests.ControllerForms
                 var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
                 Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
                 Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
+                Func<string> ticks = () => string.Join(";", grid.Rows.Cast<DataGridViewRow>().Select(x => x.Cells["Value"].Value is bool b ? b.ToString() : "not a tick"));   // what Mono's check box cell draws
                 Wait(() => shown() == "NO.01=true;NO.02=false");
-                res["shown"] = shown();
+                res["shown"] = shown() + " " + ticks();
+                FormDriver.ClickCell(grid, 0, "Value");   // unticks NO.01 with one click
                 FormDriver.ClickCell(grid, 1, "Value");   // ticks NO.02
                 FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
-                Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=true;NO.02=true");
-                res["saved"] = redis.HashGet("HB02SetVibrate", "Value") + " " + shown();
+                Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=false;NO.02=true");
+                res["saved"] = redis.HashGet("HB01SetVibrate", "Value") + redis.HashGet("HB02SetVibrate", "Value") + " " + shown() + " " + ticks();
                 var tabs = (TabControl)frm.Controls.Find("tabControl", true).Single();
                 res["tabs"] = string.Join(",", new[] { "VibrationOpenTime", "VibrationCloseTime", "Timeout", "Other", "BucketAlarm" }.Select(t =>
                 {
@@ -103,8 +106,8 @@ namespace Tests.ControllerForms
                     return g.Rows.Count;
                 }));
             });
-            Assert.Equal("NO.01=true;NO.02=false", r["shown"]);
-            Assert.Equal("1 NO.01=true;NO.02=true", r["saved"]);
+            Assert.Equal("NO.01=true;NO.02=false True;False", r["shown"]);
+            Assert.Equal("01 NO.01=false;NO.02=true False;True", r["saved"]);
             Assert.Equal("2,2,2,6,2", r["tabs"]);
         }
 
@@ -116,6 +119,9 @@ namespace Tests.ControllerForms
             var redis = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(1);
             redis.KeyDelete("PORT");
             redis.HashSet("PORT", "127.0.0.1:4001", "I,1,4");
+            var db2 = ConnectionMultiplexer.Connect("127.0.0.1:6379,abortConnect=false").GetDatabase(2);
+            db2.HashSet("HB01FeedMode", "Value", "1");
+            db2.HashSet("HB02FeedMode", "Value", "0");
             Form frm = Harness.GetForm("M030");
             var r = FormDriver.Run(frm, (driver, res) =>
             {
@@ -136,6 +142,15 @@ namespace Tests.ControllerForms
                     Wait(() => g.Rows.Count > 0);
                     return g.Rows.Count;
                 }));
+                // the PLC's answer to a read (as on Load) is written into the bound table on the screen's own thread
+                var plc = frm.Controls.Find("ParameterPanel", true).Single().Controls[0];
+                string threads = "";
+                FormDriver.Get<DataTable>(plc, "HeaderDt").ColumnChanged += (s, e) => threads += plc.InvokeRequired ? "other thread;" : "UI thread;";
+                plc.GetType().GetMethod("GetDeviceP", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(plc, null);
+                Wait(() => threads != "");
+                res["read"] = string.Join(",", threads.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Distinct());
+                var conveyor = (DataGridView)frm.Controls.Find("dgvBlankingParameter", true).Single();
+                res["conveyor"] = string.Join(";", conveyor.Rows.Cast<DataGridViewRow>().Select(x => x.Cells["ValueB"].Value is bool b ? b.ToString() : "not a tick"));
                 tabs.SelectedTab = tabs.TabPages["tabPointData"];
                 var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
                 var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
@@ -147,6 +162,8 @@ namespace Tests.ControllerForms
                 res["rows"] = grid.Rows.Count.ToString();
             });
             Assert.Equal("1,2", r["tabs"]);   // the PLC's table-head count; one conveyor type per bucket
+            Assert.Equal("UI thread", r["read"]);
+            Assert.Equal("True;False", r["conveyor"]);   // NO.01 screw (ticked), NO.02 belt
             Assert.Equal("1", r["shown"]);
             Assert.Equal("开始设备数已被设置过，请从新设置开始设备数", r["messages"].Split('|')[0]);
             Assert.Null((string)redis.HashGet("PORT", "127.0.0.1:4002"));

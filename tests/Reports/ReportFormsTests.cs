@@ -89,13 +89,14 @@ namespace Tests.Reports
         [Fact]
         public void M019_MaterialConsumptionPerDay()
         {
-            Weighing("WM" + Id, 1, "NO.01", "MM" + Id, 0.3m, 0);
-            Weighing("WM" + Id, 2, "NO.01", "MM" + Id, 0.2m, 0);
+            Weighing("WM" + Id, 1, "NO.01", "MM" + Id + "A", 0.3m, 0);
+            Weighing("WM" + Id, 2, "NO.01", "MM" + Id + "A", 0.3095m, 0);
+            Weighing("WM" + Id, 2, "NO.02", "MM" + Id + "B", 1.0502m, 0);   // grams with a fraction stay as they are
             var r = QueryAndPrint("M019", "MM" + Id);
             string day = Now.Year + "-" + Now.Month + "-" + Now.Day;
-            Assert.Equal(day + ",500,500", r["rows"]);
+            Assert.Equal(day + ",609.5,1050.2,1659.7", r["rows"]);
             Assert.Equal("frm_Rpt_RdlcMaterialConsumptionExport", r["viewer"]);
-            Assert.Equal(new[] { "ConsumptionTime,MM" + Id + "-NULL,Total", day + ",500,500" }, r["table0"].Split('\n'));
+            Assert.Equal(new[] { "ConsumptionTime,MM" + Id + "A-NULL,MM" + Id + "B-NULL,Total", day + ",609.5,1050.2,1659.7" }, r["table0"].Split('\n'));
         }
 
         [Fact]

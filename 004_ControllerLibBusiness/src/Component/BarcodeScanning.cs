@@ -212,7 +212,7 @@ namespace ControllerLib.Business.Component
                             mbm.BarcodeNum = sendCount;
                             mbm.ProducedTime = Barcodes[8];
 
-                            int BucketNo = mb.ReBucketNo(mbm.MaterialName);
+                            int BucketNo = mb.ReBucketNo(mbm.MaterialNo);
                             return BucketNo;
                         }
                     }

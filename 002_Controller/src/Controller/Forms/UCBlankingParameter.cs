@@ -522,6 +522,7 @@ namespace Controller.Forms
             this.ValueB.MinimumWidth = 300;
             this.ValueB.Name = "ValueB";
             this.ValueB.Resizable = System.Windows.Forms.DataGridViewTriState.True;
+            this.ValueB.CellTemplate = new StringCheckBoxCell();
             this.ValueB.CellTemplate.ValueType = typeof(string);
             this.ValueB.SortMode = System.Windows.Forms.DataGridViewColumnSortMode.Automatic;
             this.ValueB.Width = 300;

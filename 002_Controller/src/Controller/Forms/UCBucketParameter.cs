@@ -441,6 +441,7 @@ namespace Controller.Forms
             try
             {
                 this.Validate();
+                dgvBucket.EndEdit();   //Mono 下 Validate 不提交正在编辑的单元格
                 for (int i = 0; i < paramDt.Rows.Count; i++)
                 {
                     foreach (Device device in deviceList)

@@ -137,6 +137,8 @@ namespace Controller.Forms
             {
                 //当前窗口没有被激活后，直接跳转，不再赋值
                 if (!dgvParameter.IsHandleCreated) return;
+                //读完的值在界面线程写入绑定的表(画表时别的线程改表会出错)
+                if (dgvParameter.InvokeRequired) { dgvParameter.Invoke(new Action<Device.Item[], object>(OpcGroup_AsyncReadComplete), ItemValues, requestHandle); return; }
                 if (ItemValues != null)
                 {
                     if (ItemValues.Where(v => v.ResultID == false).Count() == 0)

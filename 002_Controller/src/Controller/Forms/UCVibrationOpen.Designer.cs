@@ -93,6 +93,7 @@ namespace Controller.Forms
             this.Value.MinimumWidth = 100;
             this.Value.Name = "Value";
             this.Value.Resizable = System.Windows.Forms.DataGridViewTriState.True;
+            this.Value.CellTemplate = new StringCheckBoxCell();
             this.Value.CellTemplate.ValueType = typeof(string);
             // 
             // contextMenuSave
