@@ -4,15 +4,15 @@
 USE [AWS_V5]
 GO
 INSERT INTO t_SYS_WordBank(WordGroup, WordCode, WordName, [zh-CN], [zh-TW], [en-US], SortID, LanguageWordCode) VALUES
- ('DateRange', '1', N'1天', N'1天', N'1天', '1 day', 1, N'1天'),
- ('DateRange', '7', N'7天', N'7天', N'7天', '7 days', 2, N'7天'),
- ('DateRange', '30', N'30天', N'30天', N'30天', '30 days', 3, N'30天'),
+ ('DateRange', '1', N'1天', N'1天', N'1天', '1 day', 1, 'W1564'),
+ ('DateRange', '7', N'7天', N'7天', N'7天', '7 days', 2, 'W1565'),
+ ('DateRange', '30', N'30天', N'30天', N'30天', '30 days', 3, 'W1566'),
  ('Units', 'kg', 'kg', 'kg', 'kg', 'kg', 1, 'kg'),
  ('Units', 'g', 'g', 'g', 'g', 'g', 2, 'g'),
- ('IFType', 'WorkOrderState', N'工单状态', N'工单状态', N'工單狀態', 'Work order state', 1, N'工单状态'),
- ('AlarmGroup', 'E1', N'称量报警', N'称量报警', N'稱量報警', 'Weighing alarm', 1, N'称量报警'),
- ('AlarmGroup', 'E2', N'设备报警', N'设备报警', N'設備報警', 'Device alarm', 2, N'设备报警'),
- ('AlarmGroup', 'E3', N'扫码报警', N'扫码报警', N'掃碼報警', 'Barcode alarm', 3, N'扫码报警'),
+ ('IFType', 'WorkOrderState', N'工单状态', N'工单状态', N'工單狀態', 'Work order state', 1, 'W1451'),
+ ('AlarmGroup', 'E1', N'称量报警', N'称量报警', N'稱量報警', 'Weighing alarm', 1, 'W1567'),
+ ('AlarmGroup', 'E2', N'设备报警', N'设备报警', N'設備報警', 'Device alarm', 2, 'W1568'),
+ ('AlarmGroup', 'E3', N'扫码报警', N'扫码报警', N'掃碼報警', 'Barcode alarm', 3, 'W1569'),
  ('OperatingType', 'W1189', N'新增', N'新增', N'新增', 'Add', 1, 'W1189'),
  ('OperatingType', 'W1190', N'删除', N'删除', N'刪除', 'Delete', 2, 'W1190'),
  ('OperatingType', 'W0109', N'修改', N'修改', N'修改', 'Modify', 3, 'W0109'),

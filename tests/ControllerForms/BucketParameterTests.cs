@@ -102,7 +102,7 @@ namespace Tests.ControllerForms
                 {
                     tabs.SelectedTab = tabs.TabPages["tab" + t];
                     var g = (DataGridView)frm.Controls.Find(t + "panel", true).Single().Controls[0].Controls.Find("dgv" + (t == "BucketAlarm" ? "Alarm" : t), true).Single();
-                    Wait(() => g.Rows.Count > 0);
+                    Wait(() => g.Rows.Count > 1);   // every tab lists at least the two buckets
                     return g.Rows.Count;
                 }));
             });

@@ -183,6 +183,7 @@ namespace Tests.Reports
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_ErrorLog");
                 Ctl<ComboBox>(f, "cbErrorGroup").SelectedValue = "E1";
+                res["group"] = Ctl<ComboBox>(f, "cbErrorGroup").Text;   // the word bank's group in the language's words
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
                 Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
                 FormDriver.Invoke(f, "btnQuery_Click");
@@ -191,6 +192,7 @@ namespace Tests.Reports
             });
 
             Assert.Equal("1", r["rows"]);
+            Assert.Equal("Weighing alarm", r["group"]);
             Assert.Equal("frm_Rpt_RdlcErrorLogExport", r["viewer"]);
             string[] table = r["table0"].Split('\n');
             Assert.Equal("Alarm group,Alarm time,Alarm code,Alarm message,Notes", table[0]);
