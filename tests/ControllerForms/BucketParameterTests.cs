@@ -89,14 +89,13 @@ namespace Tests.ControllerForms
                 var grid = (DataGridView)frm.Controls.Find("dgvVibrationOpen", true).Single();
                 Func<List<RedisService.DeviceItem.Device>> rows = () => (List<RedisService.DeviceItem.Device>)grid.DataSource;
                 Func<string> shown = () => rows() == null ? "" : string.Join(";", rows().Select(d => d.Description + "=" + d.Value));
-                Func<string> ticks = () => string.Join(";", grid.Rows.Cast<DataGridViewRow>().Select(x => x.Cells["Value"].Value is bool b ? b.ToString() : "not a tick"));   // what Mono's check box cell draws
                 Wait(() => shown() == "NO.01=true;NO.02=false");
-                res["shown"] = shown() + " " + ticks();
+                res["shown"] = shown() + " " + Ticks(grid, "Value");
                 FormDriver.ClickCell(grid, 0, "Value");   // unticks NO.01 with one click
                 FormDriver.ClickCell(grid, 1, "Value");   // ticks NO.02
                 FormDriver.Invoke(frm.Controls.Find("VibrationOpenpanel", true).Single().Controls[0], "tsmiSave_Click");
                 Wait(() => (string)redis.HashGet("HB02SetVibrate", "Value") == "1" && driver.Messages.Count > 0 && shown() == "NO.01=false;NO.02=true");
-                res["saved"] = redis.HashGet("HB01SetVibrate", "Value") + redis.HashGet("HB02SetVibrate", "Value") + " " + shown() + " " + ticks();
+                res["saved"] = redis.HashGet("HB01SetVibrate", "Value") + redis.HashGet("HB02SetVibrate", "Value") + " " + shown() + " " + Ticks(grid, "Value");
                 var tabs = (TabControl)frm.Controls.Find("tabControl", true).Single();
                 res["tabs"] = string.Join(",", new[] { "VibrationOpenTime", "VibrationCloseTime", "Timeout", "Other", "BucketAlarm" }.Select(t =>
                 {
@@ -150,7 +149,7 @@ namespace Tests.ControllerForms
                 Wait(() => threads != "");
                 res["read"] = string.Join(",", threads.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Distinct());
                 var conveyor = (DataGridView)frm.Controls.Find("dgvBlankingParameter", true).Single();
-                res["conveyor"] = string.Join(";", conveyor.Rows.Cast<DataGridViewRow>().Select(x => x.Cells["ValueB"].Value is bool b ? b.ToString() : "not a tick"));
+                res["conveyor"] = Ticks(conveyor, "ValueB");
                 tabs.SelectedTab = tabs.TabPages["tabPointData"];
                 var uc = frm.Controls.Find("InitPointDatapanel", true).Single().Controls[0];
                 var grid = (DataGridView)uc.Controls.Find("dgvPort", true).Single();
@@ -169,6 +168,12 @@ namespace Tests.ControllerForms
             Assert.Null((string)redis.HashGet("PORT", "127.0.0.1:4002"));
             Assert.Equal("I,5,2", (string)redis.HashGet("PORT", "127.0.0.1:4003"));
             Assert.Equal("2", r["rows"]);
+        }
+
+        /// <summary>What a check-box column's cells hold, as Mono's check-box cell draws them (only a bool is drawn)</summary>
+        static string Ticks(DataGridView grid, string column)
+        {
+            return string.Join(";", grid.Rows.Cast<DataGridViewRow>().Select(x => x.Cells[column].Value is bool b ? b.ToString() : "not a tick"));
         }
 
         static void Wait(Func<bool> done)
