@@ -275,7 +275,7 @@ namespace ControllerDAL
                     sbSql.Clear();
                     sbSql.AppendLine("insert into t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode)");
                     sbSql.AppendLine("      VALUES ");
-                    sbSql.AppendLine("            ('" + SqlText.Escape(mbm.MaterialName) + "' ");
+                    sbSql.AppendLine("            ('" + SqlText.Escape(mbm.MaterialNo) + "' ");
                     sbSql.AppendLine("            ,'" + SqlText.Escape(mbm.BucketNo) + "' ");
                     sbSql.AppendLine(string.Format("            ,{0} ", mbm.UnitBarcodeWeight));
                     sbSql.AppendLine(string.Format("            ,{0} ", mbm.UnitBarcodeWeight));

@@ -175,7 +175,7 @@ namespace Tests.Controller
         [Fact]
         public void Scanned_material_barcode_opens_its_bucket_and_a_used_one_is_refused()
         {
-            string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp;
+            string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp, bag = "MG" + stamp;
             Sql("delete from t_BAS_Buckets where PartNo='M1'; insert into t_BAS_Buckets(MachineID,BucketNo,PartNo) values(1,'NO.01','M1')");
             Sql("insert into t_BAS_MaterialBarcode(Barcode,MaterialNo,BeUsed) values(@p0,'M1',1)", used);
             Func<string, string> label = b => $"M1,Material 1,T,x,LOT1,25,{b},1,2026-12-18";   // number, name, type, ..., barcode, count, date
@@ -186,9 +186,13 @@ namespace Tests.Controller
                 if (!l.WaitTag("ScanBarcodeOK", false, 10)) return "open signal not reset";
                 l.Scan(label(used));
                 if (!Line.Until(() => l.Int("ScanBarcodeBucket") == 93, 10)) return "used barcode not refused: " + l.Int("ScanBarcodeBucket");
-                return l.Tag("ScanBarcodeOK") ? "opened for a used barcode" : "";
+                if (l.Tag("ScanBarcodeOK")) return "opened for a used barcode";
+                l.SetTag("Tank01.BucketNoLock", true);   // the lid of NO.01 is open: a scanned bag is stocked in it
+                l.Scan(label(bag));
+                if (!Line.Until(() => Sql("select 1 from t_BAS_BucketStock where Barcode=@p0", bag).Rows.Count == 1, 10)) return "bag not stocked";
+                return Sql("select MaterialNo from t_BAS_BucketStock where Barcode=@p0 and BucketNo='NO.01'", bag).Rows[0][0] + "";
             }, "FoolProofing=Y", "ScanBarcodeCOM=COM8,9600,0,8,1");
-            Assert.Equal("", result);
+            Assert.Equal("M1", result);
         }
     
         [Fact]
