@@ -189,10 +189,11 @@ namespace Tests.Controller
                 if (l.Tag("ScanBarcodeOK")) return "opened for a used barcode";
                 l.SetTag("Tank01.BucketNoLock", true);   // the lid of NO.01 is open: a scanned bag is stocked in it
                 l.Scan(label(bag));
-                if (!Line.Until(() => Sql("select 1 from t_BAS_BucketStock where Barcode=@p0", bag).Rows.Count == 1, 10)) return "bag not stocked";
-                return Sql("select MaterialNo from t_BAS_BucketStock where Barcode=@p0 and BucketNo='NO.01'", bag).Rows[0][0] + "";
+                DataTable stock = null;
+                if (!Line.Until(() => (stock = Sql("select BucketNo,MaterialNo from t_BAS_BucketStock where Barcode=@p0", bag)).Rows.Count == 1, 10)) return "bag not stocked";
+                return stock.Rows[0]["BucketNo"] + " " + stock.Rows[0]["MaterialNo"];
             }, "FoolProofing=Y", "ScanBarcodeCOM=COM8,9600,0,8,1");
-            Assert.Equal("M1", result);
+            Assert.Equal("NO.01 M1", result);
         }
     
         [Fact]
