@@ -264,11 +264,14 @@ namespace Tests.WorkOrders
                 Assert.Equal(0, Db.Scalar("select count(*) from t_SYS_UploadTasks where Parameter1=@p0 and TaskState=0", b));
             }
             frm.Close();
+            Db.Exec("insert into t_SYS_InterfaceLog(IFType,IFCode,IFParams,IFState,CreateTime) values('WriteData','WorkOrderState',@p0,1,@p1)",
+                product + ",last minute", DateTime.Today.AddDays(1).AddSeconds(-30));   // today's last minute is listed too
 
             Form log = Open("M044", "Y");
             log.Show();
             var rows = ((DataTable)Get<DataGridView>(log, "dgvInterfaceLog").DataSource).Rows.Cast<DataRow>();
             Assert.Contains(rows, r => (string)r["IFCode"] == "WorkOrderState" && ((string)r["IFParams"]).StartsWith(Db.Scalar("select WorkOrderNo from t_MFG_WorkOrder where ProductNo=@p0", product + "B") + ",3,1") && (string)r["IFState"] == "Succeed");
+            Assert.Contains(rows, r => (string)r["IFParams"] == product + ",last minute");
             log.Close();
         }
 

@@ -75,7 +75,7 @@ namespace WorkOrders.Forms
                 interfaceLogModel = new Model.InterfaceLogModel();
                 interfaceLogModel.IFType = IFType.WriteData;
                 interfaceLogModel.CreateTimeFrom = dtpFrom.Value.ToString("yyyy-MM-dd HH:mm");
-                interfaceLogModel.CreateTimeTo = dtpTo.Value.ToString("yyyy-MM-dd HH:mm");
+                interfaceLogModel.CreateTimeTo = dtpTo.Value.ToString("yyyy-MM-dd HH:mm:ss");
                 
                 this.dgvInterfaceLogDataBind(); 
                             
@@ -190,7 +190,7 @@ namespace WorkOrders.Forms
                 interfaceLogModel.IFType = IFType.WriteData;
                 interfaceLogModel.IFCode = cmbIFType.SelectedValue.ToString();
                 interfaceLogModel.CreateTimeFrom = dtpFrom.Value.ToString("yyyy-MM-dd HH:mm");
-                interfaceLogModel.CreateTimeTo = dtpTo.Value.ToString("yyyy-MM-dd HH:mm");
+                interfaceLogModel.CreateTimeTo = dtpTo.Value.ToString("yyyy-MM-dd HH:mm:ss");
                 this.dgvInterfaceLogDataBind();
             }
             catch (Exception ex)
