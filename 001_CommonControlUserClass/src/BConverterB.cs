@@ -20,7 +20,7 @@ namespace CommonControl.UserClass
             {
                 using (MemoryStream ms = new MemoryStream())
                 {
-                    bitmap.Save(ms, bitmap.RawFormat);  // 也可以使用png等等 
+                    bitmap.Save(ms, bitmap.RawFormat.Guid == System.Drawing.Imaging.ImageFormat.MemoryBmp.Guid ? System.Drawing.Imaging.ImageFormat.Png : bitmap.RawFormat);  // 也可以使用png等等 
 
                     bitmapImage.BeginInit();
                     bitmapImage.StreamSource = ms;
