@@ -52,6 +52,8 @@ namespace AutoScale
         private void Button_Click(object sender, RoutedEventArgs e)
         {
 
+            while (dicValue.ContainsKey(k.ToString()))
+                k++;
             dicValue.Add(k.ToString(), new ValueNotify { Value = k.ToString() });
 
 
@@ -81,13 +83,20 @@ namespace AutoScale
 
         private void Button2_Click(object sender, RoutedEventArgs e)
         {
-            // This first listing reads a mapped drive under the current identity and sits outside
-            // the try, so a missing path or denied access propagates out of the click handler.
+            // This first listing reads a mapped drive under the current identity; a missing path
+            // or denied access is shown in a message box.
             string aa = @"Z:\100_Release\02AWS\01标准\BaseData";
-            string[] fileName = Directory.GetFiles(aa, "*.txt");
-            DirectoryInfo folder = new DirectoryInfo(aa);
-            foreach (DirectoryInfo fd in folder.GetDirectories())
+            try
             {
+                string[] fileName = Directory.GetFiles(aa, "*.txt");
+                DirectoryInfo folder = new DirectoryInfo(aa);
+                foreach (DirectoryInfo fd in folder.GetDirectories())
+                {
+                }
+            }
+            catch (Exception err)
+            {
+                MessageBox.Show(err.Message);
             }
 
             // Impersonation lasts only for this using block, and the share below is reached with
