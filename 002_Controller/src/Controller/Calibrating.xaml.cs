@@ -76,7 +76,7 @@ namespace Controller
                             checkBox.SetBinding(System.Windows.Controls.Primitives.ToggleButton.IsCheckedProperty, bingding);
 
                             ScaleSelectGrid.Children.Add(checkBox);
-                            Grid.SetColumn(checkBox, i);
+                            Grid.SetColumn(checkBox, ScaleSelectGrid.ColumnDefinitions.Count - 1);
                         }
                     }
                 }
