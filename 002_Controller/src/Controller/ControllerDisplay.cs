@@ -379,6 +379,7 @@ namespace Controller
                     }
                     IChangeLanguage();
                     thread = new Thread(new ParameterizedThreadStart(ReadThread));
+                    thread.IsBackground = true;
                     thread.Start();
                 }
             }
@@ -396,8 +397,8 @@ namespace Controller
             {
                 case FuncButtonEnum.ccFunBtnReset:
                     {
-                        if (MessageBox.Show((Application.Current.FindResource("A0048") == null ? "A0048" : Application.Current.FindResource("A0048").ToString()) + "?",
-                            Application.Current.FindResource("A0049") == null ? "提示" : Application.Current.FindResource("A0049").ToString(),
+                        if (MessageBox.Show((Application.Current.TryFindResource("A0048") == null ? "A0048" : Application.Current.TryFindResource("A0048").ToString()) + "?",
+                            Application.Current.TryFindResource("A0049") == null ? "提示" : Application.Current.TryFindResource("A0049").ToString(),
                              MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                         {
                             WoBatchStation.Reset();
@@ -409,10 +410,10 @@ namespace Controller
                         WoBatchStation.GetCurrentWorkOrder(out WorkOrderNo, out CurrentBatchIndex);
                         if (string.IsNullOrEmpty(WorkOrderNo))
                         {
-                            new WMsgBox("ALARM", Application.Current.FindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.FindResource("A0045").ToString()).ShowDialog();
+                            new WMsgBox("ALARM", Application.Current.TryFindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.TryFindResource("A0045").ToString()).ShowDialog();
                             break;
                         }
-                        var result = MessageBox.Show(Application.Current.FindResource("A0046") == null ? "确认执行" : Application.Current.FindResource("A0046").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question);
+                        var result = MessageBox.Show(Application.Current.TryFindResource("A0046") == null ? "确认执行" : Application.Current.TryFindResource("A0046").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question);
                         if (result == MessageBoxResult.No)
                             return;
                         ArrayList arrLog = new ArrayList();
@@ -428,16 +429,16 @@ namespace Controller
                         //如果缓存清单中没有未执行的工单
                         if (!WoBatchStation.CanJumpOrderQueue())
                         {
-                            new WMsgBox("ALARM", Application.Current.FindResource("A0044") == null ? "工单排程中无未生产工单" : Application.Current.FindResource("A0044").ToString()).ShowDialog();
+                            new WMsgBox("ALARM", Application.Current.TryFindResource("A0044") == null ? "工单排程中无未生产工单" : Application.Current.TryFindResource("A0044").ToString()).ShowDialog();
                             break;
                         }
                         WoBatchStation.GetCurrentWorkOrder(out WorkOrderNo, out CurrentBatchIndex);
                         if (string.IsNullOrEmpty(WorkOrderNo))
                         {
-                            new WMsgBox("ALARM", Application.Current.FindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.FindResource("A0045").ToString()).ShowDialog();
+                            new WMsgBox("ALARM", Application.Current.TryFindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.TryFindResource("A0045").ToString()).ShowDialog();
                             break;
                         }
-                        var result = MessageBox.Show(Application.Current.FindResource("A0046") == null ? "确认执行" : Application.Current.FindResource("A0046").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question);
+                        var result = MessageBox.Show(Application.Current.TryFindResource("A0046") == null ? "确认执行" : Application.Current.TryFindResource("A0046").ToString() + "?", "", MessageBoxButton.YesNo, MessageBoxImage.Question);
                         if (result == MessageBoxResult.No)
                             return;
                         ArrayList arrLog = new ArrayList();
@@ -451,11 +452,11 @@ namespace Controller
                             //将缓存的工单留下
                             WoBatchStation.UpdateJumpState(WorkOrderNo, JumpWorkOrderNo);
                             WoBatchStation.UpdateWorkOrder();
-                            new WMsgBox("Message", Application.Current.FindResource("A0047") == null ? "执行成功" : Application.Current.FindResource("A0047").ToString()).ShowDialog();
+                            new WMsgBox("Message", Application.Current.TryFindResource("A0047") == null ? "执行成功" : Application.Current.TryFindResource("A0047").ToString()).ShowDialog();
                         }
                         else
                         {
-                            new WMsgBox("ALARM", Application.Current.FindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.FindResource("A0045").ToString()).ShowDialog();
+                            new WMsgBox("ALARM", Application.Current.TryFindResource("A0045") == null ? "当前无正在生产的工单" : Application.Current.TryFindResource("A0045").ToString()).ShowDialog();
                         }
                         break;
                     }
