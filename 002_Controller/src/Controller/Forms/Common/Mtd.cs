@@ -219,12 +219,15 @@ namespace Controller.Forms.Common
                 byte[] key = Encoding.UTF8.GetBytes(Key.Substring(0, 8));
                 byte[] ivs = IV;
                 byte[] data = Convert.FromBase64String(DecryptStr);
-                DESCryptoServiceProvider dsp = new DESCryptoServiceProvider();
-                MemoryStream ms = new MemoryStream();
-                CryptoStream cStream = new CryptoStream(ms, dsp.CreateDecryptor(key, ivs), CryptoStreamMode.Write);
-                cStream.Write(data, 0, data.Length);
-                cStream.FlushFinalBlock();
-                return Encoding.UTF8.GetString(ms.ToArray());
+                using (DESCryptoServiceProvider dsp = new DESCryptoServiceProvider())
+                using (MemoryStream ms = new MemoryStream())
+                using (ICryptoTransform transform = dsp.CreateDecryptor(key, ivs))
+                using (CryptoStream cStream = new CryptoStream(ms, transform, CryptoStreamMode.Write))
+                {
+                    cStream.Write(data, 0, data.Length);
+                    cStream.FlushFinalBlock();
+                    return Encoding.UTF8.GetString(ms.ToArray());
+                }
             }
             catch
             {
