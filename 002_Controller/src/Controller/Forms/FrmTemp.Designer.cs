@@ -129,14 +129,16 @@ namespace Controller.Forms
                         break;
                     case DataType.Int16:
                         if (!Controller.Forms.Common.Mtd.IsNumer(value) || !Controller.Forms.Common.Mtd.IsDouble(value)
-                            || Convert.ToDouble(value) * Math.Pow(10, decimals) > short.MaxValue)
+                            || Convert.ToDouble(value) * Math.Pow(10, decimals) > short.MaxValue
+                            || Convert.ToDouble(value) * Math.Pow(10, decimals) < short.MinValue)
                         {
                             return string.Format(strValueIncorrect, device.Description);
                         }
                         break;
                     case DataType.Int32:
                         if (!Controller.Forms.Common.Mtd.IsNumer(value) || !Controller.Forms.Common.Mtd.IsDouble(value)
-                            || Convert.ToDouble(value) * Math.Pow(10, decimals) > int.MaxValue)
+                            || Convert.ToDouble(value) * Math.Pow(10, decimals) > int.MaxValue
+                            || Convert.ToDouble(value) * Math.Pow(10, decimals) < int.MinValue)
                         {
                             return string.Format(strValueIncorrect, device.Description);
                         }
