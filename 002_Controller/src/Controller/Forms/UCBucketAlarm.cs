@@ -194,7 +194,7 @@ namespace Controller.Forms
                     config.Byte = item.Byte;
                     config.ClientHandle = item.ClientHandle;
                     config.DecimalDigit = item.DecimalDigit;
-                    config.Description = item.Description;
+                    config.Description = LanguageTips(item.LanguageCode, item.Description);
                     switch (item.Value as string)
                     {
                         case "1":
