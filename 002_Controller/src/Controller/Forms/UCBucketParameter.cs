@@ -433,6 +433,7 @@ namespace Controller.Forms
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Controller);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -545,6 +546,7 @@ namespace Controller.Forms
             {
                 e.CellStyle.BackColor = System.Drawing.Color.Aquamarine;
                 TextBox txtBox = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                txtBox.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 txtBox.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
