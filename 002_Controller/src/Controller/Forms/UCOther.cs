@@ -178,7 +178,7 @@ namespace Controller.Forms
                 otherDt.Columns.Add("DecimalDigit", System.Type.GetType("System.Int32"));
                 otherDt.Columns.Add("Value", typeof(String));
 
-                otherDevice = group.Where(w => w.Name == "PropertyParameter" && w.Num == 0).Select(s => s.Devices).FirstOrDefault().ToList();
+                otherDevice = group.Where(w => w.Name == "PropertyParameter" && w.Num == 0).Select(s => s.Devices).FirstOrDefault()?.ToList();
                 //创建数据组
                 if (otherDevice != null && otherDevice.Count > 0)
                 {
@@ -372,7 +372,7 @@ namespace Controller.Forms
                 }
             }
 
-            redisGroupP.AsynRead(redisDevice);
+            redisGroupP?.AsynRead(redisDevice);
 
             if (OpcGroup != null)
             {
@@ -431,7 +431,7 @@ namespace Controller.Forms
             try
             {
                 dgvOther.EndEdit();
-                isRedisWrite = false;
+                isRedisWrite = redisGroupP == null;
                 isPLCWrite = false;
 
                 List<Device> redisDevice = new List<Device>();
@@ -463,7 +463,7 @@ namespace Controller.Forms
                         }
                     }
                 }
-                redisGroupP.AsyncWrite(redisDevice);
+                redisGroupP?.AsyncWrite(redisDevice);
 
                 if (OpcGroup != null)
                 {
@@ -484,6 +484,7 @@ namespace Controller.Forms
                 e.CellStyle.BackColor = Color.Aquamarine;
                 //把输入文本框的OnKeyPress事件与cotrol_KeyPress绑定
                 TextBox textBox = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                textBox.KeyPress -= cotrol_KeyPress;
                 textBox.KeyPress += cotrol_KeyPress;
             }
             catch (Exception ex)
