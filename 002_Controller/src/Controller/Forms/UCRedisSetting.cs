@@ -73,6 +73,7 @@ namespace Controller.Forms
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex);
+                MessageBox.Show(ex.Message);
             }
 
         }
@@ -113,6 +114,7 @@ namespace Controller.Forms
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex);
+                MessageBox.Show(ex.Message);
             }
         }
 
@@ -387,6 +389,7 @@ namespace Controller.Forms
             {
                 e.CellStyle.BackColor = Color.Aquamarine;
                 TextBox control = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                control.KeyPress -= new KeyPressEventHandler(cotrolPort_KeyPress);
                 control.KeyPress += new KeyPressEventHandler(cotrolPort_KeyPress);
             }
             catch (Exception ex)
