@@ -254,6 +254,7 @@ namespace Controller.Forms
                 e.CellStyle.BackColor = System.Drawing.Color.Aquamarine;
                 DataGridViewTextBoxEditingControl tb = (DataGridViewTextBoxEditingControl)((System.Windows.Forms.DataGridView)sender).CurrentCell.DataGridView.EditingControl;
                 //绑定事件，只能输入数字
+                tb.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 tb.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
