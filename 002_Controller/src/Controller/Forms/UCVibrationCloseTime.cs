@@ -253,6 +253,7 @@ namespace Controller.Forms
                 e.CellStyle.BackColor = Color.Aquamarine;
 
                 TextBox tbx = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                tbx.KeyPress -= new KeyPressEventHandler(this.cotrol_KeyPress);
                 tbx.KeyPress += new KeyPressEventHandler(this.cotrol_KeyPress);
             }
             catch (Exception ex)
