@@ -233,6 +233,7 @@ namespace Controller.Forms
                 e.CellStyle.BackColor = System.Drawing.Color.Aquamarine;
 
                 TextBox editText = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                editText.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 editText.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
