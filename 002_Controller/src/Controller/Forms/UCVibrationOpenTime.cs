@@ -221,6 +221,7 @@ namespace Controller.Forms
             {
                 e.CellStyle.BackColor = Color.Aquamarine;
                 TextBox txtSender = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                txtSender.KeyPress -= new System.Windows.Forms.KeyPressEventHandler(cotrol_KeyPress);
                 txtSender.KeyPress += new System.Windows.Forms.KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
