@@ -136,22 +136,22 @@ namespace Controller.Forms
                 switch (name)
                 {
                     case "tabVibrationOpen":
-                        VibrationOpenpanel.Controls.Add(new UCVibrationOpen(deviceServices, redisDbEx));
+                        ReplaceControl(VibrationOpenpanel, new UCVibrationOpen(deviceServices, redisDbEx));
                         break;
                     case "tabVibrationOpenTime":
-                        VibrationOpenTimepanel.Controls.Add(new UCVibrationOpenTime(deviceServices, redisDbEx));
+                        ReplaceControl(VibrationOpenTimepanel, new UCVibrationOpenTime(deviceServices, redisDbEx));
                         break;
                     case "tabVibrationCloseTime":
-                        VibrationCloseTimepanel.Controls.Add(new UCVibrationCloseTime(deviceServices, redisDbEx));
+                        ReplaceControl(VibrationCloseTimepanel, new UCVibrationCloseTime(deviceServices, redisDbEx));
                         break;
                     case "tabTimeout":
-                        Timeoutpanel.Controls.Add(new UCTimeout(deviceServices, redisDbEx));
+                        ReplaceControl(Timeoutpanel, new UCTimeout(deviceServices, redisDbEx));
                         break;
                     case "tabBucketAlarm":
-                        BucketAlarmpanel.Controls.Add(new UCBucketAlarm(OpcuaSession, OpcServer, _languageDic, _systemConfig));
+                        ReplaceControl(BucketAlarmpanel, new UCBucketAlarm(OpcuaSession, OpcServer, _languageDic, _systemConfig));
                         break;
                     case "tabOther":
-                        Otherpanel.Controls.Add(new UCOther(deviceServices, redisDbEx, OpcuaSession, OpcServer));
+                        ReplaceControl(Otherpanel, new UCOther(deviceServices, redisDbEx, OpcuaSession, OpcServer));
                         break;
                 }
             }
@@ -159,6 +159,15 @@ namespace Controller.Forms
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.FormParam);
             }
+        }
+
+        private static void ReplaceControl(Control panel, Control uc)
+        {
+            while (panel.Controls.Count > 0)
+            {
+                panel.Controls[0].Dispose();
+            }
+            panel.Controls.Add(uc);
         }
 
         /// <summary>
