@@ -574,6 +574,8 @@ namespace Controller.Forms
             }
             catch (Exception ex)
             {
+                this.dgvBucket.Rows[row].Cells[colName].Style.BackColor = Color.Red;
+                message += string.Format("{0}[{1}][{2}]{3}, ", bucketName, paramDt.Rows[row]["TankName"], colLanguage, notNullStr);
                 FilesOperation.Log.GetIns().WriteErrorLog(ex, FilesOperation.Log.LogType.Debug);
             }
             return value;
@@ -591,6 +593,7 @@ namespace Controller.Forms
             {
                 e.CellStyle.BackColor = Color.Aquamarine;
                 TextBox tbx = e.Control as TextBox;
+                tbx.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 tbx.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
