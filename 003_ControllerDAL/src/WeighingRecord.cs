@@ -287,7 +287,7 @@ namespace ControllerDAL
                 strSql = new StringBuilder();
                 strSql.AppendLine(" 	SET XACT_ABORT ON ");
                 strSql.AppendLine(" 	BEGIN TRAN ");
-                strSql.AppendLine(" 	SET NOCOUNT ON; ");
+                strSql.AppendLine(" 	SET NOCOUNT OFF; ");
                 strSql.AppendLine(" 	declare @WorkOrderNo nvarchar(50) ");
                 strSql.AppendLine(" 	declare @ChannelNo nvarchar(50) ");
                 strSql.AppendLine(" 	declare @WeighingValue decimal(18,4) ");
@@ -326,7 +326,7 @@ namespace ControllerDAL
                 strSql.AppendLine(" 						if((@WeighingValue-@BarcodeWeight)>=0) ");
                 strSql.AppendLine(" 							begin ");
                 strSql.AppendLine(" 	                            BEGIN TRAN ");
-                strSql.AppendLine(" 	                            SET NOCOUNT ON; ");
+                strSql.AppendLine(" 	                            SET NOCOUNT OFF; ");
                 strSql.AppendLine(" 								update [dbo].[t_BAS_BucketStock] ");
                 strSql.AppendLine(" 										set SignedQty=0 ");
                 strSql.AppendLine(" 											,[Validflag]=0 ");
@@ -351,7 +351,7 @@ namespace ControllerDAL
                 strSql.AppendLine(" 						else ");
                 strSql.AppendLine(" 							begin ");
                 strSql.AppendLine(" 	                            BEGIN TRAN ");
-                strSql.AppendLine(" 	                            SET NOCOUNT ON; ");
+                strSql.AppendLine(" 	                            SET NOCOUNT OFF; ");
                 strSql.AppendLine(" 								update [dbo].[t_BAS_BucketStock] ");
                 strSql.AppendLine(" 										set SignedQty=@BarcodeWeight-@WeighingValue ");
                 strSql.AppendLine(" 										where id=@StockInID			 ");
@@ -418,10 +418,10 @@ namespace ControllerDAL
                         ,item.StartTime.ToString("yyyy-MM-dd HH:mm:ss")));
                     SQLStringList.Add(strSql.ToString());
                 }
-                if (IsUpdateEndTime)
+                if (IsUpdateEndTime && ListScm.Count > 0)
                 {
                     strSql = new StringBuilder();
-                    strSql.AppendLine(string.Format(" update [AWS_V5].[dbo].[t_MFG_EmptyBucketCheckScale] set  [EndTime]='{0}' where [StartTime]='{1}' ", ListScm.LastOrDefault().StartTime.ToString("yyyy-MM-dd HH:mm:ss"), ListScm.LastOrDefault().StartTime.ToString("yyyy-MM-dd HH:mm:ss")));
+                    strSql.AppendLine(string.Format(" update [AWS_V5].[dbo].[t_MFG_EmptyBucketCheckScale] set  [EndTime]='{0}' where [StartTime]='{1}' ", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), ListScm.LastOrDefault().StartTime.ToString("yyyy-MM-dd HH:mm:ss")));
                     SQLStringList.Add(strSql.ToString());
                 }
                
