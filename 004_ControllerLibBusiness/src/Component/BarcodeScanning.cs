@@ -94,7 +94,7 @@ namespace ControllerLib.Business.Component
                 bool IsOpen = false;
                 if (OpenDoubleBucketFlag == 0)
                 {
-                    IsOpen = BarcodeVal <= 48;
+                    IsOpen = BarcodeVal > 0 && BarcodeVal <= 48;
                 }
                 else if (OpenDoubleBucketFlag == 100)
                 {
