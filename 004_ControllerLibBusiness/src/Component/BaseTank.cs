@@ -1608,6 +1608,7 @@ namespace ControllerLib.Business.Component
                 {
                     // The stage's first sample restarts the clock, so its IntervalSecond is 0.
                     IntervalWatch.Restart();
+                    Speed3SlopeRealValue = 0;
                     WeightTimeValues wtv = new WeightTimeValues()
                     {
                         Group = Group,
@@ -1928,10 +1929,10 @@ namespace ControllerLib.Business.Component
                         CurrentFrequency -= ReadTankFrequency.FrequencyInterval;
                     }
                 }
-                // MinFrequency becomes the lowest frequency over all entries. A stored small-feed
-                // entry, which has frequency 0, therefore makes it 0.
-                if (TempFrequencySlopes[1].Count() > 0)
-                    ReadTankFrequency.MinFrequency = TempFrequencySlopes[1].Min(minfre => minfre.Frequency);
+                // MinFrequency becomes the lowest stage-1 frequency in the working table; small-feed
+                // entries, which have frequency 0, are not counted.
+                if (TempFrequencySlopes[1].Count(minfre => minfre.Speed == SpeedFrequency) > 0)
+                    ReadTankFrequency.MinFrequency = TempFrequencySlopes[1].Where(minfre => minfre.Speed == SpeedFrequency).Min(minfre => minfre.Frequency);
                 if (ReadControlAddress.VibrateEnable && ReadControlAddress.VibrateON > 0)
                 {
                     // Dry check only: true means a learned frequency already fits, so vibration
@@ -2285,6 +2286,7 @@ namespace ControllerLib.Business.Component
                         SaveTankTimeValue();
                         SaveBucketFrequency();
                         TempFrequencySlopes1_0();
+                        ActualValue = Parameter.ActualWeight;
                         OnManualUpLoadWeight(TankNo, ActualValue, false);
                     }
                 }
@@ -3010,7 +3012,10 @@ namespace ControllerLib.Business.Component
         {
             Speed = 0;
             Running = false;
+            Parameter.FrequencyChange -= FrequencySpeedChange;
             RecordFlowTimer.Close();
+            ReportTimer.Close();
+            StartVibrationTimer.Close();
             ListTankTimeValues.Clear();
             Flow = 0;
             ElapsedMilliseconds = 0;
@@ -3112,11 +3117,11 @@ namespace ControllerLib.Business.Component
                         Application.Current.Dispatcher.Invoke(new Action(() =>
                      {
                          string tempstr = isContinue ? "继续" : "排错";
-                         if (isContinue && Application.Current.FindResource("W1311") != null)
+                         if (isContinue && Application.Current.TryFindResource("W1311") != null)
                          {
                              tempstr = Application.Current.FindResource("W1311").ToString();
                          }
-                         else if (Application.Current.FindResource("W1312") != null)
+                         else if (Application.Current.TryFindResource("W1312") != null)
                          {
                              tempstr = Application.Current.FindResource("W1312").ToString();
                          }
