@@ -63,12 +63,9 @@ namespace ControllerLib.Business.Component
                             redisTIEx.UpdateStringValue("ScaleNo", Number.ToString());
 
                             int a = 0;
-                            // a starts at 0, so the loop is entered only when CalibratingScaleNO
-                            // is 0. Each pass reloads a from ScaleNo, and the loop ends once
-                            // CalibratingScaleNO differs from the last value read or AM turns
-                            // true. Example: Number 3 with CalibratingScaleNO 0 enters once, reads
-                            // a = 3, then keeps looping only while CalibratingScaleNO equals 3.
-                            while (!this.SystemState.AM && this.SystemState.CalibratingScaleNO == a)
+                            // Each pass reloads a from ScaleNo, and the loop ends once
+                            // CalibratingScaleNO equals the requested Number or AM turns true.
+                            while (!this.SystemState.AM && this.SystemState.CalibratingScaleNO != Number)
                             {
                                 a = int.Parse(redisTIEx.GetStringValue("ScaleNo"));
                                 System.Threading.Thread.Sleep(200);
@@ -213,7 +210,7 @@ namespace ControllerLib.Business.Component
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
 
-                        HashValue = "0";
+                        HashValue = null;
                         while (!this.SystemState.AM && this.SystemState.CalibratingScaleNO == Number && HashValue != "0")
                         {
                             HashValue = redisTIEx.GetHashValue($"HT_{Number}_17", "Value") ?? "0";
