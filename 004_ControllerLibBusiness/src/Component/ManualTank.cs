@@ -460,7 +460,7 @@ namespace ControllerLib.Business.Component
                             // shortfall under Inching is the inching step.
                             FrequencySpeedChange();
                             this.RecordFlowTimer.Start();
-                            this.IntervalWatch.Reset();
+                            this.IntervalWatch.Restart();
                             this.TotalIntervalWatch.Start();
                             Speed = 0;
                             SpeedChange();
