@@ -61,6 +61,7 @@ namespace ControllerLib.Business.Component
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Manage);
+                throw;
             }
         }
         /// <summary>
@@ -191,6 +192,7 @@ namespace ControllerLib.Business.Component
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.Manage);
+                throw;
             }
         }
     }
