@@ -317,7 +317,7 @@ namespace ControllerLib.Business.Component
                                                                                     select im)
                         {
                             foreach (ControllerLib.Business.Model.FormulaModel item in from im in WorkOrder.FormulaModels
-                                                                                       where !im.IsAutoMeasuring
+                                                                                       where !im.IsAutoMeasuring && im.MaterialNo == smoke.MaterialNo
                                                                                        select im)
                             {
                                 item.ActualValue = smoke.ActualValue;
