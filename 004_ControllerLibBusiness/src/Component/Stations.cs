@@ -90,6 +90,7 @@ namespace ControllerLib.Business.Component
         private Thread threadSystemState;
         private int bucket = 0;
         private Thread threadWorkOrder;
+        private volatile bool isDisposed = false;
         private Dictionary<string, string> systemConfig;
         protected RedisDatabaseEx redisTIEx;
         protected RedisDatabaseEx redisDbEx;
@@ -284,6 +285,7 @@ namespace ControllerLib.Business.Component
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, LogType.ComponentsError);
+                throw;
             }
         }
         #endregion
@@ -294,10 +296,13 @@ namespace ControllerLib.Business.Component
             try
             {
                 threadWorkOrder = new Thread(new ParameterizedThreadStart(WorkThread));
+                threadWorkOrder.IsBackground = true;
                 threadWorkOrder.Start();
                 threadStationTank = new Thread(ReadStationTankState);
+                threadStationTank.IsBackground = true;
                 threadStationTank.Start();
                 threadSystemState = new Thread(ReadSystemState);
+                threadSystemState.IsBackground = true;
                 threadSystemState.Start();
 
                 //初始化加载Modbus进程
@@ -1310,7 +1315,7 @@ namespace ControllerLib.Business.Component
             try
             {
                 FromUpdateBatch(true);
-                while (true)
+                while (!isDisposed)
                 {
                     try
                     {
@@ -2154,7 +2159,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                while (true)
+                while (!isDisposed)
                 {
                     try
                     {
@@ -2368,7 +2373,7 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                while (true)
+                while (!isDisposed)
                 {
                     WorkOrderThread();
                     Redis_MaterialAndBucket();
@@ -2786,7 +2791,7 @@ namespace ControllerLib.Business.Component
                                 }
                             }
                         }
-                        else if (AlarmItem.ClientHandle < 900)
+                        else if (AlarmItem.ClientHandle > 800 && AlarmItem.ClientHandle < 900)
                         {
                             sysAlarmModel.AlarmGroup = "E2";
                             alarm = AlarmEnum.FrequencyAbnormalCommunication;                            
@@ -3254,6 +3259,7 @@ namespace ControllerLib.Business.Component
 
         public void Dispose()
         {
+            isDisposed = true;
         }
     }
 }
