@@ -184,7 +184,7 @@ namespace ControllerLib.Business.Component
 
                         if (CurrentStep != Step)
                         {
-                            arrLog = new ArrayList();
+                            ArrayList arrLog = new ArrayList();
                             arrLog.Add(string.Format("执行完成后,当前执行动作{0}和执行动{1}作不相同", CurrentStep.ToString(), Step.ToString()));
                             new Log().WriteReadmeLog(arrLog, Log.LogType.Debug, "Step");
                         }
@@ -195,7 +195,7 @@ namespace ControllerLib.Business.Component
                     }
                 }, ct).ContinueWith(t =>
                 {
-                    Task.Delay(100);
+                    Task.Delay(100).Wait();
                 }, ct);
                 //在需要的时候取消表示的那任务
                 arrLog = new ArrayList();
