@@ -181,13 +181,13 @@ namespace ControllerLib.Business.Component
         {
             try
             {
-                threadRealTimeBucket = new Thread(SetOpcuaRealTimeBucket);
+                threadRealTimeBucket = new Thread(SetOpcuaRealTimeBucket) { IsBackground = true };
                 threadRealTimeBucket.Start();
 
-                threadRealTimeStation = new Thread(SetOpcuaRealTimeStation);
+                threadRealTimeStation = new Thread(SetOpcuaRealTimeStation) { IsBackground = true };
                 threadRealTimeStation.Start();
 
-                threadRealTimeSystem = new Thread(SetOpcuaRealTimeSystem);
+                threadRealTimeSystem = new Thread(SetOpcuaRealTimeSystem) { IsBackground = true };
                 threadRealTimeSystem.Start();
                 this.Reset();
             }
@@ -1953,9 +1953,9 @@ namespace ControllerLib.Business.Component
                 {
                     try
                     {
-                        arrLog = new ArrayList();
-                        arrLog.Add($"开始写入配方数据");
-                        Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.KeyEvent, "TotalCheck");
+                        ArrayList taskLog = new ArrayList();
+                        taskLog.Add($"开始写入配方数据");
+                        Common.Log.GetIns().WriteReadmeLog(taskLog, Common.Log.LogType.KeyEvent, "TotalCheck");
                         isFormulaWrite = false;
 
 
@@ -1964,9 +1964,9 @@ namespace ControllerLib.Business.Component
                         TotalCheckStationParameter.IsComplete = true;
                         OpcuaGroupFormula.AsyncWrite(OpcuaGroupFormula.Items.ToArray(), 0);
 
-                        arrLog = new ArrayList();
-                        arrLog.Add($"写入配方数据结束");
-                        Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.KeyEvent, "TotalCheck");
+                        taskLog = new ArrayList();
+                        taskLog.Add($"写入配方数据结束");
+                        Common.Log.GetIns().WriteReadmeLog(taskLog, Common.Log.LogType.KeyEvent, "TotalCheck");
 
                     }
                     catch (Exception ex)
@@ -2008,6 +2008,8 @@ namespace ControllerLib.Business.Component
                     }
                     Common.Log.GetIns().WriteReadmeLog(arrLog, Common.Log.LogType.OpcUa, "TotalCheck");
 
+                    isFormulaWrite = true;
+                    DountdownFormula.Stop();
                     FormulaWrite();
                 }
             }
