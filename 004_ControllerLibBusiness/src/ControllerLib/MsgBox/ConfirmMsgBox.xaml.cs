@@ -111,7 +111,7 @@ namespace ControllerLib.MsgBox
             }
             catch (System.Exception ex)
             {
-
+                MessageBox.Show(this, ex.Message, MsgTitle, MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
 
