@@ -1,8 +1,8 @@
 /*
  * An ObservableCollection that raises its CollectionChanged and PropertyChanged events on the
  * SynchronizationContext captured when the instance was created. This lets a WPF list built on the
- * UI thread be changed from worker threads. A change made on the creating context raises the event
- * immediately, while a change from elsewhere is posted and runs later, asynchronously. Every raise
+ * UI thread be changed from worker threads. A change made from another thread is itself carried out on
+ * the creating context, and the caller waits for it, so the event is raised there immediately. Every raise
  * swallows exceptions, including those thrown by handlers.
  */
 using System;
@@ -32,12 +32,45 @@ namespace ControllerLib.Business.Convert
 
         }
 
+        private void RunOnContext(Action action)
+        {
+            if (_synchronizationContext == null || System.Threading.SynchronizationContext.Current == _synchronizationContext)
+                action();
+            else
+                _synchronizationContext.Send(_ => action(), null);
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            RunOnContext(() => base.InsertItem(index, item));
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            RunOnContext(() => base.RemoveItem(index));
+        }
+
+        protected override void SetItem(int index, T item)
+        {
+            RunOnContext(() => base.SetItem(index, item));
+        }
+
+        protected override void MoveItem(int oldIndex, int newIndex)
+        {
+            RunOnContext(() => base.MoveItem(oldIndex, newIndex));
+        }
+
+        protected override void ClearItems()
+        {
+            RunOnContext(() => base.ClearItems());
+        }
+
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
             try
             {
-                // This compares context references. A posted event runs after the changing call
-                // has returned, so handlers may see the list already changed again by later calls.
+                // This compares context references. Changes are carried out on the creating
+                // context, so the direct branch is the usual one.
                 if (System.Threading.SynchronizationContext.Current == _synchronizationContext)
                 {
                     // Execute the CollectionChanged event on the current thread
@@ -66,9 +99,8 @@ namespace ControllerLib.Business.Convert
         {
             try
             {
-                // Property notifications such as Count and Item[] take the same route, so they can
-                // arrive after the matching CollectionChanged or before it, depending on which
-                // thread made the change.
+                // Property notifications such as Count and Item[] take the same route, so they are
+                // raised on the creating context alongside the matching CollectionChanged.
                 if (System.Threading.SynchronizationContext.Current == _synchronizationContext)
                 {
                     // Execute the PropertyChanged event on the current thread
