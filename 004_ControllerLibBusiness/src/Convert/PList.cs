@@ -37,9 +37,9 @@ namespace ControllerLib.Business.Convert
             // 引发OnInsert事件.
             if (this.OnInsert != null)
             {
-                // The index reported is Count after the add, one past the item's position. Adding
-                // to an empty list reports 1, whereas Insert reports the position itself.
-                this.OnInsert(this, new NListEventArgs<T>(item, this.Count));
+                // The index reported is the item's position, Count - 1 after the add, as Insert
+                // reports the position itself.
+                this.OnInsert(this, new NListEventArgs<T>(item, this.Count - 1));
             }
         }
 
