@@ -39,9 +39,10 @@ namespace ControllerLib.Business.Convert
             XmlSerializer xml = new XmlSerializer(typeof(T));
             // FileMode.Create overwrites any existing file, while FileMode.Open in the loader
             // throws when the file is missing.
-            Stream fs = new FileStream(Path, FileMode.Create);
-            xml.Serialize(fs, obj);
-            fs.Close();
+            using (Stream fs = new FileStream(Path, FileMode.Create))
+            {
+                xml.Serialize(fs, obj);
+            }
         }
 
         /// <summary>
