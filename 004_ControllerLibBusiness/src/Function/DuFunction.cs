@@ -28,7 +28,6 @@ namespace ControllerLib.Business.Function
         {
             if (timersTimer != null)
             {
-                timersTimer.Close();
                 timersTimer.Stop();
             }
             TimeElapsedComplete?.Invoke();
@@ -37,7 +36,6 @@ namespace ControllerLib.Business.Function
         {
             if (timersTimer != null)
             {
-                timersTimer.Close();
                 timersTimer.Stop();
             }
         }
@@ -45,7 +43,6 @@ namespace ControllerLib.Business.Function
         {
             if (timersTimer != null)
             {
-                timersTimer.Close();
                 timersTimer.Stop();
                 timersTimer.Start();
             }
