@@ -16,6 +16,7 @@ namespace ControllerLib.Business.Scales
             ManualStationParameter Parameter, OutputState WriteOutputState) : base(systemConfig, Parameter, WriteOutputState)
         {
             threadReadWeight = new Thread(ReadWeightData);
+            threadReadWeight.IsBackground = true;
 
             threadReadWeight.Start();
         }
