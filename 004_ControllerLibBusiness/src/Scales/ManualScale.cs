@@ -66,7 +66,7 @@ namespace ControllerLib.Business.Scales
 
         /// <summary>
         /// Shared message buffer that is cleared and refilled before each log write;
-        /// MaterialWeighingRun and the green light methods replace it with a new list.
+        /// MaterialWeighingRun replaces it with a new list.
         /// </summary>
         public ArrayList arrLog;
 
@@ -385,10 +385,10 @@ namespace ControllerLib.Business.Scales
         {
             try
             {
-                // Each call replaces arrLog with a new list before logging.
-                arrLog = new ArrayList();
-                arrLog.Add("计量正常指示灯开");
-                Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.MS, "MS");
+                // Each call logs through its own new list.
+                ArrayList arrs = new ArrayList();
+                arrs.Add("计量正常指示灯开");
+                Log.GetIns().WriteReadmeLog(arrs, Log.LogType.MS, "MS");
                 WriteGreenLight(true);
             }
             catch (Exception ex)
@@ -400,9 +400,9 @@ namespace ControllerLib.Business.Scales
         {
             try
             {
-                arrLog = new ArrayList();
-                arrLog.Add("计量正常指示灯关");
-                Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.MS, "MS");
+                ArrayList arrs = new ArrayList();
+                arrs.Add("计量正常指示灯关");
+                Log.GetIns().WriteReadmeLog(arrs, Log.LogType.MS, "MS");
                 WriteGreenLight(false);
             }
             catch (Exception ex)
@@ -428,9 +428,9 @@ namespace ControllerLib.Business.Scales
                     {
                         try
                         {
-                            arrLog.Clear();
-                            arrLog.Add("重量是否在范围内判断，触发指示灯");
-                            Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.MS, "MS");
+                            ArrayList arrs = new ArrayList();
+                            arrs.Add("重量是否在范围内判断，触发指示灯");
+                            Log.GetIns().WriteReadmeLog(arrs, Log.LogType.MS, "MS");
                             // Polls every 100 ms until a confirmation clears MaterialMetering. The
                             // band is inclusive: SetValue 10 and Tolerance 0.2 give 9.8 to 10.2.
                             while (Parameter.MaterialMetering)
@@ -506,6 +506,8 @@ namespace ControllerLib.Business.Scales
             // logged, and metering continues.
             try
             {
+                if (!this.Parameter.MaterialMetering)
+                    return;
                 //当前重量是否是在范围内
                 if (Parameter.ActualWeight >= Parameter.SetValue - Parameter.Tolerance
                     && Parameter.ActualWeight <= Parameter.SetValue + Parameter.Tolerance)
