@@ -423,8 +423,8 @@ namespace BaseData.Common
                     xmldoc.Load(AppDomain.CurrentDomain.BaseDirectory + "app.config.xml");
                     foreach (XmlNode xmlNode in xmldoc.SelectSingleNode("configuration").ChildNodes)
                     {
-                        XmlElement xe = (XmlElement)xmlNode;
-                        if (xe.GetAttribute("Name").ToString() == ConfigName)
+                        XmlElement xe = xmlNode as XmlElement;
+                        if (xe != null && xe.GetAttribute("Name").ToString() == ConfigName)
                         {
                             strValue = xe.GetAttribute("Value").ToString();
                         }
@@ -454,13 +454,14 @@ namespace BaseData.Common
                     string[] arrRemoteDBIP = System.Configuration.ConfigurationManager.AppSettings["RemoteDBIP"].ToString().Split(new char[] { ':' });
 
                     string RemoteDBIP = string.IsNullOrEmpty(arrRemoteDBIP[0]) ? "127.0.0.1" : arrRemoteDBIP[0];
-                    string RemoteDBPort = string.IsNullOrEmpty(arrRemoteDBIP[1]) ? "80" : arrRemoteDBIP[1];
+                    string RemoteDBPort = arrRemoteDBIP.Length < 2 || string.IsNullOrEmpty(arrRemoteDBIP[1]) ? "80" : arrRemoteDBIP[1];
 
                     DatabaseConnectionOK = Mtd.TestConnection(RemoteDBIP, int.Parse(RemoteDBPort), 500);
 
                 }
                 catch
                 {
+                    DatabaseConnectionOK = false;
                 }
             }
             catch (Exception)
@@ -508,7 +509,7 @@ namespace BaseData.Common
                 {
                     //1、加载日志目录文件。
                     XmlDocument xmldoc = new XmlDocument();
-                    xmldoc.Load(File.Open("LogDirs.xml", FileMode.Open));
+                    xmldoc.Load(AppDomain.CurrentDomain.BaseDirectory + "LogDirs.xml");
                     foreach (XmlNode xmlNode in xmldoc.ChildNodes[1])
                     {
                         if (xmlNode.Name.Equals("days"))
@@ -528,13 +529,14 @@ namespace BaseData.Common
                     foreach (string item in dirPathList)
                     {
                         //添加旧文件
+                        if (!Directory.Exists(item)) continue;
                         filePathList.AddRange(Directory.GetFiles(item, "*", SearchOption.AllDirectories).Where(o => DateTime.Now - new FileInfo(o).CreationTime > Days).ToList());
                     }
 
                     //3、删除旧文件。
                     foreach (string path in filePathList)
                     {
-                        File.Delete(path);
+                        try { File.Delete(path); } catch { }
                     }
 
                     //4、删除空目录。
@@ -575,6 +577,7 @@ namespace BaseData.Common
                     DeleteEmptyDir(dirArray[i], ltDirs);
                 }
 
+                if (ltDirs.Contains(path)) return;
                 Directory.Delete(path);
 
             }
@@ -626,7 +629,7 @@ namespace BaseData.Common
             try
             {
                 System.IO.MemoryStream memoryStream = new System.IO.MemoryStream();
-                xmlStream = new System.Xml.XmlTextWriter(memoryStream, System.Text.Encoding.Default);
+                xmlStream = new System.Xml.XmlTextWriter(memoryStream, new System.Text.UTF8Encoding(false));
                 xmlDS.WriteXml(xmlStream);
                 int count = (int)memoryStream.Length;
                 byte[] temp = new byte[count];
@@ -701,7 +704,7 @@ namespace BaseData.Common
                     string[] anyDir = str_Regex.Split('|');
                     foreach (string s in anyDir)
                     {
-                        if ((validateString.ToLower()).IndexOf(s) >= 0)
+                        if (Regex.IsMatch(validateString.ToLower(), "\\b" + Regex.Escape(s) + "\\b"))
                         {
                             inject = false;
                         }
