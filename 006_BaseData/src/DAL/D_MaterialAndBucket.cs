@@ -128,7 +128,7 @@ namespace BaseData.DAL
                         int num3 = Int32.Parse(db.ExecuteScalar(sql.ToString()).ToString());
 
                         sql.Clear();
-                        sql.AppendFormat("select COUNT(*) from LineInventory.dbo.t_BAS_Buckets where MaterialNo='{0}'", SqlText(PartNo));
+                        sql.AppendFormat("select COUNT(*) from LineInventory.dbo.t_BAS_Buckets where PartNo='{0}'", SqlText(PartNo));
                         int num4 = Int32.Parse(db.ExecuteScalar(sql.ToString()).ToString());
 
                         sql.Clear();
@@ -175,12 +175,12 @@ namespace BaseData.DAL
             try
             {
                 StringBuilder sb = new StringBuilder();
-                sb.AppendFormat("select id,Corp,MachineID,BucketNo,PartNo cbPartNo,EditTime from t_BAS_Buckets where CAST(RIGHT(BucketNo,2) AS INT)<={0} and BucketGroup!='MT'", Mtd.MachineNum());
+                sb.AppendFormat("select id,Corp,MachineID,BucketNo,PartNo cbPartNo,EditTime from t_BAS_Buckets where CAST(RIGHT(BucketNo,2) AS INT)<={0} and BucketGroup!='MT' and MachineID='{1}'", Mtd.MachineNum(), SqlText(MachineID));
 
                 if (Mtd.OnLineManualScaleType >= 2 && Mtd.MSBucket)
                 {
                     sb.AppendLine(" union all");
-                    sb.AppendFormat("select id,Corp,MachineID,BucketNo,PartNo,EditTime from t_BAS_Buckets where CAST(RIGHT(BucketNo,2) AS INT)<={0} and BucketGroup='MT' ", Mtd.MSBucketNum);
+                    sb.AppendFormat("select id,Corp,MachineID,BucketNo,PartNo,EditTime from t_BAS_Buckets where CAST(RIGHT(BucketNo,2) AS INT)<={0} and BucketGroup='MT' and MachineID='{1}' ", Mtd.MSBucketNum, SqlText(MachineID));
                 }
 
                 DB db = new DB();
