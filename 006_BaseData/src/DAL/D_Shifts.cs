@@ -183,6 +183,10 @@ namespace BaseData.DAL
                     sb.AppendLine(" update t_BAS_Shifts  ");
                     sb.AppendLine(" set IsDefault= 0 ");
                     sb.AppendLine(string.Format(" where [GUID] != '{0}'", SqlText(ShiftGuid)));
+                    if (Common.Mtd.IntegratedDbMode)
+                    {
+                        sb.AppendLine(string.Format(" and Corp='{0}' and MachineID={1}", Common.Mtd.BU_Code, Common.Mtd.MachineID));
+                    }
                     alPR_SQL.Add(sb.ToString());
 
                     db.ExecuteSqlTran_1(alPR_SQL);
