@@ -158,6 +158,7 @@ namespace BaseData
                     BindTanksMaterial();
                 };
                 frmadd.ShowDialog();
+                frmadd.Dispose();
             }
             catch (Exception exp) { Log.GetIns().WriteErrorLog(exp, Log.LogType.DB); }
         }
