@@ -199,7 +199,7 @@ namespace BaseData
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.LogToDB);
-                return string.Empty;
+                return ex.Message;
             }
         }
 
@@ -264,7 +264,7 @@ namespace BaseData
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.LogToDB);
-                return string.Empty;
+                return ex.Message;
             }
         }
         public void GetShiftEntry()
@@ -275,6 +275,7 @@ namespace BaseData
             }
             catch (Exception ex)
             {
+                dtShiftEntry = null;
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.LogToDB);
             }
         }
