@@ -302,11 +302,11 @@ namespace AutoScale
                         {
                             if (this.SystemRealParams["ScaleController"]["Running"].ToString() == "1")
                             {
-                                MessageBox.Show(Application.Current.FindResource("A0050") == null ? "机台正在运转,无法退出" : Application.Current.FindResource("A0050").ToString());
+                                MessageBox.Show(Application.Current.TryFindResource("A0050") == null ? "机台正在运转,无法退出" : Application.Current.TryFindResource("A0050").ToString());
                             }
                             else
                             {
-                                if (MessageBox.Show(Application.Current.FindResource("A0051") == null ? "确认退出系统" : Application.Current.FindResource("A0051").ToString() + "?", (Application.Current.FindResource("A0049") == null ? "提示" : Application.Current.FindResource("A0049").ToString()), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+                                if (MessageBox.Show(Application.Current.TryFindResource("A0051") == null ? "确认退出系统" : Application.Current.TryFindResource("A0051").ToString() + "?", (Application.Current.TryFindResource("A0049") == null ? "提示" : Application.Current.TryFindResource("A0049").ToString()), MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                                 {
                                     Environment.Exit(0);
                                 }
