@@ -388,7 +388,7 @@ namespace Formulas.DAL.Forms
 
                 if (!(int.Parse(dbHp.ExecuteScalar("select COUNT(id) from t_BAS_Parts where PartNo='" + SqlStr(dr[0].ToString()) + "'").ToString()) > 0))
                 {
-                    sb.AppendFormat("INSERT INTO t_BAS_Parts(PartNo,PartName,PartClass,Units) VALUES('{0}','{1}','2','kg')", SqlStr(dr[0].ToString()), SqlStr(dr[0].ToString()));
+                    sb.AppendFormat("INSERT INTO t_BAS_Parts(PartNo,PartName,PartClass,Units) VALUES('{0}','{1}','2','kg')", SqlStr(dr[0].ToString()), SqlStr(dr[1].ToString()));
                     lt.Add(sb.ToString()); sb.Clear();
                 }
             }
