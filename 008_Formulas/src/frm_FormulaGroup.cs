@@ -169,6 +169,8 @@ namespace Formulas
                 // dialog, including saves made while the dialog stays open.
                 frm.EndAddFormulaGroup += dgvFormulaGroupBind;
                 frm.ShowDialog();
+                frm.EndAddFormulaGroup -= dgvFormulaGroupBind;
+                frm.Dispose();
             }
             catch (Exception ex)
             {
