@@ -119,15 +119,15 @@ namespace Formulas
                     model1.Field = "W0030";
                     model1.NewValue = fm.FormulaCode;
                     list.Add(model1);
-                    // The old value comes from the disabled combo rather than from fm, so for a
-                    // recipe without a group it is the first listed group.
-                    if (fm1.FormulaGroupNo != cmbFormulaGroup.SelectedValue.ToString())
+                    // The old value comes from fm rather than from the disabled combo, so for a
+                    // recipe without a group it is blank.
+                    if (fm1.FormulaGroupNo != fm.FormulaGroupNo)
                     {
                         OperationLogModel model11 = new OperationLogModel();
                         model11.Field = "W0798";
                         // Blank values are recorded as the text "null"; OldValve is the model's
                         // own member name.
-                        model11.OldValve = string.IsNullOrWhiteSpace(cmbFormulaGroup.SelectedValue.ToString()) ? "null" : cmbFormulaGroup.SelectedValue.ToString();
+                        model11.OldValve = string.IsNullOrWhiteSpace(fm.FormulaGroupNo) ? "null" : fm.FormulaGroupNo;
                         model11.NewValue = string.IsNullOrWhiteSpace(fm1.FormulaGroupNo) ? "null" : fm1.FormulaGroupNo;
                         list.Add(model11);
                     }
