@@ -207,6 +207,7 @@ namespace FactorySettings.DAL
                             dbHelper.ExecuteSqlTran(ltSql);
                             break;
                         case "AutoFlow":
+                            ltSql = new List<string>();
                             sb.Clear();
                             sb.Append("truncate table t_BAS_MachineVATParameters");
                             ltSql.Add(sb.ToString());
@@ -328,7 +329,7 @@ namespace FactorySettings.DAL
                 stream.Seek(0, SeekOrigin.Begin);
                 stream.Read(arr, 0, count);
                 UTF8Encoding utf = new UTF8Encoding();
-                return utf.GetString(arr).Trim();
+                return Encoding.Default.GetString(arr).Trim();
             }
             catch
             {
