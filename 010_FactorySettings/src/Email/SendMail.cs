@@ -72,7 +72,8 @@ namespace FactorySettings.Email
                 {
                     //读取XML的Emal配置
                     settings.IgnoreComments = true;
-                    XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "EmailConfig.xml", settings);
+                    using (XmlReader reader = XmlReader.Create(AppDomain.CurrentDomain.BaseDirectory + "EmailConfig.xml", settings))
+                    {
 
                     //加载xml数据
                     xmlData.Load(reader);
@@ -114,6 +115,7 @@ namespace FactorySettings.Email
                         }
                     }
                     reader.Close();
+                    }
                 }
                 else
                 {
@@ -137,13 +139,14 @@ namespace FactorySettings.Email
                 List<string> listLog = new List<string>();
                 listLog.Add("开始发送邮件");
                 Log.GetIns().WriteReadmeLog(listLog);
-                MailMessage msg = new MailMessage();
+                using (MailMessage msg = new MailMessage())
+                {
                 //主题
-                if (MailSubject.IndexOf("{0}") >= 0) { MailSubject = string.Format(MailSubject, mp.TankNo); }
                 msg.Subject = MailSubject;
+                if (MailSubject.IndexOf("{0}") >= 0) { msg.Subject = string.Format(MailSubject, mp.TankNo); }
                 //内容
-                if (MailBody.IndexOf("{0}") >= 0) { MailBody = string.Format(MailBody, mp.TankNo); }
                 msg.Body = MailBody;
+                if (MailBody.IndexOf("{0}") >= 0) { msg.Body = string.Format(MailBody, mp.TankNo); }
                 //来源
                 msg.From = new MailAddress(MailFrom);
                 //收信人
@@ -159,7 +162,8 @@ namespace FactorySettings.Email
                     if (!string.IsNullOrEmpty(cc)) { msg.CC.Add(cc); }
                 }
 
-                SmtpClient smtp = new SmtpClient();
+                using (SmtpClient smtp = new SmtpClient())
+                {
                 //SMTP服务器
                 smtp.Host = MailHost;
                 smtp.Port = int.Parse(MailPort);
@@ -169,6 +173,8 @@ namespace FactorySettings.Email
                 smtp.Credentials = nc;
                 //发送
                 smtp.Send(msg);
+                }
+                }
                 listLog.Clear();
                 listLog.Add( string.Format( "发送邮件结束,MailTo:{0},MailCc:{1}" , MailTo , MailCc));
                 Log.GetIns().WriteReadmeLog(listLog);
