@@ -49,7 +49,7 @@ namespace FactorySettings.Froms
                 }
                 else
                 {
-                    DropDiff.Visible = true;
+                    DropDiff.Visible = false;
                 }
                 bindDgv();
             }
@@ -81,6 +81,8 @@ namespace FactorySettings.Froms
             try
             {
                 this.Validate();
+                dgvScrewUse.EndEdit();
+                this.BindingContext[dtScrewUse].EndCurrentEdit();
                 List<Model.MachineParametersModel> models = new List<Model.MachineParametersModel>();
                 DataView dv = new DataView(dtScrewUse);
                 dv.RowStateFilter = DataViewRowState.ModifiedCurrent;
@@ -120,6 +122,7 @@ namespace FactorySettings.Froms
                 e.CellStyle.BackColor = Color.Aquamarine;
 
                 TextBox control = e.Control as TextBox;
+                control.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 control.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
