@@ -89,8 +89,10 @@ namespace FactorySettings.Froms
         {
             try
             {
-                frmEmailConfig frmEmailConfig = new frmEmailConfig();
-                frmEmailConfig.ShowDialog();
+                using (frmEmailConfig frmEmailConfig = new frmEmailConfig())
+                {
+                    frmEmailConfig.ShowDialog();
+                }
             }
             catch (Exception ex)
             {
