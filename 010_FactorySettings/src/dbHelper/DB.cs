@@ -286,6 +286,7 @@ namespace FactorySettings.dbHelper
             }
             catch (SqlException e)
             {
+                conn.Close();
                 throw e;
             }
         }
@@ -534,7 +535,7 @@ namespace FactorySettings.dbHelper
             SqlConnection conn = new SqlConnection(connectionString);
             SqlBulkCopy sqlCopy = new SqlBulkCopy(conn);
             sqlCopy.DestinationTableName = tableName;
-            sqlCopy.BatchSize = dt.Rows.Count;
+            sqlCopy.BatchSize = dt != null ? dt.Rows.Count : 0;
             try
             {
                 conn.Open();
