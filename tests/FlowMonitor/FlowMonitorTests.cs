@@ -84,7 +84,7 @@ namespace Tests.FlowMonitor
             Assert.Equal("0", r["noDbCurve"]);
         }
 
-        // Two months: GetFlowRecordH unions the from-month and the to-month database, each with its own date bounds.
+        // Two months: GetFlowRecordH unions the monthly databases from the from-month to the to-month.
         [Fact]
         public void GetFlowRecordH_OverTwoMonths_JoinsBothMonthlyDatabases()
         {
@@ -100,6 +100,11 @@ namespace Tests.FlowMonitor
             Assert.Equal(new[] { "Flowrecord_" + prev.ToString("yyyyMM") + "01", "Flowrecord_" + now.ToString("yyyyMM") + "01" }, r.Item2);
             Assert.Equal(2, r.Item1.Rows.Count);
             Assert.Equal(2, new B_FlowRecord().GetFlowRecords(wo, "1", "3", r.Item2).Rows.Count);
+
+            // From a month with no database: the previous month, now between the bounds, is read with the full range
+            var from = new B_FlowRecord().GetFlowRecordH(now.AddMonths(-2), now, wo, "", "");
+            Assert.Equal(r.Item2, from.Item2);
+            Assert.Equal(2, from.Item1.Rows.Count);
         }
     }
 

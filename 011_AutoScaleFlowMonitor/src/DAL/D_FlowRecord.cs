@@ -48,6 +48,16 @@ namespace AutoScaleFlowMonitor.DAL
                     result.Add(strDBName01);
                 }
 
+                for (DateTime month = new DateTime(dateTimeFrom.Year, dateTimeFrom.Month, 1).AddMonths(1); month < new DateTime(dateTimeTo.Year, dateTimeTo.Month, 1); month = month.AddMonths(1))
+                {
+                    string strDBNameMid = "Flowrecord_" + month.ToString("yyyyMM") + "01";
+
+                    if (isDBName(strDBNameMid))
+                    {
+                        result.Add(strDBNameMid);
+                    }
+                }
+
                 if (isDBName(strDBName02))
                 {
                     result.Add(strDBName02);
@@ -103,24 +113,15 @@ namespace AutoScaleFlowMonitor.DAL
                 sbSql.AppendLine("(");
                 sbSql.AppendLine($"select * from {dbNameList[0]}.[dbo].[flowrecord] ");
 
-            if (dbNameList.Count ==1)
-                {                    
-                    sbSql.AppendLine($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
-                    sbSql.AppendLine($" and Speed = 5 ");
-                }
-                else
-                {
-                    sbSql.Append($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{ dateTimeFrom.AddDays(1 - dateTimeFrom.Day).AddMonths(1).AddDays(-1).ToString("yyyy-MM-dd")} 23:59:59' ");
-                    sbSql.AppendLine($" and Speed = 5 ");
-                }
-
+            sbSql.AppendLine($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
+            sbSql.AppendLine($" and Speed = 5 ");
             sbSql.AppendLine(sbWhere.ToString());
 
-                if (dbNameList.Count == 2)
+                for (int i = 1; i < dbNameList.Count; i++)
                 {
                     sbSql.AppendLine("union all");
-                    sbSql.AppendLine($"select * from {dbNameList[1]}.[dbo].[flowrecord] ");
-                    sbSql.Append($" where  CreateTime >= '{dateTimeTo.ToString("yyyy-MM") + "-01"} 0:00:00' and CreateTime <= '{ dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
+                    sbSql.AppendLine($"select * from {dbNameList[i]}.[dbo].[flowrecord] ");
+                    sbSql.Append($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
                     sbSql.AppendLine($" and Speed = 5 ");
                     sbSql.AppendLine(sbWhere.ToString());
                 }
@@ -178,10 +179,10 @@ namespace AutoScaleFlowMonitor.DAL
                 sbSql.AppendLine($" select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from {dbNameList[0]}.[dbo].[flowrecord] ");
                 sbSql.AppendLine(sbWhere.ToString());
 
-                if (dbNameList.Count == 2)
+                for (int i = 1; i < dbNameList.Count; i++)
                 {
                     sbSql.AppendLine("union all");
-                    sbSql.AppendLine($" select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from {dbNameList[1]}.[dbo].[flowrecord] ");
+                    sbSql.AppendLine($" select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from {dbNameList[i]}.[dbo].[flowrecord] ");
                     sbSql.AppendLine(sbWhere.ToString());
                 }
 
