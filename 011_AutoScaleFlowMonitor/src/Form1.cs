@@ -69,8 +69,10 @@ namespace AutoScaleFlowMonitor
         }
         private void flow1_Click(object sender, EventArgs e)
         {
-            var frm = new frm_Rpt_MeasurementProcess(_systemConfig,_loginUser,languageDic);
-            frm.ShowDialog();
+            using (var frm = new frm_Rpt_MeasurementProcess(_systemConfig,_loginUser,languageDic))
+            {
+                frm.ShowDialog();
+            }
         }
     }
 }
