@@ -9,6 +9,8 @@ namespace AutoScaleFlowMonitor.Forms
 
         private EventHandler<EventArgs> _Method;
 
+        private Exception _Error;
+
         public int TimeSpan
         {
             get;
@@ -26,6 +28,8 @@ namespace AutoScaleFlowMonitor.Forms
 
             Initialize(method);
             this.ShowDialog();
+            if (_Error != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(_Error).Throw();
         }
 
         private void Initialize(EventHandler<EventArgs> method)
@@ -45,6 +49,14 @@ namespace AutoScaleFlowMonitor.Forms
             if (_AsyncResult != null && _AsyncResult.IsCompleted)
             {
                 timer1.Stop();
+                try
+                {
+                    _Method.EndInvoke(_AsyncResult);
+                }
+                catch (Exception ex)
+                {
+                    _Error = ex;
+                }
                 this.Close();
             }
         }
