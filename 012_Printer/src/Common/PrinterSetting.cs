@@ -37,9 +37,10 @@ namespace Printer.Common
                 XmlNodeList nodeList = xml.DocumentElement.GetElementsByTagName("PrintSetting");
                 foreach (XmlNode xmlNode in nodeList)
                 {
-                    printBarcodes = new List<PrintBarcode>();
+                    printBarcodes = printBarcodes ?? new List<PrintBarcode>();
                     foreach (XmlNode xmlNodeItem in xmlNode.ChildNodes)
                     {
+                        if (!(xmlNodeItem is XmlElement)) continue;
                         PrintBarcode printBarcode = new PrintBarcode();
                         printBarcode.printSetup = new PrintSetup();
                         printBarcode.printWords = new List<PrintWord>();
