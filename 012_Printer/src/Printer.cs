@@ -112,6 +112,8 @@ namespace Printer
                 {
                     while (true)
                     {
+                        try
+                        {
                         if (printBarcode != null)
                         {
                             string tempRedisNum = redisDb14.RedisDatabase.HashGet("PrintBarCode", "num").ToString();
@@ -128,6 +130,11 @@ namespace Printer
                                     }
                                 }
                             }
+                        }
+                        }
+                        catch (Exception ex)
+                        {
+                            Log.GetIns().WriteReadmeLog(new ArrayList() { ex.Message }, Log.LogType.BUG, "Printer");
                         }
                         System.Threading.Thread.Sleep(500);
                     }
@@ -496,8 +503,8 @@ namespace Printer
                     number++;
                     num = number.ToString();
                 }
-                redisDb14.RedisDatabase.HashSet("PrintBarCode", "num", num, StackExchange.Redis.When.Always, StackExchange.Redis.CommandFlags.None);
                 redisDb14.RedisDatabase.HashSet("PrintBarCode", "content", JsonConvert.SerializeObject(list), StackExchange.Redis.When.Always, StackExchange.Redis.CommandFlags.None);
+                redisDb14.RedisDatabase.HashSet("PrintBarCode", "num", num, StackExchange.Redis.When.Always, StackExchange.Redis.CommandFlags.None);
             }
             catch (Exception ex)
             {

@@ -66,9 +66,14 @@ namespace Tests.Printer
 
         static void Send004(WorkOrderCompletionBarcodeModel model)
         {
+            Send(JsonConvert.SerializeObject(new List<WorkOrderCompletionBarcodeModel> { model }));
+        }
+
+        static void Send(string content)
+        {
             string num = Db14.HashGet("PrintBarCode", "num");
             num = string.IsNullOrEmpty(num) ? "1" : (Convert.ToInt32(num) + 1) > 255 ? "1" : (Convert.ToInt32(num) + 1).ToString();
-            Db14.HashSet("PrintBarCode", "content", JsonConvert.SerializeObject(new List<WorkOrderCompletionBarcodeModel> { model }));
+            Db14.HashSet("PrintBarCode", "content", content);
             Db14.HashSet("PrintBarCode", "num", num);
         }
 
@@ -81,9 +86,14 @@ namespace Tests.Printer
         public void BatchRequest_PrintsLabelWithWorkOrderBatchWeightAndBarcode_OnlyOnce()
         {
             string wo = "WOP" + DateTime.Now.ToString("HHmmssfff");
-            string label = Print(() => Send004(Batch(wo, false,
-                new WeighingRecordModel { ChannelNo_Sort = 1, WeighingValue = 1.25m, SetValue = 1.25m },
-                new WeighingRecordModel { ChannelNo_Sort = 2, WeighingValue = 0.5m, SetValue = 0.5m })), wo);
+            string label = Print(() =>
+            {
+                Send("{");   // a request the service cannot read comes first; the service goes on with the next
+                Thread.Sleep(1200);
+                Send004(Batch(wo, false,
+                    new WeighingRecordModel { ChannelNo_Sort = 1, WeighingValue = 1.25m, SetValue = 1.25m },
+                    new WeighingRecordModel { ChannelNo_Sort = 2, WeighingValue = 0.5m, SetValue = 0.5m }));
+            }, wo);
 
             Assert.Contains("\"工单:" + wo + "\"", label);
             Assert.Contains("\"批次:3\"", label);
