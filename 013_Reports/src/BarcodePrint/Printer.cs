@@ -69,7 +69,7 @@ namespace Reports.BarcodePrint
                     {
                         Unit = " kg";
                     }
-                    if (SysteSetting.CreateBarcode && SysteSetting.FactoryCode.ToUpper() == Mtd.FactoryCode2DBarcode)//生成2D料包条码(根据设定打印，若未设定无，没有设置2D条码则打印普通条码)
+                    if (SysteSetting.CreateBarcode && SysteSetting.FactoryCode.ToUpper() == Mtd.FactoryCode2DBarcode && printService.print2DCodeTypes != null && printService.print2DCodes != null && printService.print2DCodeTypes.Count > 0 && printService.print2DCodes.Count > 0)//生成2D料包条码(根据设定打印，若未设定无，没有设置2D条码则打印普通条码)
                     {
                         if (printService.print2DCodeTypes != null && printService.print2DCodes != null && printService.print2DCodeTypes.Count > 0 && printService.print2DCodes.Count > 0)
                         {
@@ -160,7 +160,7 @@ namespace Reports.BarcodePrint
                                         csLabelVariables.Add(new CSLabelVariables("Batch", "批次", word.Content));
                                         break;
                                     case "FormulaName":
-                                        word.Content = textContent + FormulaNo;
+                                        word.Content = textContent + FormulaName;
                                         csLabelVariables.Add(new CSLabelVariables("FormulaName", "配方", word.Content));
                                         break;
                                     case "MaterialPackageWeight":
