@@ -27,13 +27,15 @@ namespace Reports.BarcodePrint.SystemClass
 
                 foreach (XmlNode PrintSetting in PrintSettings)
                 {
-                    printBarcodes = new List<PrintBarcode>();
+                    printBarcodes = printBarcodes ?? new List<PrintBarcode>();
                     PrintBarcode printBarcode;
                     //PrintSetting
                     XmlNodeList printSettingNodes = ((XmlElement)PrintSetting).ChildNodes;
 
                     foreach (XmlNode printSettingNode in printSettingNodes)
                     {
+                        if (!(printSettingNode is XmlElement))
+                            continue;
                         printBarcode = new PrintBarcode();
                         printBarcode.printSetup = new PrintBarcode.PrintSetup();
                         printBarcode.printWords = new List<PrintBarcode.PrintWord>();
