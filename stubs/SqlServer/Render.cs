@@ -122,7 +122,7 @@ class Renderer
             case UpdateSpecification up: return Update(up);
             case DeleteSpecification de: return Delete(de);
             case PivotedTableReference pv: return Pivot(pv);
-            case ExistsPredicate ep: return "EXISTS (" + R(ep.Subquery.QueryExpression) + ")";
+            case ExistsPredicate ep: return (toks[ep.FirstTokenIndex].TokenType == TSqlTokenType.Exists ? "EXISTS (" : "(") + R(ep.Subquery.QueryExpression) + ")";   // after NOT the predicate starts at its "("
             case BooleanComparisonExpression bc: return Cmp(bc, bc.FirstExpression, bc.SecondExpression);
             case BooleanTernaryExpression bt: return Cmp(bt, bt.FirstExpression, bt.SecondExpression, bt.ThirdExpression);
             case InPredicate ip when ip.Subquery == null: return Cmp(ip, ip.Values.Prepend(ip.Expression).ToArray());

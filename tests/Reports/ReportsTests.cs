@@ -204,10 +204,16 @@ namespace Tests.Reports
         {
             string obj = "F" + Now.ToString("HHmmssfff");
             Sql("INSERT INTO t_SYS_OperationLog(OperatingForm, OperatingType, Operator, OperatingObject, Field, OldValve, NewValue, OperatingTime) VALUES ('W0796', 'W1190', 'admin', 'F1', @p0, '1', '2', @p1)", obj, Now);
+            // the operator list: a user in no group is listed, a user of the sa group is not, whatever other group it has
+            Sql("INSERT INTO t_sys_user(UserName, UserPassword, RealName) VALUES (@p0, '1', @p0)", "N" + obj);
+            Sql("INSERT INTO t_sys_user(UserName, UserPassword, RealName) VALUES (@p0, '1', @p0)", "S" + obj);
+            Sql("INSERT INTO t_SYS_UserGroupMapping(UserName, UserGroupNo) VALUES (@p0, 'sa')", "S" + obj);
+            Sql("INSERT INTO t_SYS_UserGroupMapping(UserName, UserGroupNo) VALUES (@p0, 'Admin')", "S" + obj);
 
             var r = FormDriver.Run(Open("M072"), (driver, res) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().Single(x => x.Name == "frm_Rpt_OperationLog");
+                res["users"] = string.Join(",", Ctl<ComboBox>(f, "cbUsers").Items.Cast<DataRowView>().Select(u => u["UserName"]));
                 Ctl<DateTimePicker>(f, "dtpFrom").Value = Now.AddMinutes(-1);
                 Ctl<DateTimePicker>(f, "dtpTo").Value = Now.AddMinutes(1);
                 FormDriver.Invoke(f, "btnQuery_Click");
@@ -215,6 +221,8 @@ namespace Tests.Reports
                 Print(driver, res, f);
             });
 
+            Assert.Contains("N" + obj, r["users"].Split(','));
+            Assert.DoesNotContain("S" + obj, r["users"].Split(','));
             Assert.Equal("1", r["rows"]);
             Assert.Equal("frm_Rpt_RdlcOperationLog", r["viewer"]);
             string[] table = r["table0"].Split('\n');

@@ -165,7 +165,7 @@ namespace Reports.DAL
                                  AlarmGroup = a.Field<string>("AlarmGroup"),
                                  AlarmTime = a.Field<string>("AlarmTime"),
                                  AlarmCode = a.Field<string>("AlarmCode"),
-                                 AlarmMsg = Reports.Common.Mtd.GetWordByCode("AlarmMsg", a.Field<string>("AlarmMsg")),
+                                 AlarmMsg = Reports.Common.Mtd.GetWordByCode(a.Field<string>("AlarmMsg"), a.Field<string>("AlarmMsg")),
                                  Notes = a.Field<string>("Notes")
                              };
 
@@ -287,7 +287,7 @@ namespace Reports.DAL
     select distinct t1.UserName from t_sys_user t1
     left join t_SYS_UserGroupMapping t2 
     on t1.UserName=t2.UserName
-    where t2.UserGroupNo != 'sa'
+    where not exists (select 1 from t_SYS_UserGroupMapping t3 where t3.UserName=t1.UserName and t3.UserGroupNo = 'sa')
 ");
 
                 return dBHelper.ExecuteDataTable(strSQL.ToString());
