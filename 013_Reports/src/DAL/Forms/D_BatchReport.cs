@@ -486,6 +486,8 @@ namespace Reports.DAL.Forms
 
                     sb.AppendLine(string.Format(" where t1.WorkOrderNo='{0}' and t1.Batch={1}", SqlText(rm.WorkOrderNo), rm.Batch));
 
+                    sb.AppendLine(" and t1.IsValid=1");
+
                 }
 
                 else
