@@ -77,8 +77,12 @@ namespace Reports.DAL.Forms
                     // Re-brackets the name and doubles any ], so that a name containing ] stays
                     // one quoted identifier. Example: material A]1 arrives as [A]1], is cut to
                     // A]1, and becomes [A]]1].
-                    lstMaterialNO.Add("[" + strName.Replace("]", "]]") + "]");
+                    string strQuoted = "[" + strName.Replace("]", "]]") + "]";
+                    if (!lstMaterialNO.Contains(strQuoted))
+                        lstMaterialNO.Add(strQuoted);
                 }
+                if (lstMaterialNO.Count == 0)
+                    return db.ExecuteDataTable("select WorkOrderNo,Batch from t_MFG_WeighingRecord where 1=0");
                 // This comma list is used twice: in the outer select list and in the pivot's IN
                 // clause. The two must match for the columns to line up.
                 string strMoaterials = string.Join(",", lstMaterialNO);
@@ -550,7 +554,7 @@ namespace Reports.DAL.Forms
                     // Corp and MachineID lead the ranking. Because the filter keeps a single site
                     // and machine, the numbering is the same as in standalone mode.
                     str.AppendLine(" (select DENSE_RANK() OVER (ORDER BY [Corp],[MachineID],[EndTime]) AS RecordNo,[Corp],[MachineID],[ScaleNo],[Tolerance],[StandardValue],[RealValue],[StartTime],[EndTime] ");
-                    str.AppendLine(string.Format(" FROM [AWS_V5].[dbo].[t_MFG_EmptyBucketCheckScale] where [Corp]='{0}' and [MachineID]={1} and [EndTime]>'{2}' and [EndTime]<'{3}') tb ", Mtd.BU_Code, Mtd.MachineID, strFrom.ToString(), strTo.ToString()));
+                    str.AppendLine(string.Format(" FROM [PMS].[dbo].[t_MFG_EmptyBucketCheckScale] where [Corp]='{0}' and [MachineID]={1} and [EndTime]>'{2}' and [EndTime]<'{3}') tb ", Mtd.BU_Code, Mtd.MachineID, strFrom.ToString(), strTo.ToString()));
                 }
 
                 return db.ExecuteDataTable(str.ToString());
@@ -715,9 +719,9 @@ namespace Reports.DAL.Forms
                 // formula group under a null code and name.
                 str.AppendLine("left join  t_MFG_WorkOrder t2 on t2.WorkOrderNo = t1.WorkOrderNo ");
                 str.AppendLine("left join t_MFG_Formula t3 on t3.GUID = t2.FormulaGUID ");
-                // The inner grouping also splits by the NGBatch value. The outer query sums those
+                // The inner grouping also splits by work order and the NGBatch value. The outer query sums those
                 // rows per formula, giving TotalBatch and NGBatch.
-                str.AppendLine("group by t3.FormulaCode,t3.FormulaName ,t6.NGBatch ");
+                str.AppendLine("group by t3.FormulaCode,t3.FormulaName ,t1.WorkOrderNo,t6.NGBatch ");
                 str.AppendLine(") tt group by  FormulaCode,FormulaName)tn ");
                 return db.ExecuteDataTable(str.ToString());
             }
