@@ -82,6 +82,7 @@ namespace Reports.Forms
                 {
                     dtRpt = br.GetPrintBarcode(sWo, sDtf, sDtt, sFc);
                 }));
+                m.Dispose();
                 this.dgvWeighing.Invoke(new Action(() =>
                 {
                     this.dgvWeighing.DataSource = null;
@@ -92,6 +93,7 @@ namespace Reports.Forms
             }
             catch (Exception ex)
             {
+                btnQuery.Enabled = true;
                 MessageBox.Show(ex.Message);
                 Log.GetIns().WriteErrorLog(ex, Log.LogType.WARN);
             }
@@ -189,6 +191,7 @@ namespace Reports.Forms
                 ArrayList ar = new ArrayList();
                 ar.Add(ex.Message);
                 Log.GetIns().WriteReadmeLog(ar, Log.LogType.ERROR, "Printer");
+                MessageBox.Show(ex.Message);
             }
         }
     }
