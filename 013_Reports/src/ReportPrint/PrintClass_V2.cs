@@ -68,6 +68,10 @@ namespace Reports.ReportPrint
             this.title = pTitle;
             this.titlesize = titleFontSize;
             this.contentFontSize = contentFontSize;
+            this.titlefont = new Font("arial", titleFontSize, FontStyle.Bold);
+            this.titlefont2 = new Font("arial", titleFontSize, FontStyle.Bold);
+            this.titlefont3 = new Font("arial", titleFontSize, FontStyle.Regular);
+            this.contentFont = new Font("arial", contentFontSize, FontStyle.Regular);
             this.datagrid = datagrid;
             this.printdocument = new PrintDocument();
             this.printpreviewdialog = new PrintPreviewDialog();
@@ -212,9 +216,8 @@ namespace Reports.ReportPrint
                 {
                     if (datagrid.Columns[j].Width > 0)
                     {
-                        // A cell whose Value is null throws here, which stops the page from
-                        // rendering.
-                        m = datagrid.Rows[i].Cells[j].Value.ToString();
+                        // A cell whose Value is null prints as an empty string.
+                        m = System.Convert.ToString(datagrid.Rows[i].Cells[j].Value);
                         e.Graphics.DrawString(m, contentFont, brush, a, b);
                         int gg = datagrid.Columns[j].Width;
                         w = (int)((double)datagrid.Columns[j].Width / width1 * (PrintPageWidth - bh * 2));
@@ -237,8 +240,10 @@ namespace Reports.ReportPrint
             int thickness = 1;
             if (n == 1)
                 thickness = 2;
-            Pen p = new Pen(LineColor, thickness);
-            gp.DrawLine(p, sp, ep);
+            using (Pen p = new Pen(LineColor, thickness))
+            {
+                gp.DrawLine(p, sp, ep);
+            }
         }
         private void drawrectangle(Brush ColorB, Point P1, Point P2, Graphics gp)
         {
