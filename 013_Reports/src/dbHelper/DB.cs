@@ -181,6 +181,7 @@ namespace Reports.dbHelper
             }
             catch (System.Data.SqlClient.SqlException e)
             {
+                connection.Close();
                 throw e;
             }
 
@@ -452,7 +453,7 @@ namespace Reports.dbHelper
             SqlBulkCopy bulk = new SqlBulkCopy(conn);
             bulk.DestinationTableName = tableName;
             //写入的行数
-            bulk.BatchSize = dt.Rows.Count;
+            bulk.BatchSize = dt != null ? dt.Rows.Count : 0;
             try
             {
                 conn.Open();
