@@ -7,6 +7,7 @@ namespace Reports
     {
         private IAsyncResult _AsyncResult = null;
         private EventHandler<EventArgs> _Method = null;
+        private Exception _Error = null;
 
         public int TimeSpan { get; set; }
         public bool FormEffectEnable { get; set; }
@@ -15,6 +16,8 @@ namespace Reports
         {
             Initialize(method);
             ShowDialog();
+            if (_Error != null)
+                System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(_Error).Throw();
         }
 
         private void Initialize(EventHandler<EventArgs> method)
@@ -34,6 +37,14 @@ namespace Reports
                 if (_AsyncResult.IsCompleted)
                 {
                     timer1.Stop();
+                    try
+                    {
+                        _Method.EndInvoke(_AsyncResult);
+                    }
+                    catch (Exception ex)
+                    {
+                        _Error = ex;
+                    }
                     this.Close();
                 }
             }
