@@ -99,8 +99,8 @@ namespace Reports
                     {
                         DataRow drNew = dtSource.NewRow();
                         drNew["WordCode"] = dt.TableName;
-                        // When the mapping list is empty, no row is added, so the combo ends up
-                        // bound to an empty table.
+                        drNew["ReportName"] = dt.TableName;
+                        // When the mapping list is empty, the table name is kept as the caption.
                         if (Mtd.listWordLangMapping.Count > 0)
                         {
                             // The table name is matched as a control name, and wordCode is null
@@ -112,8 +112,8 @@ namespace Reports
                             sb.Replace("\\r\\n", "\r\n");
 
                             drNew["ReportName"] = sb.ToString();
-                            dtSource.Rows.Add(drNew);
                         }
+                        dtSource.Rows.Add(drNew);
                     }
                     cmbReportNames.DisplayMember = "ReportName";
                     cmbReportNames.ValueMember = "WordCode";
