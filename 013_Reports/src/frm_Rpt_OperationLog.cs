@@ -286,8 +286,10 @@ namespace Reports
                         tbPrint.Columns.Remove(col);
                     }
                 }
-                frm_Rpt_RdlcOperationLog frm = new frm_Rpt_RdlcOperationLog(tbPrint);
-                frm.ShowDialog();
+                using (frm_Rpt_RdlcOperationLog frm = new frm_Rpt_RdlcOperationLog(tbPrint))
+                {
+                    frm.ShowDialog();
+                }
             }
             catch (Exception err)
             {
