@@ -21,6 +21,7 @@ namespace Reports
         Dictionary<string, string> colNames = new Dictionary<string, string>();
         Dictionary<string, string> colTitle = new Dictionary<string, string>();
         List<string> randNameLsit = new List<string>();
+        private readonly Random colNameRand = new Random();
         public frm_Rpt_RdlcWorkOrderCostAnalysis()
         {
             InitializeComponent();
@@ -178,17 +179,17 @@ namespace Reports
             string[] allCharArray = allChar.Split(',');
             string RandomCode = "";
             int temp = -1;
-            Random rand = new Random();
+            Random rand = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
                 if (temp != -1)
                 {
-                    rand = new Random(temp * i * ((int)DateTime.Now.Ticks));
+                    rand = colNameRand;
                 }
-                int t = rand.Next(allCharArray.Length - 1);
+                int t = rand.Next(allCharArray.Length);
                 while (temp == t)
                 {
-                    t = rand.Next(allCharArray.Length - 1);
+                    t = rand.Next(allCharArray.Length);
                 }
                 temp = t;
                 RandomCode += allCharArray[t];
