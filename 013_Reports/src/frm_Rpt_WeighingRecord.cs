@@ -167,7 +167,7 @@ namespace Reports
                     dv.RowFilter = "MaterialNo = '" + dgvWeighing.Columns[i].HeaderText.Replace("'", "''") + "'";
                     if (dv.Count > 0)
                     {
-                        if (dv[0]["ChannelNo"].ToString().Length >= colIndex)
+                        if (dv[0]["ChannelNo"].ToString().Length >= 3)
                         {
                             dgvWeighing.Columns[i].HeaderText = "[" + dv[0]["ChannelNo"].ToString().Substring(3) + "]" + (dgvWeighing.Columns[i].HeaderText) + sWeight;
                         }
@@ -335,6 +335,7 @@ namespace Reports
                 
                 frm_Rpt_RdlcWeighingRecordExport f = new frm_Rpt_RdlcWeighingRecordExport(dt, dsRpt.Tables[0]);
                 f.ShowDialog();
+                f.Dispose();
 
             }
             catch (Exception ex)
