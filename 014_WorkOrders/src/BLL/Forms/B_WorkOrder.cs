@@ -195,6 +195,7 @@ namespace WorkOrders.BLL.Forms
             }
             catch (Exception)
             {
+                return false;
             }
             return true;
         }
