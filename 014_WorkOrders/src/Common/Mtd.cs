@@ -316,7 +316,7 @@ namespace WorkOrders.Common
                 try
                 {
                     xd.Load(fileName);
-                    foreach (XmlElement xe in xd.SelectSingleNode("configuration").ChildNodes)
+                    foreach (XmlElement xe in xd.SelectSingleNode("configuration").ChildNodes.OfType<XmlElement>())
                     {
                         if (xe.GetAttribute("Name").ToString() == ConfigName)
                             str = xe.GetAttribute("Value").ToString();
@@ -342,10 +342,10 @@ namespace WorkOrders.Common
                 {
                     string[] remoteDBIP = ConfigurationManager.AppSettings["RemoteDBIP"].ToString().Split(':');
                     string ip = string.IsNullOrEmpty(remoteDBIP[0])?"127.0.0.1": remoteDBIP[0];
-                    string port = string.IsNullOrEmpty(remoteDBIP[1])?"80": remoteDBIP[1];
+                    string port = remoteDBIP.Length < 2 || string.IsNullOrEmpty(remoteDBIP[1])?"80": remoteDBIP[1];
                     DatabaseConnectionOK = Mtd.TestConnection(ip, int.Parse(port), 500);
                 }
-                catch { }
+                catch { DatabaseConnectionOK = false; }
             }
             catch (Exception)
             {
@@ -399,7 +399,7 @@ namespace WorkOrders.Common
                     }
 
                     // 添加要清理的目录
-                    foreach (string dir in DirPath)
+                    foreach (string dir in DirPath.Where(Directory.Exists))
                         ClearPath.AddRange(Directory.GetFiles(dir, "*", System.IO.SearchOption.AllDirectories).Where(p =>
                         {
                             return DateTime.Now - new FileInfo(p).CreationTime > Days;
@@ -407,7 +407,10 @@ namespace WorkOrders.Common
 
                     // 在目录列表下删除文件
                     foreach (string dir in ClearPath)
-                        File.Delete(dir);
+                    {
+                        try { File.Delete(dir); }
+                        catch (Exception ex) { WriteLog("ClearLogs: " + dir + " " + ex.Message); }
+                    }
                     foreach (string dir in DirPath) // 删除空文件夹
                         DeleteEmptyDir(dir, DirPath);
                 }
@@ -430,6 +433,8 @@ namespace WorkOrders.Common
                 }
                 for (int i = 0; i < dirs.Length; i++)
                     DeleteEmptyDir(dirs[i], ltDirs);
+                if (ltDirs.Contains(path)) // 不要删除目录
+                    return;
                 Directory.Delete(path);
             }
             catch { }
@@ -445,7 +450,7 @@ namespace WorkOrders.Common
             try
             {
                 MemoryStream memoryStream = new MemoryStream();
-                writer = new XmlTextWriter(memoryStream, System.Text.Encoding.Default);
+                writer = new XmlTextWriter(memoryStream, new UTF8Encoding(false));
                 xmlDS.WriteXml(writer);
                 int count = (int)memoryStream.Length;
                 byte[] temp = new byte[count];
@@ -520,7 +525,7 @@ namespace WorkOrders.Common
                     //循环判断传入的参数中是否存在SQL注入常用符号
                     foreach (string i in inj_str)
                     {
-                        if (validateString.ToLower().IndexOf(i) >= 0)
+                        if (Regex.IsMatch(validateString.ToLower(), @"\b" + i + @"\b"))
                         {
                             bRet = false;
                         }
