@@ -81,7 +81,7 @@ namespace WorkOrders.DAL.Forms
         public string GetWorkOrderNo()
         {
             DB db = new DB();
-            return db.ExecuteScalar("select WorkOrderNo from t_MFG_WorkOrder  order by WorkOrderNo desc").ToString();
+            return Convert.ToString(db.ExecuteScalar("select WorkOrderNo from t_MFG_WorkOrder  order by WorkOrderNo desc"));
         }
 
         public int ImportWorkOrder(DataTable dt)
