@@ -151,6 +151,7 @@ namespace WorkOrders.Forms
             catch (Exception ex)
             {
                 Log.GetIns().WriteErrorLog(ex);
+                MessageBox.Show(ex.Message);
             }   
         }
 
