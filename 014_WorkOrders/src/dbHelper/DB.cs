@@ -137,6 +137,7 @@ namespace WorkOrders.dbHelper
             }
             catch (SqlException e)
             {
+                conn.Close();
                 throw e;
             }
         }
@@ -369,7 +370,7 @@ namespace WorkOrders.dbHelper
                 try
                 {
                     bulkCopy.DestinationTableName = tableName;
-                    bulkCopy.BatchSize = dt.Rows.Count;
+                    bulkCopy.BatchSize = dt != null ? dt.Rows.Count : 0;
                     conn.Open();
 
                     if (dt != null && dt.Rows.Count != 0)
@@ -526,7 +527,7 @@ namespace WorkOrders.dbHelper
             string strConn = "";
             string fileType = System.IO.Path.GetExtension(ExcelPath);
             Mtd cm = new Mtd();
-            double excelVersion = 11;
+            double excelVersion = string.Equals(fileType, ".xls", StringComparison.OrdinalIgnoreCase) ? 11 : 12;
             if (excelVersion <= 11)
             {
                 strConn = "Provider=Microsoft.Jet.OLEDB.4.0; " + "Data Source =" + ExcelPath + ";" +
