@@ -39,12 +39,12 @@ namespace WorkOrders
         private void btnQuery_Click(object sender, EventArgs e)
         {
             this.btnQuery.Enabled = false;
+            string workOrderNo = txtWorkOrderNo.Text.Trim();
+            DateTime dtWeightStart = dtpFrom.Value;
+            DateTime dtWeightEnd = dtpTo.Value;
+            string formulaNo = txtFormulaCode.Text.Trim();
             Task t = new Task(() =>
             {
-                string workOrderNo = txtWorkOrderNo.Text.Trim();
-                DateTime dtWeightStart = dtpFrom.Value;
-                DateTime dtWeightEnd = dtpTo.Value;
-                string formulaNo = txtFormulaCode.Text.Trim();
                 try
                 {
                     this.dgvWeighing.Invoke(new Action(() =>
@@ -59,6 +59,7 @@ namespace WorkOrders
                 {
                     MessageBox.Show(ex.Message);
                     FilesOperation.Log.GetIns().WriteErrorLog(ex, FilesOperation.Log.LogType.ERROR);
+                    this.btnQuery.BeginInvoke(new Action(() => this.btnQuery.Enabled = true));
                 }
             });
             t.Start();
