@@ -87,18 +87,21 @@ namespace WorkOrders
         {
             frm_WorkOrder frmWorkOrder = new frm_WorkOrder(_systemConfig, _loginUser, languageDic);
             frmWorkOrder.ShowDialog();
+            frmWorkOrder.Dispose();
         }
 
         private void 工单完工上报ToolStripMenuItem1_Click(object sender, EventArgs e)
         {
             frm_FinishWorkOrder frmWorkOrder = new frm_FinishWorkOrder(_systemConfig, _loginUser, languageDic);
             frmWorkOrder.ShowDialog();
+            frmWorkOrder.Dispose();
         }
 
         private void 数据对接日志查询ToolStripMenuItem1_Click(object sender, EventArgs e)
         {
             frm_MFG_InterfaceLog frmWorkOrder = new frm_MFG_InterfaceLog(_systemConfig, _loginUser, languageDic);
             frmWorkOrder.ShowDialog();
+            frmWorkOrder.Dispose();
         }
         #endregion
     }
