@@ -174,6 +174,7 @@ namespace WorkOrders
                 );
 
             frm.ShowDialog();
+            frm.Dispose();
         }
 
 
@@ -193,6 +194,7 @@ namespace WorkOrders
                 BindWorkOrder();
             });
             frm.ShowDialog();
+            frm.Dispose();
         }
 
         /// <summary>
@@ -309,6 +311,7 @@ namespace WorkOrders
                     }
                     );
                     frm.ShowDialog();
+                    frm.Dispose();
                 }
                 else
                 {
@@ -348,6 +351,7 @@ namespace WorkOrders
             );
 
             frm.ShowDialog();
+            frm.Dispose();
         }
         /// <summary>
         /// 右键菜单工单结案
@@ -519,6 +523,7 @@ namespace WorkOrders
                 frm_WorkOrderFormula frm = new frm_WorkOrderFormula(strWorkOrderNo);
                 frm.FrmAutoList = FrmAutoList;
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch (Exception ex)
             {
