@@ -194,15 +194,13 @@ namespace Reports
             string RandomCode = "";
             int rep = -1;
 
-            var ran = new Random();
+            var ran = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
-                if (rep != -1)
-                    ran = new Random(rep * i * (int)DateTime.Now.Ticks);//Ticks就相当于时间的刻度，通过Ticks数目分配函数中的种子，确保不会因为同一秒中出现相同的随机组合
-                int rand = ran.Next(strArr.Length - 1);//随机获取strArr中的索引
+                int rand = ran.Next(strArr.Length);//随机获取strArr中的索引
                 while (rep == rand)//rep只是用于暂时存储的参数
                 {
-                    rand = ran.Next(strArr.Length - 1);
+                    rand = ran.Next(strArr.Length);
                 }
                 rep = rand;
                 RandomCode += strArr[rand];
@@ -216,6 +214,7 @@ namespace Reports
         }
 
         List<string> randNameLsit = new List<string>();//已生成的列名
+        private readonly Random colNameRand = new Random();
 
         private string GetLangName(string controlName, string msg)
         {
