@@ -299,6 +299,7 @@ namespace Controller.Forms
                 e.CellStyle.BackColor = Color.Aquamarine;
                 //编辑控件时增加事件处理程序
                 TextBox textBox = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
+                textBox.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 textBox.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
