@@ -221,6 +221,7 @@ namespace Controller.Forms
                 // 启动DataGridView控件编辑的TextBox        
                 TextBox tb = (TextBox)((DataGridView)sender).CurrentCell.DataGridView.EditingControl;
 
+                tb.KeyPress -= new KeyPressEventHandler(cotrol_KeyPress);
                 tb.KeyPress += new KeyPressEventHandler(cotrol_KeyPress);
             }
             catch (Exception ex)
