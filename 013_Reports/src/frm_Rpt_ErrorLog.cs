@@ -317,6 +317,7 @@ namespace Reports
                 frm_Rpt_RdlcErrorLogExport frm = new frm_Rpt_RdlcErrorLogExport(dt);
                
                 frm.ShowDialog();
+                frm.Dispose();
             }
             catch (Exception EX)
             {
