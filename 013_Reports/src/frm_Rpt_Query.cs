@@ -84,6 +84,7 @@ namespace Reports
                 }
                 Form f = PrintForm(dtRpt.Copy());
                 if (f != null) f.ShowDialog();
+                f?.Dispose();
             }
             catch (Exception ex)
             {
