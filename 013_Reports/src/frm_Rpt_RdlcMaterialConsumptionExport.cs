@@ -194,13 +194,12 @@ namespace Reports
             string RandomCode = "";
             int rep = -1;
 
-            var ran = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
-                int rand = ran.Next(strArr.Length);//随机获取strArr中的索引
+                int rand = colNameRand.Next(strArr.Length);//随机获取strArr中的索引
                 while (rep == rand)//rep只是用于暂时存储的参数
                 {
-                    rand = ran.Next(strArr.Length);
+                    rand = colNameRand.Next(strArr.Length);
                 }
                 rep = rand;
                 RandomCode += strArr[rand];

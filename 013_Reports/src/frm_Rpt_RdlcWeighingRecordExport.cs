@@ -247,13 +247,12 @@ namespace Reports
             string[] allCharArray = allChar.Split(',');
             string RandomCode = "";
             int temp = -1;
-            Random rand = colNameRand;
             for (int i = 0; i < codeCount; i++)
             {
-                int t = rand.Next(allCharArray.Length);
+                int t = colNameRand.Next(allCharArray.Length);
                 while (temp == t)
                 {
-                    t = rand.Next(allCharArray.Length);
+                    t = colNameRand.Next(allCharArray.Length);
                 }
                 temp = t;
                 RandomCode += allCharArray[t];
