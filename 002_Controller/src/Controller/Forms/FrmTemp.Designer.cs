@@ -276,6 +276,18 @@ namespace Controller.Forms
             }
         }
 
+        /// <summary>
+        /// 面板换上新的参数控件, 旧控件释放
+        /// </summary>
+        protected static void ReplaceControl(Control panel, Control uc)
+        {
+            while (panel.Controls.Count > 0)
+            {
+                panel.Controls[0].Dispose();
+            }
+            panel.Controls.Add(uc);
+        }
+
         private void FrmTemp_FormClosed(object sender, FormClosedEventArgs e)
         {
             try

@@ -161,15 +161,6 @@ namespace Controller.Forms
             }
         }
 
-        private static void ReplaceControl(Control panel, Control uc)
-        {
-            while (panel.Controls.Count > 0)
-            {
-                panel.Controls[0].Dispose();
-            }
-            panel.Controls.Add(uc);
-        }
-
         /// <summary>
         /// 窗体关闭
         /// </summary>

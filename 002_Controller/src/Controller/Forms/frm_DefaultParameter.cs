@@ -95,33 +95,20 @@ namespace Controller.Forms
             switch (name)
             {
                 case "tabTableNum":
-                    DisposeOld<UCParameter>(this.ParameterPanel);
-                    this.ParameterPanel.Controls.Add(new UCParameter(OpcuaSession, OpcServer));
+                    ReplaceControl(this.ParameterPanel, new UCParameter(OpcuaSession, OpcServer));
                     break;
                 case "tabBlankingParameter":
-                    DisposeOld<UCBlankingParameter>(this.BlankingParameterpanel);
-                    this.BlankingParameterpanel.Controls.Add(new UCBlankingParameter(deviceServices, redisDbEx));
+                    ReplaceControl(this.BlankingParameterpanel, new UCBlankingParameter(deviceServices, redisDbEx));
                     break;
                 case "tabEmptyRun":
-                    DisposeOld<UCEmptyCheckBox>(this.EmptyCheckBoxpanel);
-                    this.EmptyCheckBoxpanel.Controls.Add(new UCEmptyCheckBox(deviceServices, redisDbEx));
+                    ReplaceControl(this.EmptyCheckBoxpanel, new UCEmptyCheckBox(deviceServices, redisDbEx));
                     break;
                 case "tabPointData":
-                    DisposeOld<UCRedisSetting>(this.InitPointDatapanel);
-                    this.InitPointDatapanel.Controls.Add(new UCRedisSetting( RServer));
+                    ReplaceControl(this.InitPointDatapanel, new UCRedisSetting( RServer));
                     break;
                 case "tabFeeding":
-                    DisposeOld<UCFeedingCheckBox>(this.FeedingCheckBoxpanel);
-                    this.FeedingCheckBoxpanel.Controls.Add(new UCFeedingCheckBox(OpcuaSession, OpcServer, _languageDic, _systemConfig));
+                    ReplaceControl(this.FeedingCheckBoxpanel, new UCFeedingCheckBox(OpcuaSession, OpcServer, _languageDic, _systemConfig));
                     break;
-            }
-        }
-
-        private static void DisposeOld<T>(Control panel) where T : Control
-        {
-            foreach (var c in panel.Controls.OfType<T>().ToList())
-            {
-                c.Dispose();
             }
         }
 
