@@ -111,15 +111,11 @@ namespace AutoScaleFlowMonitor.DAL
 
                 sbSql.AppendLine("select * from");
                 sbSql.AppendLine("(");
-                sbSql.AppendLine($"select * from {dbNameList[0]}.[dbo].[flowrecord] ");
 
-            sbSql.AppendLine($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
-            sbSql.AppendLine($" and Speed = 5 ");
-            sbSql.AppendLine(sbWhere.ToString());
-
-                for (int i = 1; i < dbNameList.Count; i++)
+                for (int i = 0; i < dbNameList.Count; i++)
                 {
-                    sbSql.AppendLine("union all");
+                    if (i > 0)
+                        sbSql.AppendLine("union all");
                     sbSql.AppendLine($"select * from {dbNameList[i]}.[dbo].[flowrecord] ");
                     sbSql.Append($" where  CreateTime >= '{ dateTimeFrom.ToString("yyyy-MM-dd")} 0:00:00' and CreateTime <= '{dateTimeTo.ToString("yyyy-MM-dd")} 23:59:59' ");
                     sbSql.AppendLine($" and Speed = 5 ");
@@ -176,12 +172,11 @@ namespace AutoScaleFlowMonitor.DAL
 
                 sbSql.AppendLine("select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from");
                 sbSql.AppendLine("(");
-                sbSql.AppendLine($" select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from {dbNameList[0]}.[dbo].[flowrecord] ");
-                sbSql.AppendLine(sbWhere.ToString());
 
-                for (int i = 1; i < dbNameList.Count; i++)
+                for (int i = 0; i < dbNameList.Count; i++)
                 {
-                    sbSql.AppendLine("union all");
+                    if (i > 0)
+                        sbSql.AppendLine("union all");
                     sbSql.AppendLine($" select ID, WorkOrderNo, Batch, TankNo,Speed,SpeedGUID, SetValue, Frequency, BatchSecond, RealTimeValue from {dbNameList[i]}.[dbo].[flowrecord] ");
                     sbSql.AppendLine(sbWhere.ToString());
                 }
