@@ -117,9 +117,9 @@ namespace BaseData.DAL
         {
             try
             {
-                string scope = Mtd.IntegratedDbMode ? string.Format(" and ShiftGuid in (select [Guid] from {{0}} where Corp='{0}' and MachineID={1})", Mtd.BU_Code, Mtd.MachineID) : "";
-                int ChannelNum =Int32.Parse(new DB().ExecuteScalar("select COUNT(id) from t_BAS_ShiftsEntry where GroupNo='" + SqlText(GroupNo) + "'" + string.Format(scope, "t_BAS_Shifts")).ToString());
-                int HistoryNum = Int32.Parse(new DB().ExecuteScalar("select COUNT(id) from t_BAS_ShiftsEntryHistory where GroupNo='" + SqlText(GroupNo) + "'" + string.Format(scope, "t_BAS_ShiftsHistory")).ToString());
+                Func<string, string> scope = shifts => Mtd.IntegratedDbMode ? string.Format(" and ShiftGuid in (select [Guid] from {0} where Corp='{1}' and MachineID={2})", shifts, Mtd.BU_Code, Mtd.MachineID) : "";
+                int ChannelNum =Int32.Parse(new DB().ExecuteScalar("select COUNT(id) from t_BAS_ShiftsEntry where GroupNo='" + SqlText(GroupNo) + "'" + scope("t_BAS_Shifts")).ToString());
+                int HistoryNum = Int32.Parse(new DB().ExecuteScalar("select COUNT(id) from t_BAS_ShiftsEntryHistory where GroupNo='" + SqlText(GroupNo) + "'" + scope("t_BAS_ShiftsHistory")).ToString());
 
                 if (ChannelNum <= 0 && HistoryNum <= 0)
                 {
