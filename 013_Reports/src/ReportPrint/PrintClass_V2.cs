@@ -46,10 +46,10 @@ namespace Reports.ReportPrint
         /// The title lines use titlefont, titlefont2 and titlefont3 in that order, and every grid
         /// cell, the header row included, uses contentFont.
         /// </summary>
-        public Font titlefont = new Font("arial", 5, FontStyle.Bold);
-        public Font titlefont2 = new Font("arial", 5, FontStyle.Bold);
-        public Font titlefont3 = new Font("arial", 5, FontStyle.Regular);
-        public Font contentFont = new Font("arial", 5, FontStyle.Regular);
+        public Font titlefont;
+        public Font titlefont2;
+        public Font titlefont3;
+        public Font contentFont;
         public Brush brush = new SolidBrush(Color.Black);
         public Font headerfont = new Font("arial", 5, FontStyle.Bold);
 
