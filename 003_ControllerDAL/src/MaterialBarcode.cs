@@ -288,7 +288,7 @@ namespace ControllerDAL
                     sbSql.AppendLine("update t_BAS_BucketStock set");
                     sbSql.AppendLine(string.Format("            Qty=ISNULL(Qty,0)+{0} ",mbm.UnitBarcodeWeight));
                     sbSql.AppendLine(string.Format("            ,SignedQty=ISNULL(SignedQty,0)+{0}  ",mbm.UnitBarcodeWeight));
-                    sbSql.AppendLine(",Validflag=1 from t_BAS_MaterialBarcode  where  Barcode='"+SqlText.Escape(mbm.Barcode)+"'");
+                    sbSql.AppendLine(",Validflag=1 from t_BAS_MaterialBarcode  where  t_BAS_BucketStock.Barcode='"+SqlText.Escape(mbm.Barcode)+"'");
                     sbsqllist.Add(sbSql.ToString());
                 }
                 

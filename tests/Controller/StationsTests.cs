@@ -147,6 +147,25 @@ namespace Tests.Controller
         }
     
         [Fact]
+        public void Manual_station_confirms_by_itself_only_once_the_weight_is_in_tolerance()
+        {
+            string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m, manual: 1.0m);
+            string result = InLine(l =>
+            {
+                l.AutoConfirmAfter(1);
+                l.Load(0);
+                if (!l.Start()) return "not started";
+                if (!l.Metering(180)) return "hand weighing did not start";
+                l.Load(0.5);                              // short of 1 kg ± 0.05 for more than the second
+                System.Threading.Thread.Sleep(2500);
+                l.Load(1.02);
+                return l.Stopped(30) ? "" : "line did not stop";
+            }, "OnLineManualScaleType=2", "ScaleCOM=COM7,9600,0,8,1");
+            Assert.Equal("", result);
+            Assert.Equal(1.02m, (decimal)Sql("select WeighingValue from t_MFG_WeighingRecord where WorkOrderNo=@p0 and MaterialNo='M9'", wo).Rows[0][0]);
+        }
+
+        [Fact]
         public void Total_check_gets_the_formula_and_records_the_reweighed_batch()
         {
             string wo = SeedWorkOrder(1, 0.3m, 0.2m, 0.02m);
@@ -175,7 +194,7 @@ namespace Tests.Controller
         [Fact]
         public void Scanned_material_barcode_opens_its_bucket_and_a_used_one_is_refused()
         {
-            string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp, bag = "MG" + stamp;
+            string stamp = DateTime.Now.ToString("HHmmssfff"), fresh = "MB" + stamp, used = "MU" + stamp, bag = "MG" + stamp, refill = "MR" + stamp;
             Sql("delete from t_BAS_Buckets where PartNo='M1'; insert into t_BAS_Buckets(MachineID,BucketNo,PartNo) values(1,'NO.01','M1')");
             Sql("insert into t_BAS_MaterialBarcode(Barcode,MaterialNo,BeUsed) values(@p0,'M1',1)", used);
             Func<string, string> label = b => $"M1,Material 1,T,x,LOT1,25,{b},1,2026-12-18";   // number, name, type, ..., barcode, count, date
@@ -191,6 +210,10 @@ namespace Tests.Controller
                 l.Scan(label(bag));
                 DataTable stock = null;
                 if (!Line.Until(() => (stock = Sql("select BucketNo,MaterialNo from t_BAS_BucketStock where Barcode=@p0", bag)).Rows.Count == 1, 10)) return "bag not stocked";
+                Sql("insert into t_BAS_BucketStock(MaterialNo,BucketNo,Qty,SignedQty,Barcode) values('M1','NO.01',10,10,@p0)", refill);
+                System.Threading.Thread.Sleep(1000);      // the bag's scan ends after its row is written
+                l.Scan(label(refill));                    // a bag whose stock row is already there is added to it
+                if (!Line.Until(() => (decimal)Sql("select Qty from t_BAS_BucketStock where Barcode=@p0", refill).Rows[0][0] == 35, 10)) return "bag not restocked";
                 return stock.Rows[0]["BucketNo"] + " " + stock.Rows[0]["MaterialNo"];
             }, "FoolProofing=Y", "ScanBarcodeCOM=COM8,9600,0,8,1");
             Assert.Equal("NO.01 M1", result);
