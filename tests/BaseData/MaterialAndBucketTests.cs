@@ -32,6 +32,7 @@ namespace Tests.BaseData
         public void M003_ListsTheSeededMaterials_AddsOneThroughTheDialog_SavesAnEdit_AndDeletesIt()
         {
             string no = Unique("T");
+            Db.Exec("update t_SYS_WordBank set LanguageWordCode='W0100' where WordGroup='Units' and WordCode='g'");   // a unit shown by its language word
             Form frm = Screens.Open("M003");
             using (var driver = new FormDriver())
             {
@@ -43,12 +44,13 @@ namespace Tests.BaseData
                     Get<TextBox>(d, "txtPartNo").Text = no;
                     Get<TextBox>(d, "txtPartName").Text = "Filler";
                     Get<TextBox>(d, "txtUnitBarcodeWeight").Text = "12.5";
+                    Get<ComboBox>(d, "cmbUnits").SelectedValue = "g";
                     Get<Button>(d, "btnSave").PerformClick();
                 });
                 Invoke(frm, "tsmAdd_Click");
                 Assert.Contains(no, Column(frm, "dgvPN", "PartNo"));
                 DataRow part = Db.Query("select PartName, PartClass, Units, UnitBarcodeWeight from t_BAS_Parts where PartNo=@p0", no).Rows[0];
-                Assert.Equal(new object[] { "Filler", "5", "kg", 12.5m }, part.ItemArray);
+                Assert.Equal(new object[] { "Filler", "5", "g", 12.5m }, part.ItemArray);
 
                 // edit in the grid and save: the row, its operation log line and the Redis change counter
                 string before = Counter();
@@ -67,6 +69,7 @@ namespace Tests.BaseData
                 Assert.Equal(0, Db.Scalar("select count(*) from t_BAS_Parts where PartNo=@p0", no));
             }
             frm.Close();
+            Db.Exec("update t_SYS_WordBank set LanguageWordCode='g' where WordGroup='Units' and WordCode='g'");
         }
 
         [Fact]

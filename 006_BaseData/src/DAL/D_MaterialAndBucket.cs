@@ -432,7 +432,7 @@ namespace BaseData.DAL
                     WordName = d.Field<string>("LanguageWordCode"),
                     WordCode = d.Field<string>("WordCode"),
                 }).ToList().ForEach(q => {
-                    dtRetval.Rows.Add(new object[] { Mtd.GetWordByCode(q.WordName, q.WordCode), Mtd.GetWordByCode(q.WordName, q.WordCode) });
+                    dtRetval.Rows.Add(new object[] { q.WordCode, Mtd.GetWordByCode(q.WordName, q.WordCode) });
                 });
                 return dtRetval;
             }
