@@ -263,6 +263,7 @@ namespace WorkOrders
                 if (visit == 3)
                 {
                     System.Windows.Forms.MessageBox.Show(Common.Mtd.GetWordByCode("W0115", "工单已完工,无法修改目标批次"));
+                    return;
                 }
                 else if (visit == 2)
                 {
@@ -315,7 +316,6 @@ namespace WorkOrders
                         this.txtTargetBatchNum.SelectAll();
                         return;
                     }
-                    bllWo.UpdateWorkOrder(wom);
 
                     //修改完工批次
                     if (Common.Mtd.MESExist)
@@ -359,6 +359,7 @@ namespace WorkOrders
                         log.Add("修改完工批次结束,完工批次:" + Wom.FinishBatchNum.ToString() + "->" + wom.FinishBatchNum);
                         FilesOperation.Log.GetIns().WriteReadmeLog(log, FilesOperation.Log.LogType.WorkOrders, "UpdateBatch");
                     }
+                    bllWo.UpdateWorkOrder(wom);
 
                     #region 操作日志
 

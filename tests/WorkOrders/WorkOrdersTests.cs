@@ -181,6 +181,45 @@ namespace Tests.WorkOrders
                 Invoke(frm, "tsmiModifyBatch_Click");
                 Assert.Single(driver.Messages);
                 Assert.Equal(5, Db.Scalar("select TargetBatchNum from t_MFG_WorkOrder where WorkOrderNo=@p0", wo));
+
+                // finished while the dialog is open: refused, and the dialog is not ended as saved
+                DialogResult ended = DialogResult.None;
+                driver.Then(d =>
+                {
+                    Db.Exec("update t_MFG_WorkOrder set OrderState=3 where WorkOrderNo=@p0", wo);
+                    Get<TextBox>(d, "txtTargetBatchNum").Text = "6";
+                    Get<Button>(d, "btnSave").PerformClick();
+                    ended = d.DialogResult;
+                    d.Close();
+                });
+                Select(frm, wo);
+                Invoke(frm, "tsmiModifyBatch_Click");
+                Assert.Equal(2, driver.Messages.Count);
+                Assert.Equal(DialogResult.None, ended);
+            }
+            frm.Close();
+        }
+
+        [Fact]
+        public void M010_WithTheMes_RefusesAnIllegalFinishedBatchCount_BeforeTheTargetIsSaved()
+        {
+            string recipe = Recipe(), product = Unique("G");
+            Form frm = Open("M010", "Y");
+            frm.Show();
+            using (var driver = new FormDriver())
+            {
+                string wo = Add(frm, driver, recipe, product, 2);
+                driver.Then(d =>
+                {
+                    Get<TextBox>(d, "txtTargetBatchNum").Text = "5";
+                    Get<TextBox>(d, "txtFinishBatchNum").Text = "3";   // more than one step from 0 on this machine
+                    Get<Button>(d, "btnSave").PerformClick();
+                    d.Close();
+                });
+                Select(frm, wo);
+                Invoke(frm, "tsmiModifyBatch_Click");
+                Assert.Single(driver.Messages);
+                Assert.Equal(2, Db.Scalar("select TargetBatchNum from t_MFG_WorkOrder where WorkOrderNo=@p0", wo));
             }
             frm.Close();
         }
