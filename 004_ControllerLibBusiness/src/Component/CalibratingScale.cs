@@ -129,19 +129,23 @@ namespace ControllerLib.Business.Component
                             System.Threading.Thread.Sleep(200);
                         }
 
-                        // Runs whether the wait ended on a reply or on AM or a scale change, so
-                        // ZeroComplete is raised in either case. Sends 07=40 and holds it for ten
-                        // seconds, then returns 07 and 08 to 0.
-                        redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
-                        redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "40");
-                        System.Threading.Thread.Sleep(10000);
+                        // Only a wait that ended on a reply sends 07=40, holds it for ten seconds
+                        // and raises ZeroComplete; after AM or a scale change the wait ends
+                        // without them. Either way 07 and 08 are returned to 0.
+                        bool aborted = this.SystemState.AM || this.SystemState.CalibratingScaleNO != Number;
+                        if (!aborted)
+                        {
+                            redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
+                            redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "40");
+                            System.Threading.Thread.Sleep(10000);
+                        }
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
                         System.Threading.Thread.Sleep(1000);
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "08");
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
 
-                        this.ZeroComplete?.Invoke(Number);
+                        if (!aborted) this.ZeroComplete?.Invoke(Number);
                     }
                     catch (Exception ex)
                     {
@@ -231,14 +235,18 @@ namespace ControllerLib.Business.Component
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
                         System.Threading.Thread.Sleep(1000);
-                        redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
-                        // 07=41 is held for ten seconds, the same way Zero holds 07=40.
-                        redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "41");
-                        System.Threading.Thread.Sleep(10000);
+                        // 07=41 is held for ten seconds, the same way Zero holds 07=40, and
+                        // like it only when the waits were not ended by AM or a scale change.
+                        bool aborted = this.SystemState.AM || this.SystemState.CalibratingScaleNO != Number;
+                        if (!aborted)
+                        {
+                            redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
+                            redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "41");
+                            System.Threading.Thread.Sleep(10000);
+                        }
 
-                        // Returns 07, 08 and 17 to 0 with one-second gaps before SpanComplete is
-                        // raised. As in Zero, this runs even when a wait ended through an abort
-                        // condition.
+                        // Returns 07, 08 and 17 to 0 with one-second gaps; SpanComplete follows
+                        // only when the waits were not aborted.
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Key", "07");
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
                         System.Threading.Thread.Sleep(1000);
@@ -249,7 +257,7 @@ namespace ControllerLib.Business.Component
                         redisTIEx.UpdateHashValue($"HT_{Number}_C", "Value", "0");
                         System.Threading.Thread.Sleep(1000);
 
-                        this.SpanComplete?.Invoke(Number);
+                        if (!aborted) this.SpanComplete?.Invoke(Number);
                     }
                     catch (Exception ex)
                     {
