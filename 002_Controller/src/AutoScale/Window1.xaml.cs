@@ -100,8 +100,8 @@ namespace AutoScale
             }
 
             // Impersonation lasts only for this using block, and the share below is reached with
-            // the supplied account.
-            using (new SharedTool("Administrator", "<password>", "203.0.113.2"))
+            // the account of the ShareUser and SharePassword settings.
+            using (new SharedTool(System.Configuration.ConfigurationManager.AppSettings["ShareUser"], System.Configuration.ConfigurationManager.AppSettings["SharePassword"], "203.0.113.2"))
             {
                 try
                 {

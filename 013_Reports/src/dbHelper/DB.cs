@@ -622,7 +622,7 @@ namespace Reports.dbHelper
             bool flag = false;
             try
             {
-                string strCon = string.Format("Data Source={0};Initial Catalog=master;User ID=sa;Pwd=your_password", System.Configuration.ConfigurationManager.AppSettings["DBIP"].ToString());
+                string strCon = new SqlConnectionStringBuilder(connectionString) { InitialCatalog = "master" }.ConnectionString;
                 using (SqlConnection conn = new SqlConnection(strCon))
                 {
                     try

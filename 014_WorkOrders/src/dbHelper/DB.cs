@@ -564,7 +564,7 @@ namespace WorkOrders.dbHelper
             bool result = false;
             try
             {
-                using (SqlConnection conn = new SqlConnection(string.Format("Data Source={0};Initial Catalog=master;User ID=sa;Pwd=YOUR_PASSWORD", ConfigurationManager.AppSettings["DBIP"].ToString())))
+                using (SqlConnection conn = new SqlConnection(new SqlConnectionStringBuilder(connectionString) { InitialCatalog = "master" }.ConnectionString))
                 {
                     try
                     {
