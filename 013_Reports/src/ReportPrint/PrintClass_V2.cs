@@ -77,7 +77,7 @@ namespace Reports.ReportPrint
             this.printpreviewdialog = new PrintPreviewDialog();
             this.printpreviewdialog.Document = this.printdocument;
             this.printpreviewdialog.FormBorderStyle = FormBorderStyle.Fixed3D;
-            if (!UseLabelPrinter)
+            if (!pUserLabelPrinter)
             {
                 if (lendscape)
                 {

@@ -8,6 +8,6 @@ namespace ControllerLib.Business.Model.CommonEnum
         SaveEndStationComplete=3,//输送线停止并且补偿完成
         MoveComplete=4,
         HandshakeStart = 5,
-        HandshakeComplete = 5,
+        HandshakeComplete = 6,
     }
 }

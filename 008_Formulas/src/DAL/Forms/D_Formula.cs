@@ -545,7 +545,7 @@ namespace Formulas.DAL.Forms
         {
             try
             {
-                return (int.Parse(new dbHelper.DB().ExecuteScalar("select count(id) q from t_MFG_FormulaEntry where MFormulaGUID='" + SqlStr(fepm.MFormulaGUID) + "' and ValidFlag=1").ToString()) >= 1);
+                return (int.Parse(new dbHelper.DB().ExecuteScalar("select count(id) q from t_MFG_FormulaEntry where MFormulaGUID='" + SqlStr(fepm.MFormulaGUID) + "' and ValidFlag=1").ToString()) >= Common.Mtd.MachineNum());
             }
             catch { throw; }
         }
