@@ -145,12 +145,15 @@ namespace ControllerLib.Business.Scales
                 // The flag is a bool; only true counts as a completed stable period.
                 if ((bool)StableTimesFlag)
                 {
-                    // Outside the tolerance band the countdown starts again, as the manual
-                    // confirmation also refuses such a weight.
-                    if (this.Parameter.MaterialMetering == true && !WeightInRange)
-                        stWeighingTimes.Start();
-                    else if (this.Parameter.MaterialMetering == true)
+                    if (this.Parameter.MaterialMetering == true)
                     {
+                        // Outside the tolerance band the countdown starts again, as the manual
+                        // confirmation also refuses such a weight.
+                        if (!WeightInRange)
+                        {
+                            stWeighingTimes.Start();
+                            return;
+                        }
                         arrLog.Clear();
                         arrLog.Add(string.Format("重量稳定{0}秒后自动确认", ManualWeightingParameter.WeightStableTimes));
                         Log.GetIns().WriteReadmeLog(arrLog, Log.LogType.MS, "MS");
