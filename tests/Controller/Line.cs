@@ -116,6 +116,8 @@ namespace Tests.Controller
         /// <summary>Puts `kg` on the hand scale on ScaleCOM</summary>
         public void Load(double kg) => PCManualScale.ScaleDevice.Get("COM7").Load = kg;
         public bool Metering(int seconds) => Until(() => Station.ManualScaleStationParameter.MaterialMetering, seconds);
+        /// <summary>Until the stations have taken tank `tank`'s lid signal (BucketNoLock) from their PLC subscription</summary>
+        public bool LidOpen(int tank, int seconds) => Until(() => Station.TankShowAttributes[tank - 1].BucketNoLock, seconds);
         /// <summary>ManualScaleParam's WeightStableTimes: the hand weighing confirms itself after `seconds`</summary>
         public void AutoConfirmAfter(double seconds) => ControllerLib.Business.Model.ManualWeightingParameter.WeightStableTimes = seconds;
         public string Alarms() => string.Join(",", Station.AlarmMsg.AlarmLists.Select(x => x.AlarmType + ":" + x.ClientHandle));

@@ -207,6 +207,7 @@ namespace Tests.Controller
                 if (!Line.Until(() => l.Int("ScanBarcodeBucket") == 93, 10)) return "used barcode not refused: " + l.Int("ScanBarcodeBucket");
                 if (l.Tag("ScanBarcodeOK")) return "opened for a used barcode";
                 l.SetTag("Tank01.BucketNoLock", true);   // the lid of NO.01 is open: a scanned bag is stocked in it
+                if (!l.LidOpen(1, 10)) return "lid signal not taken";
                 l.Scan(label(bag));
                 DataTable stock = null;
                 if (!Line.Until(() => (stock = Sql("select BucketNo,MaterialNo from t_BAS_BucketStock where Barcode=@p0", bag)).Rows.Count == 1, 10)) return "bag not stocked";
